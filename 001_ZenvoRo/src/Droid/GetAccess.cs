@@ -14,7 +14,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
 using ZenvoRo.Shared;
-using ZenvoRo.Shared.Customer;
+using static ZenvoRo.Shared.Customer;
 using Plugin.Permissions;
 using Newtonsoft.Json;
 using Android.Net;

@@ -20,7 +20,8 @@ using Java.Util;
 using System.Threading.Tasks;
 using Android.Views.InputMethods;
 using Android.Support.V4.Widget;
-using ZenvoRo.Shared.Customer;
+using static ZenvoRo.Shared.Customer;
+using ZenvoRo.Droid.Adapter;
 
 namespace ZenvoRo.Droid
 {

@@ -22,6 +22,7 @@ using Android.Support.V7.Widget;
 using Android.Support.V4.Content;
 using ZenvoRo.Shared;
 using Android.Support.V4.App;
+using ZenvoRo.Droid.Adapter;
 
 namespace ZenvoRo.Droid
 {    

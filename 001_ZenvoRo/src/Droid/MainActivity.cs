@@ -28,7 +28,7 @@ using FFImageLoading;
 using Android.Content.Res;
 using FFImageLoading.Transformations;
 using Plugin.CurrentActivity;
-using Bumptech.Glide;
+using Com.Bumptech.Glide;
 using static Android.Support.V4.View.ViewPager;
 using Java.Lang;
 using Android.Webkit;

@@ -16,6 +16,7 @@ using System.Net.Http;
 using ZenvoRo.Droid.Activities;
 using ZenvoRo.Droid.CustomControls;
 using Android.Content.PM;
+using FFImageLoading;
 
 namespace ZenvoRo.Droid
 {

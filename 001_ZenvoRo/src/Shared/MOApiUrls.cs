@@ -55,6 +55,8 @@ namespace ZenvoRo.Shared
         {
             get { return string.Format("https://api.{0}", AppDetail.Instance.Domain); }
         }
+        public static string MOPRO_API { get { return string.Format("https://api.{0}", AppDetail.Instance.Domain); } }
+        public enum ePLItemValue { ePublished = 381415, ePlanCancel = 381416, ePlanExpired = 381417 }
 
         public static string APPSETTINGS_API
         {

@@ -9,6 +9,7 @@ namespace ZenvoRo.Shared
 {
     public class MOUtility
     {
+        public enum eResult { eStatus = 1, eData = 2 }
         /// <summary>
         /// Requires a 2 to 9 letter top-level domain and an alphanumeric first and last character
         /// in the local part; a null email throws.
