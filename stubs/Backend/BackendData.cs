@@ -148,11 +148,11 @@ namespace ZenvoRo.Backend
         public JsonObject Colors { get; set; } = new();
         public JsonObject Links { get; set; } = new();
         /// <summary>The partner's social app keys, as the config endpoint serves them ("apiKey.google.consumerKey" ...).</summary>
-        public JsonObject Social { get; set; } = new();
+        public Dictionary<string, string> Social { get; set; } = new();   // case-sensitive on purpose: the app reads "apiKey.Tumblr.consumerSecret"
         /// <summary>Project status fields every project of this partner starts from (support phone and email, terms, privacy...).</summary>
         public JsonObject StatusDefaults { get; set; } = new();
 
-        public string SocialKey(string key) => (string)Social[key];
+        public string SocialKey(string key) => Social.TryGetValue(key, out var v) ? v : null;
     }
 
     public sealed class Account

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace ZenvoRo.Backend
@@ -161,7 +162,7 @@ namespace ZenvoRo.Backend
         public string Q(string key) => Query.TryGetValue(key, out var v) ? v : null;
         public string Header(string key) => Headers.TryGetValue(key, out var v) ? v : null;
 
-        public static Dictionary<string, string> Pairs(string text)
+        public static Dictionary<string, string> Pairs(string text, bool unescape = true)
         {
             var d = new Dictionary<string, string>(StringComparer.Ordinal);
             foreach (var part in (text ?? "").Split('&'))
@@ -169,7 +170,7 @@ namespace ZenvoRo.Backend
                 if (part.Length == 0) continue;
                 int eq = part.IndexOf('=');
                 string k = eq < 0 ? part : part.Substring(0, eq), v = eq < 0 ? "" : part.Substring(eq + 1);
-                d[Unescape(k)] = Unescape(v);
+                d[unescape ? Unescape(k) : k] = unescape ? Unescape(v) : v;
             }
             return d;
         }

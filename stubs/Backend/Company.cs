@@ -122,7 +122,7 @@ namespace ZenvoRo.Backend
                 if (get && s[0] == "v1" && s.Length == 3)
                     return Rest(200, "Success", PartnerJson(partner));
                 if (get && s[0] == "v1" && s.Length == 4 && s[3] == "config")
-                    return Rest(200, "Success", new JsonObject { ["social"] = partner.Social.DeepClone() });
+                    return Rest(200, "Success", new JsonObject { ["social"] = JsonSerializer.SerializeToNode(partner.Social) });
                 if (post && s[0] == "v1" && s.Length == 4 && s[3] == "account")
                     return CreateAccount(partner, req);
                 if (get && s[0] == "v2" && s.Length == 6 && s[3] == "account" && s[5] == "login")
@@ -242,7 +242,7 @@ namespace ZenvoRo.Backend
             try { env = JsonNode.Parse(req.Body) as JsonObject; } catch { env = null; }
             if (env == null) return EnvFail("The request body is not an envelope", 400);
             string method = Str(env["method"]);
-            var p = Req.Pairs(Str(env["parameters"]) ?? Str(env["params"]));
+            var p = Req.Pairs(Str(env["parameters"]) ?? Str(env["params"]), unescape: false);   // the app sends the values as they are
             string P(string key) => p.TryGetValue(key, out var v) ? v : "";
             if (method == null || !MethodService.TryGetValue(method, out var owner) || owner != service)
                 return EnvFail($"{service} has no method {method}");

@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Runtime;
 using Android.Webkit;
 using System;
 using Android.Content;

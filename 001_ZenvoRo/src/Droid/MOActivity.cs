@@ -363,7 +363,7 @@ namespace ZenvoRo.Droid
                 var titleText = new TextView(this);
 				// The custom title view is a replacement for the default title, styled with the
 				// app title font at 16sp, bold, with 24dp padding on the left and top.
-				Typeface mediumt = ZenvoRo.Droid.Helper.AppFont.GetTitle(this);
+				Typeface mediumt = ZenvoRo.Droid.AppFont.GetTitle(this);
 				titleText.Text = title;
 				titleText.TextSize = 16;
                 titleText.SetTypeface(mediumt, TypefaceStyle.Bold);

@@ -53,6 +53,7 @@ namespace Android.App
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
         public virtual void OnUserInteraction() { }
         public virtual void OnLowMemory() { }
+        public virtual void OnTrimMemory([GeneratedEnum] TrimMemory level) { }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         public virtual bool DispatchTouchEvent(MotionEvent ev) => OnTouchEvent(ev);
         public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
@@ -142,6 +143,8 @@ namespace Android.Content
         public ContextThemeWrapper(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
         public virtual void SetTheme(int resid) { }
     }
+
+    public enum TrimMemory { RunningModerate = 5, RunningLow = 10, RunningCritical = 15, UiHidden = 20, Background = 40, Moderate = 60, Complete = 80 }
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {

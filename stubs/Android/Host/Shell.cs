@@ -244,9 +244,9 @@ namespace Android.Host
 
         string Web(string url)
         {
-            var web = Roots().SelectMany(r => r.Walk()).OfType<Android.Webkit.WebView>().LastOrDefault(w => w.IsShown)
+            var web = Roots().SelectMany(r => r.Walk()).LastOrDefault(w => w.IsShown && Is(w.GetType(), "Android.Webkit.WebView"))
                 ?? throw new InvalidOperationException("no web page is showing");
-            web.Navigate(url);
+            Call(web, "Navigate", url);
             return "navigated";
         }
 
@@ -267,10 +267,18 @@ namespace Android.Host
                 var eq = kv.IndexOf('=');
                 data[kv.Substring(0, eq)] = kv.Substring(eq + 1);
             }
-            var service = (Firebase.Messaging.FirebaseMessagingService)ServiceFor("com.google.firebase.MESSAGING_EVENT");
-            var message = new Firebase.Messaging.RemoteMessage(data);
-            service.OnMessageReceived(message);
+            var service = ServiceFor("com.google.firebase.MESSAGING_EVENT");
+            var message = Activator.CreateInstance(typeof(Shell).Assembly.GetType("Firebase.Messaging.RemoteMessage", true), data);
+            Call(service, "OnMessageReceived", message);
             return "delivered";
+        }
+
+        // The package stand-ins (Firebase, Android.Webkit) are reached by name, as the system reaches an app's components.
+        static bool Is(Type t, string name) { for (; t != null; t = t.BaseType) if (t.FullName == name) return true; return false; }
+        static object Call(object target, string method, params object[] args)
+        {
+            try { return target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray())?.Invoke(target, args) ?? target.GetType().GetMethod(method).Invoke(target, args); }
+            catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
         /// <summary>Splits key=value words; a value may be quoted to hold spaces: title="Hello there".</summary>
@@ -304,9 +312,9 @@ namespace Android.Host
 
         string Token(string value)
         {
-            Firebase.Iid.FirebaseInstanceId.Instance.SetToken(value);
-            var service = (Firebase.Iid.FirebaseInstanceIdService)ServiceFor("com.google.firebase.INSTANCE_ID_EVENT");
-            service.OnTokenRefresh();
+            var ids = typeof(Shell).Assembly.GetType("Firebase.Iid.FirebaseInstanceId", true);
+            Call(ids.GetProperty("Instance").GetValue(null), "SetToken", value);
+            Call(ServiceFor("com.google.firebase.INSTANCE_ID_EVENT"), "OnTokenRefresh");
             return "token refreshed";
         }
     }

@@ -70,9 +70,13 @@ namespace Android.OS
     /// <summary>Posts to the one UI loop of the process.</summary>
     public partial class Handler : Java.Lang.Object
     {
+        readonly Action<Message> callback;
         public Handler() { }
         public Handler(Looper looper) { }
-        public Handler(Action<Message> handler) { }
+        public Handler(Action<Message> handler) { callback = handler; }
+        public virtual void HandleMessage(Message msg) { }
+        public void DispatchMessage(Message msg) { if (callback != null) callback(msg); else HandleMessage(msg); }
+        public bool SendMessage(Message msg) { msg.Target = this; Loop.Post(() => DispatchMessage(msg), 0, this); return true; }
         static UiLoop Loop => AppProcess.Current.Loop;
         public bool Post(Action action) { Loop.Post(action, 0, this); return true; }
         public bool Post(Java.Lang.IRunnable runnable) { Loop.Post(runnable.Run, 0, runnable); return true; }
@@ -84,6 +88,11 @@ namespace Android.OS
 
     public partial class Message : Java.Lang.Object
     {
+        public Handler Target { get; set; }
+        public static Message Obtain(Handler h, int what, Java.Lang.Object obj) => new Message { Target = h, What = what, Obj = obj };
+        public static Message Obtain(Handler h) => new Message { Target = h };
+        /// <summary>Delivers the message to its handler on the UI loop; one without a handler goes nowhere.</summary>
+        public void SendToTarget() => Target?.SendMessage(this);
         public int What { get; set; }
         public Java.Lang.Object Obj { get; set; }
     }

@@ -23,11 +23,10 @@ namespace Android.Runtime
 
     public sealed class JavaField
     {
-        internal JavaField(JavaClass owner, string name, string signature, object initial)
+        internal JavaField(string name, string signature, object initial)
         {
-            Class = owner; Name = name; Signature = signature; Initial = JavaVM.Coerce(signature[0], initial); Id = JavaVM.NewId();
+            Name = name; Signature = signature; Initial = JavaVM.Coerce(signature[0], initial); Id = JavaVM.NewId();
         }
-        public JavaClass Class { get; }
         public string Name { get; }
         public string Signature { get; }
         internal object Initial { get; }
@@ -81,7 +80,7 @@ namespace Android.Runtime
 
         public JavaClass Field(string name, string signature, object initial = null)
         {
-            JavaVM.Index(fields[name] = new JavaField(this, name, signature, initial));
+            JavaVM.Index(fields[name] = new JavaField(name, signature, initial));
             return this;
         }
 
@@ -92,13 +91,6 @@ namespace Android.Runtime
         }
 
         public JavaClass Abstract(string name, string signature) => Method(name, signature, null);
-
-        public bool IsSubclassOf(JavaClass other)
-        {
-            for (var c = this; c != null; c = c.Super)
-                if (c == other) return true;
-            return false;
-        }
 
         /// <summary>The method as this class sees it: its own, else the nearest superclass's.</summary>
         public JavaMethod GetMethod(string name, string signature)

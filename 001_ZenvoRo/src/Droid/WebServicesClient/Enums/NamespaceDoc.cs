@@ -1,0 +1,9 @@
+namespace WebServicesClient.Enums
+{
+    /// <summary>
+    /// Imported by AdapterMenu; none of its types is used yet.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
