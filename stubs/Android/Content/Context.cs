@@ -38,7 +38,11 @@ namespace Android.Content
 
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => Process.Preferences(name);
 
-        public virtual Java.Lang.Object GetSystemService(string name) => Process.SystemService(name, this);
+        public virtual Java.Lang.Object GetSystemService(string name) => Process.SystemService(name, this) ?? name switch
+        {
+            ActivityService => new Android.App.ActivityManager(),
+            _ => null,
+        };
 
         public virtual void StartActivity(Intent intent) => Process.Activities.Start(this, intent, -1, null);
         public virtual void StartActivity(Type type) => StartActivity(new Intent(this, type));
@@ -60,7 +64,12 @@ namespace Android.Content
         public Context BaseContext { get; private set; }
     }
 
-    public partial class ContentResolver : Java.Lang.Object { }
+    public partial class ContentResolver : Java.Lang.Object
+    {
+        /// <summary>The device's providers hold no rows (no contacts, no media): every query gives an empty cursor.</summary>
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+            => new Android.Database.EmptyCursor(projection);
+    }
 
     public partial class ComponentName : Java.Lang.Object
     {
@@ -98,6 +107,7 @@ namespace Android.Content
         public const string ActionCall = "android.intent.action.CALL";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string ActionPick = "android.intent.action.PICK";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
@@ -179,6 +189,8 @@ namespace Android.Content
         void Cancel();
         void Dismiss();
     }
+
+    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
 
     public class DialogClickEventArgs : EventArgs
     {

@@ -8,12 +8,12 @@ namespace Android.Content.PM
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, FullSensor = 10, Locked = 14 }
     public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
     [System.Flags] public enum ConfigChanges { Orientation = 128, ScreenSize = 1024, KeyboardHidden = 32, Keyboard = 16, Locale = 4 }
-    [System.Flags] public enum PackageInfoFlags { Activities = 1, MetaData = 128, Signatures = 64 }
+    [System.Flags] public enum PackageInfoFlags { Activities = 1, MetaData = 128, Signatures = 64, MatchDefaultOnly = 65536 }
 
     public partial class PackageManager : Java.Lang.Object
     {
-        readonly Manifest manifest;
-        internal PackageManager(Manifest manifest) { this.manifest = manifest; }
+        readonly Android.Host.Manifest manifest;
+        internal PackageManager(Android.Host.Manifest manifest) { this.manifest = manifest; }
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             if (packageName != manifest.Package) throw new NameNotFoundException(packageName);

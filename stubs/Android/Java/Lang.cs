@@ -26,6 +26,7 @@ namespace Java.Lang
         protected void SetHandle(IntPtr value, Android.Runtime.JniHandleOwnership transfer)
         {
             handle = value;
+            Android.Runtime.JavaVM.AddPeer(this);
         }
 
         public virtual void Dispose() { Dispose(true); }
@@ -41,7 +42,7 @@ namespace Java.Lang
         public static explicit operator bool(Object value) => value is Boolean b ? b.BooleanValue() : bool.Parse(value.ToString());
     }
 
-    public class Class : Object
+    public partial class Class : Object
     {
         public Type Type { get; }
         Class(Type type) { Type = type; }

@@ -15,7 +15,7 @@ namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
     public enum LayerType { None = 0, Software = 1, Hardware = 2 }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, Mask = 255 }
     [Flags] public enum GravityFlags { NoGravity = 0, Center = 17, CenterHorizontal = 1, CenterVertical = 16, Left = 3, Right = 5, Top = 48, Bottom = 80, Start = 8388611, End = 8388613, FillHorizontal = 7 }
     [Flags] public enum SoftInput { StateAlwaysHidden = 3, StateHidden = 2, StateVisible = 4, StateAlwaysVisible = 5, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48, StateUnspecified = 0, AdjustUnspecified = 0 }
     [Flags] public enum WindowManagerFlags { Fullscreen = 1024, DrawsSystemBarBackgrounds = int.MinValue, TranslucentStatus = 67108864, KeepScreenOn = 128, LayoutNoLimits = 512, Secure = 8192 }
@@ -64,6 +64,7 @@ namespace Android.Views
         public View RootView { get { View v = this; while (v.parent != null) v = v.parent; return v; } }
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
         public virtual Drawable Background { get; set; }
+        public virtual Android.Content.Res.ColorStateList BackgroundTintList { get; set; }
         public virtual float Alpha { get; set; } = 1f;
         public virtual float TranslationX { get; set; }
         public virtual float TranslationY { get; set; }
@@ -110,6 +111,7 @@ namespace Android.Views
         public void SetOnTouchListener(IOnTouchListener listener) => touchListener = listener;
         public void SetOnLongClickListener(IOnLongClickListener listener) { }
         internal bool HasClickHandler => clickHandlers != null || clickListeners.Count > 0;
+        public bool HasOnClickListeners => HasClickHandler;
         internal bool HasTouchHandler => Touch != null || touchListener != null;
 
         public virtual bool PerformClick()
@@ -245,7 +247,10 @@ namespace Android.Views
         public class LayoutChangeEventArgs : EventArgs { }
     }
 
-    public interface IViewParent : IJavaObject { }
+    public interface IViewParent : IJavaObject
+    {
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
+    }
     public interface IWindowToken { }
 
     public partial class ViewGroup : View, IViewParent
@@ -288,6 +293,8 @@ namespace Android.Views
                 foreach (var v in c.Walk()) yield return v;
         }
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
+        public bool DisallowIntercept { get; private set; }
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) { DisallowIntercept = disallowIntercept; parent?.RequestDisallowInterceptTouchEvent(disallowIntercept); }
         public IEnumerable<View> Children => children;
 
         public partial class LayoutParams : Java.Lang.Object
@@ -307,6 +314,8 @@ namespace Android.Views
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
+            public int MarginStart { get => LeftMargin; set => LeftMargin = value; }
+            public int MarginEnd { get => RightMargin; set => RightMargin = value; }
             public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }

@@ -122,4 +122,18 @@ namespace Android.Database
         string GetString(int columnIndex);
         void Close();
     }
+
+    /// <summary>A cursor over no rows, with the columns asked for.</summary>
+    public sealed class EmptyCursor : Java.Lang.Object, ICursor
+    {
+        readonly string[] columns;
+        public EmptyCursor(string[] columns) { this.columns = columns ?? new string[0]; }
+        public int Count => 0;
+        public bool MoveToFirst() => false;
+        public bool MoveToNext() => false;
+        public int GetColumnIndex(string columnName) => System.Array.IndexOf(columns, columnName);
+        /// <summary>There is no row under the cursor: Android throws CursorIndexOutOfBoundsException.</summary>
+        public string GetString(int columnIndex) => throw new Java.Lang.RuntimeException("android.database.CursorIndexOutOfBoundsException: Index -1 requested, with a size of 0");
+        public void Close() { }
+    }
 }

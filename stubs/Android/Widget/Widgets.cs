@@ -112,7 +112,7 @@ namespace Android.Widget
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { Focusable = true; }
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { Focusable = true; }
         public EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public new Editable Text { get => new Editable(base.Text); set => base.Text = value?.ToString(); }
+        public IEditable EditableText => new Editable(Text);
         public void SelectAll() { }
     }
 

@@ -1,4 +1,5 @@
-// Members of the Drawable stand-in that the app calls: tints and bounds are kept as values.
+// Members of the Drawable stand-in that the app calls: tints and bounds are kept as values; the
+// intrinsic size is -1 (no size) unless a drawable has one, as Android's are.
 namespace Android.Graphics.Drawables
 {
     public partial class Drawable
@@ -9,5 +10,7 @@ namespace Android.Graphics.Drawables
         public void ClearColorFilter() => AppColorFilter = null;
         public Drawable Mutate() => this;
         public void SetTint(int tintColor) => AppColorFilter = new PorterDuffColorFilter(new Color(tintColor), PorterDuff.Mode.SrcIn);
+        public virtual int IntrinsicWidth => -1;
+        public virtual int IntrinsicHeight => -1;
     }
 }

@@ -36,8 +36,38 @@ namespace Android.Graphics.Drawables
     /// <summary>A drawable of the app's resources, by its name.</summary>
     public partial class ResourceDrawable : Drawable
     {
+        (int Width, int Height)? size;
         public ResourceDrawable(string name) { Name = name; }
         public string Name { get; }
         public override string ToString() => "@" + Name;
+
+        /// <summary>An image's pixel size scaled from its folder's density to the screen's; -1 for a shape or colour.</summary>
+        public override int IntrinsicWidth => (size ??= Measure()).Width;
+        public override int IntrinsicHeight => (size ??= Measure()).Height;
+
+        (int, int) Measure()
+        {
+            var slash = Name.IndexOf('/');
+            if (slash < 0) return (-1, -1);
+            var type = Name.Substring(0, slash);
+            var file = Name.Substring(slash + 1);
+            var app = Android.Host.AppProcess.Current.AppAssembly;
+            foreach (var res in app.GetManifestResourceNames())
+            {
+                if (!res.StartsWith("res/" + type) || res.EndsWith(".xml")) continue;
+                var parts = res.Split('/');
+                if (parts.Length != 3 || System.IO.Path.GetFileNameWithoutExtension(parts[2]) != file) continue;
+                using var stream = app.GetManifestResourceStream(res);
+                var bitmap = BitmapFactory.DecodeStream(stream);
+                if (bitmap == null) return (-1, -1);
+                var folder = parts[1];
+                float density = folder.Contains("-xxxhdpi") ? 640 : folder.Contains("-xxhdpi") ? 480 : folder.Contains("-xhdpi") ? 320
+                    : folder.Contains("-hdpi") ? 240 : folder.Contains("-ldpi") ? 120 : 160;
+                var screen = (float)Android.Host.AppProcess.Current.Resources.DisplayMetrics.DensityDpi;
+                if (folder.Contains("-nodpi")) screen = density;
+                return ((int)(bitmap.Width * screen / density + 0.5f), (int)(bitmap.Height * screen / density + 0.5f));
+            }
+            return (-1, -1);
+        }
     }
 }

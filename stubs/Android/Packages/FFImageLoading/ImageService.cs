@@ -1,0 +1,52 @@
+// Stand-in for Xamarin.FFImageLoading (FFImageLoading): ImageService.Instance.LoadUrl(url).Into(imageView) shows the URL's image in the view.
+// Nothing is downloaded: the view's Source becomes the URL, as the device's screen lists it; offline the load fails and the view stays empty.
+using System;
+using Android.Host;
+using Android.Widget;
+using FFImageLoading.Work;
+
+namespace FFImageLoading
+{
+    public partial class ImageService
+    {
+        ImageService() { }
+        public static ImageService Instance { get; } = new ImageService();
+
+        public TaskParameter LoadUrl(string url, TimeSpan? cacheDuration = null) => new TaskParameter(url);
+    }
+
+    public static class TaskParameterExtensions
+    {
+        public static IScheduledWork Into(this TaskParameter parameters, ImageView imageView)
+        {
+            var url = parameters.Path;
+            bool web = url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase));
+            if (imageView != null) imageView.Source = !string.IsNullOrEmpty(url) && (!web || AppProcess.Current.Online) ? url : null;
+            return parameters;
+        }
+    }
+}
+
+namespace FFImageLoading.Work
+{
+    public interface IScheduledWork
+    {
+        void Cancel();
+    }
+
+    public partial class TaskParameter : IScheduledWork
+    {
+        internal TaskParameter(string path) { Path = path; }
+        public string Path { get; }
+        public void Cancel() { }
+    }
+}
+
+namespace FFImageLoading.Transformations
+{
+    /// <summary>Crops the image to a circle; nothing is drawn here. The app only imports this namespace.</summary>
+    public partial class CircleTransformation
+    {
+        public CircleTransformation() { }
+    }
+}
