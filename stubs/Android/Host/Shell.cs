@@ -36,6 +36,7 @@ namespace Android.Host
             var process = new AppProcess(app, dataDir, networkBase);
             var shell = new Shell(process);
             shell.Launch();
+            process.Loop.WaitIdle();
             return shell;
         }
 

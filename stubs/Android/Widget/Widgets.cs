@@ -209,8 +209,9 @@ namespace Android.Widget
         public virtual int Progress { get; set; }
         public virtual int Max { get; set; } = 100;
         public virtual bool Indeterminate { get; set; }
-        public Drawable IndeterminateDrawable { get; set; }
-        public Drawable ProgressDrawable { get; set; }
+        // The theme gives every progress bar its drawables.
+        public Drawable IndeterminateDrawable { get; set; } = new ColorDrawable();
+        public Drawable ProgressDrawable { get; set; } = new ColorDrawable();
     }
 
     public partial class FrameLayout : ViewGroup

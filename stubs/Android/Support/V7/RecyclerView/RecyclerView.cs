@@ -1,9 +1,9 @@
 // Stand-in for Xamarin.Android.Support.v7.RecyclerView (Android.Support.V7.Widget): the list, its adapter, holders and layout managers.
 // A layout pass runs on the UI loop after the adapter is set or reports a change, as the next frame
-// would: it creates the holders it lacks, binds the new and changed ones, and keeps their item views
-// as its children in adapter order, so the device shows and taps every item. Holders are kept and
-// reused (a changed item is bound again in the holder it had), as a RecyclerView recycles them.
-// Every item counts as on screen; nothing is drawn.
+// would: it binds the new and changed items in holders taken from its pool of recycled ones (or
+// created), and keeps their item views as its children in adapter order, so the device shows and
+// taps every item. Holders are recycled as a RecyclerView with its default item animator recycles
+// them (see LayoutItems). Every item counts as on screen; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +22,10 @@ namespace Android.Support.V7.Widget
         Adapter adapter;
         LayoutManager layout;
         List<ViewHolder> holders = new List<ViewHolder>();   // by adapter position; null = still to be created
-        readonly HashSet<ViewHolder> stale = new HashSet<ViewHolder>();
+        readonly HashSet<ViewHolder> changed = new HashSet<ViewHolder>();
+        readonly List<ViewHolder> leaving = new List<ViewHolder>();
+        readonly Dictionary<int, List<ViewHolder>> pool = new Dictionary<int, List<ViewHolder>>();
+        const int PoolSize = 5;
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
         bool dataSetChanged, layoutPending, inLayout;
         int shownFirst = NoPosition, shownLast = NoPosition;
@@ -39,7 +42,9 @@ namespace Android.Support.V7.Widget
             adapter?.Views.Remove(this);
             foreach (var h in holders) h?.Release();
             holders = new List<ViewHolder>();
-            stale.Clear();
+            changed.Clear();
+            leaving.Clear();
+            pool.Clear();
             base.RemoveAllViews();
             adapter = value;
             adapter?.Views.Add(this);
@@ -94,7 +99,7 @@ namespace Android.Support.V7.Widget
         {
             AssertNotInLayout();
             for (int i = start; i < start + count && i < holders.Count; i++)
-                if (i >= 0 && holders[i] != null) stale.Add(holders[i]);
+                if (i >= 0 && holders[i] != null) changed.Add(holders[i]);
             ScheduleLayout();
         }
 
@@ -118,7 +123,8 @@ namespace Android.Support.V7.Widget
                 if (start < 0 || start + count > holders.Count) dataSetChanged = true;
                 else
                 {
-                    foreach (var h in holders.GetRange(start, count)) h?.Release();
+                    foreach (var h in holders.GetRange(start, count))
+                        if (h != null) { h.Release(); changed.Remove(h); leaving.Add(h); }
                     holders.RemoveRange(start, count);
                     Renumber();
                 }
@@ -134,6 +140,40 @@ namespace Android.Support.V7.Widget
 
         internal bool PositionsInvalid => dataSetChanged;
 
+        // ---------- the recycled holders: up to five of each view type, the last one in is the first out
+
+        void Recycle(ViewHolder holder)
+        {
+            holder.Release();
+            if (!pool.TryGetValue(holder.viewType, out var heap)) pool[holder.viewType] = heap = new List<ViewHolder>();
+            if (heap.Count < PoolSize && !heap.Contains(holder)) heap.Add(holder);
+        }
+
+        ViewHolder Obtain(int viewType, int position)
+        {
+            ViewHolder holder;
+            if (pool.TryGetValue(viewType, out var heap) && heap.Count > 0)
+            {
+                holder = heap[heap.Count - 1];
+                heap.RemoveAt(heap.Count - 1);
+                holder.owner = this;
+            }
+            else holder = Create(viewType);
+            holder.position = position;
+            return holder;
+        }
+
+        ViewHolder Create(int viewType)
+        {
+            var holder = adapter.OnCreateViewHolder(this, viewType)
+                ?? throw new Java.Lang.Exception("java.lang.NullPointerException: Attempt to read from field 'android.view.View android.support.v7.widget.RecyclerView$ViewHolder.itemView' on a null object reference");
+            if (holder.ItemView.Parent != null)
+                throw new Java.Lang.Exception("java.lang.IllegalStateException: ViewHolder views must not be attached when created. Ensure that you are not passing 'true' to the attachToRoot parameter of LayoutInflater.inflate(..., boolean attachToRoot)");
+            holder.owner = this;
+            holder.viewType = viewType;
+            return holder;
+        }
+
         // ---------- the layout pass
 
         internal void ScheduleLayout()
@@ -143,6 +183,12 @@ namespace Android.Support.V7.Widget
             AppProcess.Current.Loop.Post(LayoutItems, 0, this);
         }
 
+        /// <summary>
+        /// Gives every position a bound holder. After a data-set change every holder goes to the pool
+        /// and each position takes one back; a changed item is bound in another holder (the old one
+        /// goes to the pool once its change animation ends); an inserted item takes a pooled or new
+        /// holder; a removed item's holder goes to the pool.
+        /// </summary>
         void LayoutItems()
         {
             layoutPending = false;
@@ -157,43 +203,24 @@ namespace Android.Support.V7.Widget
             {
                 int count = adapter.ItemCount;
                 if (!dataSetChanged && holders.Count != count) dataSetChanged = true;
-                var fresh = new HashSet<ViewHolder>();
                 if (dataSetChanged)
                 {
-                    // Every item is bound again; a holder of the same view type is reused, its old one first.
-                    var pool = holders.Where(h => h != null).ToList();
-                    var next = new List<ViewHolder>(count);
-                    for (int i = 0; i < count; i++)
-                    {
-                        int type = adapter.GetItemViewType(i);
-                        var h = i < holders.Count && holders[i] != null && holders[i].ItemViewType == type && pool.Contains(holders[i])
-                            ? holders[i]
-                            : pool.FirstOrDefault(x => x.ItemViewType == type);
-                        if (h != null) { pool.Remove(h); stale.Add(h); }
-                        next.Add(h);
-                    }
-                    foreach (var h in pool) h.Release();
-                    holders = next;
+                    for (int i = holders.Count - 1; i >= 0; i--)
+                        if (holders[i] != null) Recycle(holders[i]);
+                    holders = Enumerable.Repeat<ViewHolder>(null, count).ToList();
+                    changed.Clear();
                     dataSetChanged = false;
-                    Renumber();
                 }
                 for (int i = 0; i < holders.Count; i++)
                 {
-                    var h = holders[i];
-                    if (h == null)
-                    {
-                        h = holders[i] = Create(adapter.GetItemViewType(i));
-                        h.position = i;
-                        fresh.Add(h);
-                    }
-                    if (fresh.Contains(h) || stale.Contains(h))
-                    {
-                        h.layoutPosition = i;
-                        adapter.OnBindViewHolder(h, i);
-                    }
-                    h.layoutPosition = i;
+                    var old = holders[i];
+                    if (old != null && !changed.Contains(old)) { old.layoutPosition = i; continue; }
+                    var holder = holders[i] = Obtain(adapter.GetItemViewType(i), i);
+                    holder.layoutPosition = i;
+                    adapter.OnBindViewHolder(holder, i);
+                    if (old != null) leaving.Add(old);
                 }
-                stale.Clear();
+                changed.Clear();
                 base.RemoveAllViews();
                 foreach (var h in holders)
                 {
@@ -201,6 +228,8 @@ namespace Android.Support.V7.Widget
                         throw new Java.Lang.Exception("java.lang.IllegalStateException: The specified child already has a parent. You must call removeView() on the child's parent first.");
                     base.AddView(h.ItemView);
                 }
+                foreach (var h in leaving) Recycle(h);
+                leaving.Clear();
                 layout.Laid(count);
             }
             finally { inLayout = false; }
@@ -213,17 +242,6 @@ namespace Android.Support.V7.Widget
                 shownLast = last;
                 foreach (var l in scrollListeners.ToList()) l.OnScrolled(this, 0, 0);
             }
-        }
-
-        ViewHolder Create(int viewType)
-        {
-            var holder = adapter.OnCreateViewHolder(this, viewType)
-                ?? throw new Java.Lang.Exception("java.lang.NullPointerException: Attempt to read from field 'android.view.View android.support.v7.widget.RecyclerView$ViewHolder.itemView' on a null object reference");
-            if (holder.ItemView.Parent != null)
-                throw new Java.Lang.Exception("java.lang.IllegalStateException: ViewHolder views must not be attached when created. Ensure that you are not passing 'true' to the attachToRoot parameter of LayoutInflater.inflate(..., boolean attachToRoot)");
-            holder.owner = this;
-            holder.viewType = viewType;
-            return holder;
         }
 
         // ---------- nested types
