@@ -39,13 +39,13 @@ namespace ZenvoRo.Device
             }
         }
 
-        void Launch()
+        void Launch(string link = null)
         {
             var context = new AppProcessContext(Path.GetDirectoryName(appPath));
             var app = context.LoadFromAssemblyPath(appPath);
             var stub = context.LoadFromAssemblyName(new AssemblyName("Mono.Android"));
             var shellType = stub.GetType("Android.Host.Shell", true);
-            shell = shellType.GetMethod("Boot").Invoke(null, new object[] { app, DataDir, Network });
+            shell = shellType.GetMethod("Boot").Invoke(null, new object[] { app, DataDir, Network, link });
             execute = shellType.GetMethod("Execute");
         }
 
@@ -57,6 +57,8 @@ namespace ZenvoRo.Device
                 case "restart": Stop(); Launch(); return "restarted";
                 case "quit": Stop(); return "bye";
             }
+            // "restart <uri>": the app is not running and a link starts it (a cold start).
+            if (line.Trim().StartsWith("restart ")) { Stop(); Launch(line.Trim().Substring(8).Trim()); return "restarted"; }
             if (shell == null) return "the device is off";
             return (string)execute.Invoke(shell, new object[] { line });
         }

@@ -174,7 +174,7 @@ namespace ZenvoRo.Droid
                 {
                     Forgetscreen.Visibility = ViewStates.Gone;
                     ForgetSucess.Visibility = ViewStates.Visible;
-					// The built-in English sentence stays unless a localized template exists; that
+					// The built-in English sentence stays only if the template is empty; the
 					// template takes the entered address as its first argument.
 					Sucesscontent.Text = "We've sent a reset link to " + EditEmailid.Text;
                     if(!string.IsNullOrEmpty(Language.sent_reset_link_to_mail))
@@ -193,7 +193,7 @@ namespace ZenvoRo.Droid
                 }
                 else
                 {
-					Alertpopup(Language.try_again, Language.reset_please_check_your_email_address_you_must_have_account, null);
+					Alertpopup(Language.try_again, string.Format(Language.reset_please_check_your_email_address_you_must_have_account, AppDetail.Instance.Name), null);
                 }
             }
         }

@@ -1,6 +1,9 @@
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
+using Android.Graphics;
 using Android.OS;
+using Android.Widget;
 using ZenvoRo.Shared;
 
 namespace ZenvoRo.Droid
@@ -12,10 +15,59 @@ namespace ZenvoRo.Droid
     [Activity(Label = "ZenvoRo", ScreenOrientation = ScreenOrientation.Portrait)]
     public class Getstarted : MOActivity
     {
+        TextView title, message;
+        Button getStarted;
+
         protected override void OnCreate(Bundle savedInstanceState)
         {
             TAG = StringConstant.GetStarted;
             base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.Getstarted);
+            // Stays set until the button is tapped, so a restart reopens this step.
+            SetGetStartedPageLoaded(true);
+
+            title = FindViewById<TextView>(Resource.Id.getstarted_title);
+            title.SetTypeface(AppFont.GetText(this), TypefaceStyle.Bold);
+            message = FindViewById<TextView>(Resource.Id.getstarted_msg);
+            message.SetTypeface(AppFont.GetText(this), TypefaceStyle.Normal);
+            getStarted = FindViewById<Button>(Resource.Id.getstarted_button);
+            getStarted.SetTypeface(AppFont.GetButton(this), TypefaceStyle.Bold);
+            getStarted.Background.SetColorFilter(Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
+            getStarted.Click += (o, e) => NextStep();
+        }
+
+        protected override void UpdateLanguage(LocalizationData lang)
+        {
+            title.Text = string.Format(lang.getstarted_welcome_title, AppDetail.Instance.Name);
+            message.Text = lang.getstarted_msg;
+            getStarted.Text = lang.getstarted;
+        }
+
+        /// <summary>
+        /// The next onboarding step, in the order MainActivity resumes them: the business choice
+        /// when there is more than one, then social accounts when none is linked, then home.
+        /// </summary>
+        void NextStep()
+        {
+            SetGetStartedPageLoaded(false);
+            Intent intent;
+            if (Customer.LoggedInCustomer.projects.Count > 1)
+            {
+                intent = new Intent(this, typeof(Bizoption));
+                intent.PutExtra("GetStarted", true);
+            }
+            else if (Intent.GetStringExtra("IsSocialConnected") == "0")
+            {
+                intent = new Intent(this, typeof(SocialList));
+                intent.PutExtra("GetAccess", "fromGetstarted");
+            }
+            else
+            {
+                intent = VersionProvider.GetHomeIntent(this);
+            }
+            StartActivity(intent);
+            Finish();
+            OverridePendingTransition(Resource.Animation.push_left_in, Resource.Animation.push_left_out);
         }
     }
 }

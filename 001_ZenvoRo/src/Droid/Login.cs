@@ -203,7 +203,7 @@ namespace ZenvoRo.Droid
                 {
                     checkedtext.Text = lang.remember_me;
                 }
-                if (!string.IsNullOrEmpty(lang.log_in))
+                if (!string.IsNullOrEmpty(lang.log_in) && !emailAuth)
                 {
                     ButtonLogin.Text = lang.log_in;
                 }

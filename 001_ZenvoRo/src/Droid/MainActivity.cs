@@ -140,11 +140,11 @@ namespace ZenvoRo.Droid
                             Finish();
                         }
                     }
+                    // The link is routed; StartMethod must not route it a second time.
+                    return;
                 }
 
             }
-            // This code still runs after Finish() above, because Finish does not stop OnCreate.
-            // The views must exist because StartMethod may still use them.
             animLayout = FindViewById<RelativeLayout>(Resource.Id.animlayout);
             animLayout.SetBackgroundColor(Color.ParseColor(AppDetail.Instance.HexColor1));
             fetchText = FindViewById<TextView>(Resource.Id.fetchtext);

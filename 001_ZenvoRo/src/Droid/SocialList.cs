@@ -118,7 +118,7 @@ namespace ZenvoRo.Droid
                 signout.Text = Language.log_out;
             }
 
-            if (!string.IsNullOrEmpty(lang.done))
+            if (!string.IsNullOrEmpty(lang.done) && navFrom != "fromGetstarted")
             {
                 doneButton.Text = Language.done;
             }

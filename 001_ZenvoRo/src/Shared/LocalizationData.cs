@@ -86,7 +86,7 @@ namespace ZenvoRo.Shared
         public string getstarted_welcome_title { get; set; } = "Welcome to the {0} app!";
         public string getstarted_msg { get; set; } = "All the tools you need to get ahead online – in the palm of your hand.";
 
-        public string sent_reset_link_to_mail { get; set; } = "We've sent a reset link to email.";
+        public string sent_reset_link_to_mail { get; set; } = "We've sent a reset link to {0}.";
         public string we_send_login_link_to { get; set; } = "We sent a login link to {0}";
         public string select_your_business { get; set; } = "Select Your Business";
         public string subscription_status_active { get; set; } = "Subscription status : Active";

@@ -31,11 +31,11 @@ namespace Android.Host
         readonly AppProcess process;
         public Shell(AppProcess process) { this.process = process; }
 
-        public static Shell Boot(System.Reflection.Assembly app, string dataDir, string networkBase)
+        public static Shell Boot(System.Reflection.Assembly app, string dataDir, string networkBase, string link = null)
         {
             var process = new AppProcess(app, dataDir, networkBase);
             var shell = new Shell(process);
-            shell.Launch();
+            if (link == null) shell.Launch(); else process.Loop.Invoke(() => shell.Link(link));
             process.Loop.WaitIdle();
             return shell;
         }
@@ -95,6 +95,7 @@ namespace Android.Host
             var stack = process.Activities.Stack.Where(r => r.State != ActivityState.Destroyed).ToList();
             var top = process.Activities.Top;
             sb.AppendLine("activity: " + (top == null ? "(none: home screen)" : top.GetType().Name));
+            if (top?.Intent != null && top.Intent.AllExtras.Any()) sb.AppendLine("started with: " + Describe.Intent(top.Intent));
             if (stack.Count > 1) sb.AppendLine("stack: " + string.Join(" > ", stack.Select(r => r.Activity.GetType().Name)));
             lock (process.Permissions.Pending)
                 foreach (var p in process.Permissions.Pending)
@@ -135,6 +136,8 @@ namespace Android.Host
             }
             if (v is CompoundButton cb) line.Append(cb.Checked ? " [x]" : " [ ]");
             if (v is ImageView iv && iv.Source != null) line.Append(" src=").Append(iv.Source);
+            if (v.Background?.AppColorFilter != null) line.Append(' ').Append(v.Background.AppColorFilter);
+            if (v.Background is global::Android.Graphics.Drawables.GradientDrawable gd) line.Append(' ').Append(gd);
             if (!v.Enabled) line.Append(" (disabled)");
             var extra = v.DeviceDescription();
             if (extra != null) line.Append(' ').Append(extra);
@@ -157,7 +160,7 @@ namespace Android.Host
         {
             var views = Roots().SelectMany(r => r.Walk()).Where(v => v.IsShown).ToList();
             return views.FirstOrDefault(v => process.ResourceTable.IdName(v.Id) == what)
-                ?? views.FirstOrDefault(v => v is TextView t && t.Text.Trim() == what)
+                ?? views.Where(v => v is TextView t && t.Text.Trim() == what).OrderBy(v => v.HasClickHandler ? 0 : 1).FirstOrDefault()
                 ?? views.FirstOrDefault(v => v is TextView t && string.IsNullOrEmpty(t.Text) && t.Hint == what)
                 ?? views.FirstOrDefault(v => v.ContentDescription == what)
                 ?? throw new InvalidOperationException("nothing on the screen is called " + what);
@@ -278,7 +281,7 @@ namespace Android.Host
         static bool Is(Type t, string name) { for (; t != null; t = t.BaseType) if (t.FullName == name) return true; return false; }
         static object Call(object target, string method, params object[] args)
         {
-            try { return target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray())?.Invoke(target, args) ?? target.GetType().GetMethod(method).Invoke(target, args); }
+            try { return (target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray()) ?? target.GetType().GetMethod(method)).Invoke(target, args); }
             catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 

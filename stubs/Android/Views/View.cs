@@ -178,7 +178,7 @@ namespace Android.Views
         internal virtual IEnumerable<View> Walk() { yield return this; }
 
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
-        public virtual void SetBackgroundResource(int resid) => Background = Context.Resources.GetDrawable(resid);
+        public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Context.Resources.GetDrawable(resid);
         public virtual void SetBackgroundDrawable(Drawable d) => Background = d;
         public virtual void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public virtual void SetLayerType(LayerType layerType, Paint paint) { }

@@ -30,6 +30,7 @@ namespace Android.Graphics.Drawables
         public void SetStroke(int width, Color color) { }
         public void SetShape(ShapeType shape) { }
         public enum Orientation { TopBottom, TrBl, RightLeft, BrTl, BottomTop, BlTr, LeftRight, TlBr }
+        public override string ToString() => "gradient " + string.Join("..", System.Array.ConvertAll(Colors ?? new int[0], c => new Color(c).ToString()));
     }
     public enum ShapeType { Rectangle = 0, Oval = 1 }
 

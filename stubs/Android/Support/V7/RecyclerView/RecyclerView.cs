@@ -3,7 +3,7 @@
 // would: it binds the new and changed items in holders taken from its pool of recycled ones (or
 // created), and keeps their item views as its children in adapter order, so the device shows and
 // taps every item. Holders are recycled as a RecyclerView with its default item animator recycles
-// them (see LayoutItems). Every item counts as on screen; nothing is drawn.
+// them (see LayoutItems). Scroll listeners see a screen of five items; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -315,9 +315,10 @@ namespace Android.Support.V7.Widget
                 if (ScrolledTo >= count) ScrolledTo = count - 1;
             }
 
-            // Every laid-out item is on screen.
-            internal int FindFirstVisible() => ChildCount > 0 ? 0 : NoPosition;
-            internal int FindLastVisible() => ChildCount > 0 ? ChildCount - 1 : NoPosition;
+            // The screen shows ScreenItems items from the one scrolled to (the last ones at the end of the list).
+            internal const int ScreenItems = 5;
+            internal int FindFirstVisible() => ChildCount > 0 ? Math.Max(0, Math.Min(ScrolledTo, ChildCount - ScreenItems)) : NoPosition;
+            internal int FindLastVisible() => ChildCount > 0 ? Math.Min(ChildCount, FindFirstVisible() + ScreenItems) - 1 : NoPosition;
         }
 
         public abstract partial class OnScrollListener : Java.Lang.Object
@@ -332,7 +333,7 @@ namespace Android.Support.V7.Widget
     {
         public LinearLayoutManager(Context context) { }
 
-        // For scroll listeners: every laid-out item is on screen.
+        // For scroll listeners: the items on screen (see ScreenItems).
         public virtual int FindFirstVisibleItemPosition() => FindFirstVisible();
         public virtual int FindFirstCompletelyVisibleItemPosition() => FindFirstVisible();
         public virtual int FindLastVisibleItemPosition() => FindLastVisible();

@@ -1,0 +1,80 @@
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ZenvoRo.Tests
+{
+    public class MenuTests
+    {
+        // Signs in, then opens Home with the session in memory (the onboarding steps belong to another job).
+        internal static string Home(Phone phone, string email = "ana@zenvoro.example") =>
+            phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin", "start Home");
+
+        [Fact]
+        public async Task Menu_opens_with_the_user_and_business_and_closes()
+        {
+            await using var phone = await Phone.Start();
+            Assert.DoesNotContain("#left_drawer", Home(phone));
+            var menu = phone.Do("tap menuButton");
+            Assert.Contains("\"Welcome Ana Moreno!\"", menu);
+            Assert.Contains("#menu_bizname \"Ana's Bakery\"", menu);
+            Assert.Contains("#menu_location \"Springfield, IL\"", menu);
+            Assert.Contains("#manageProject_text", menu);
+            Assert.DoesNotContain("#help_text", menu);
+            Assert.DoesNotContain("#left_drawer", phone.Do("tap Closemenu"));
+        }
+
+        [Fact]
+        public async Task Entries_open_their_pages()
+        {
+            await using var phone = await Phone.Start();
+            Home(phone);
+            Assert.Contains("page=http://create.vendor-portal.example/316039/faq-m-7", phone.Do("tap menuButton", "tap faq_text"));
+            Assert.Contains("activity: Home", phone.Do("tap CloseWebView_action"));
+            Assert.Contains("page=https://www.zenvoro.example/terms", phone.Do("tap menuButton", "tap terms_text"));
+            Assert.Contains("activity: Home", phone.Do("tap iv_back"));
+            var notes = phone.Do("tap menuButton", "tap notification_text");
+            Assert.Contains("activity: NavTabWebviewActivity", notes);
+            Assert.Contains("/notifications", notes);
+            Assert.Contains("activity: Bizoption", phone.Do("back", "tap menuButton", "tap manageProject_text"));
+            Assert.Contains("dat=anasbakery.example", phone.Do("back", "tap menuButton", "tap profile_icon"));
+        }
+
+        [Fact]
+        public async Task Privacy_page_hands_its_mail_link_to_the_mail_app_and_loads_other_links_in_place()
+        {
+            await using var phone = await Phone.Start();
+            Home(phone);
+            Assert.Contains("page=https://www.zenvoro.example/privacy", phone.Do("tap menuButton", "tap privacy_text"));
+            var screen = phone.Do("web mailto:legal@sample-review.example", "web https://www.zenvoro.example/cookies");
+            Assert.Contains("opened outside the app: Intent { act=android.intent.action.VIEW dat=mailto:legal@sample-vendor.example?subject=PrivacyPolicy }", screen);
+            Assert.Contains("page=https://www.zenvoro.example/cookies", screen);
+            Assert.DoesNotContain("dialog:", screen);
+        }
+
+        [Fact]
+        public async Task Log_out_asks_first_then_clears_the_session_and_the_token_user()
+        {
+            await using var phone = await Phone.Start();
+            phone.Do("token tok-out");
+            Home(phone);
+            var ask = phone.Do("tap menuButton", "tap signout_text");
+            Assert.Contains("Are you sure you want to log out?", ask);
+            Assert.Contains("activity: Home", phone.Do("tap Cancel"));
+            Assert.Contains("#menu_welcome", phone.Do("tap menuButton"));
+            Assert.Contains("activity: Login", phone.Do("tap signout_text", "tap Log Out"));
+            Assert.Equal(System.Guid.Empty.ToString(), phone.Backend.Data.DeviceTokens["tok-out"].LoggedInUserID);
+            var after = phone.Do("restart");
+            Assert.Contains("activity: Login", after);
+            Assert.Contains("hint=\"Email\"", after);
+        }
+
+        [Fact]
+        public async Task Sign_out_button_leaves_at_once_and_one_project_hides_manage_projects()
+        {
+            await using var phone = await Phone.Start();
+            Home(phone, "solo@zenvoro.example");
+            Assert.DoesNotContain("#manageProject_text", phone.Do("tap menuButton"));
+            Assert.Contains("activity: Login", phone.Do("tap signout"));
+        }
+    }
+}
