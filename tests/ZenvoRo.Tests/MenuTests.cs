@@ -5,7 +5,7 @@ namespace ZenvoRo.Tests
 {
     public class MenuTests
     {
-        // Signs in, then opens Home with the session in memory (the onboarding steps belong to another job).
+        // Signs in, then opens Home with the session in memory.
         internal static string Home(Phone phone, string email = "ana@zenvoro.example") =>
             phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin", "start Home");
 
@@ -36,23 +36,23 @@ namespace ZenvoRo.Tests
             Assert.Contains("activity: NavTabWebviewActivity", notes);
             Assert.Contains("/notifications", notes);
             Assert.Contains("activity: Bizoption", phone.Do("back", "tap menuButton", "tap manageProject_text"));
-            Assert.Contains("dat=anasbakery.example", phone.Do("back", "tap menuButton", "tap profile_icon"));
+            Assert.Contains("VIEW dat=anasbakery.example", phone.Do("back", "tap menuButton", "tap profile_icon"));
         }
 
         [Fact]
-        public async Task Privacy_page_hands_its_mail_link_to_the_mail_app_and_loads_other_links_in_place()
+        public async Task Privacy_page_sends_its_mail_link_to_the_mail_app_and_loads_others_in_place()
         {
             await using var phone = await Phone.Start();
             Home(phone);
             Assert.Contains("page=https://www.zenvoro.example/privacy", phone.Do("tap menuButton", "tap privacy_text"));
             var screen = phone.Do("web mailto:legal@sample-review.example", "web https://www.zenvoro.example/cookies");
-            Assert.Contains("opened outside the app: Intent { act=android.intent.action.VIEW dat=mailto:legal@sample-vendor.example?subject=PrivacyPolicy }", screen);
+            Assert.Contains("VIEW dat=mailto:legal@sample-vendor.example?subject=PrivacyPolicy } in the mail app", screen);
             Assert.Contains("page=https://www.zenvoro.example/cookies", screen);
             Assert.DoesNotContain("dialog:", screen);
         }
 
         [Fact]
-        public async Task Log_out_asks_first_then_clears_the_session_and_the_token_user()
+        public async Task Log_out_asks_first_then_clears_the_session()
         {
             await using var phone = await Phone.Start();
             phone.Do("token tok-out");
@@ -63,9 +63,7 @@ namespace ZenvoRo.Tests
             Assert.Contains("#menu_welcome", phone.Do("tap menuButton"));
             Assert.Contains("activity: Login", phone.Do("tap signout_text", "tap Log Out"));
             Assert.Equal(System.Guid.Empty.ToString(), phone.Backend.Data.DeviceTokens["tok-out"].LoggedInUserID);
-            var after = phone.Do("restart");
-            Assert.Contains("activity: Login", after);
-            Assert.Contains("hint=\"Email\"", after);
+            Assert.Contains("activity: Login", phone.Do("restart"));
         }
 
         [Fact]

@@ -30,14 +30,14 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
-        public async Task Tapping_a_push_with_a_link_opens_the_browser_and_signed_out_the_sign_in()
+        public async Task Tapping_a_push_link_opens_the_browser_and_signed_out_the_sign_in()
         {
             await using var phone = await Phone.Start();
             var signedOut = phone.Do("allow", "push title=T body=B badge=1 icon= img_url= navigate_to=competitiontracker", "notification 1");
             Assert.Contains("activity: Login", signedOut);
             MenuTests.Home(phone);
             var screen = phone.Do("push title=T body=B badge=1 icon= img_url= navigate_to=https://offers.example/spring", "notification 1");
-            Assert.Contains("opened outside the app: Intent { act=android.intent.action.VIEW dat=https://offers.example/spring }", screen);
+            Assert.Contains("VIEW dat=https://offers.example/spring } in the browser", screen);
         }
 
         [Fact]

@@ -109,7 +109,7 @@ namespace Android.Host
                     sb.AppendLine("notification " + n++ + ": " + note.Title + " | " + note.Text + (note.Number > 0 ? " | badge " + note.Number : "") + (note.LargeIcon != null ? " | icon" : "") + (note.BigPicture != null ? " | picture" : "") + " | channel " + note.ChannelId);
             }
             lock (process.ExternalIntents)
-                foreach (var i in process.ExternalIntents) sb.AppendLine("opened outside the app: " + Describe.Intent(i));
+                foreach (var i in process.ExternalIntents) sb.AppendLine("opened outside the app: " + Describe.Intent(i) + " in " + App(i));
             if (top != null)
             {
                 foreach (var d in top.Dialogs.Where(d => d.IsShowing))
@@ -122,6 +122,15 @@ namespace Android.Host
             }
             return sb.ToString().TrimEnd();
         }
+
+        /// <summary>Which of the system's apps takes a view intent, by the scheme of its data.</summary>
+        static string App(Intent i) => (i.Data?.Scheme?.ToLowerInvariant()) switch
+        {
+            "http" or "https" => "the browser",
+            "mailto" => "the mail app",
+            "market" => "the market app",
+            _ => "no app (nothing handles it)",
+        };
 
         void Tree(StringBuilder sb, View v, int depth)
         {
