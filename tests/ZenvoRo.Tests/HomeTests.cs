@@ -21,7 +21,7 @@ namespace ZenvoRo.Tests
             Assert.Contains("#tileimg src=https://cdn.zenvoro.example/tiles/reviews.png", home);
             Assert.Contains("#count_text \"Get 5 Star Reviews\"", home);
             Assert.Contains("#count_text \"Order Supplies\"", home);
-            Assert.Single(home.Split('\n').Where(l => l.Contains("#ManagePlus")));
+            Assert.Single(home.Split('\n'), l => l.Contains("#ManagePlus"));
         }
 
         [Fact]

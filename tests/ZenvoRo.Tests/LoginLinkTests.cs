@@ -64,13 +64,11 @@ namespace ZenvoRo.Tests
         public async Task A_made_up_or_spent_link_shows_Invalid_Login_Link_and_incompatible_device_opens_sign_in()
         {
             await using var phone = await LinkPartnerPhone();
-            var screen = phone.Do("link https://my.app-host.example/idtoken/lt000made000up");
+            RequestLink(phone, "solo@zenvoro.example");
+            phone.Backend.Data.LoginLinks.Single().UsedUtc = DateTime.UtcNow;
+            var screen = phone.Do("link " + phone.Backend.Data.LoginLinks.Single().Link);
             Assert.Contains("Invalid Login Link", screen);
-
-            var link = RequestLink(phone, "solo@zenvoro.example");
-            phone.Do("link " + link);
-            phone.Do("restart");
-            Assert.Contains("Invalid Login Link", phone.Do("restart " + link.Replace("my.app-host", "my.qa.sample-host")));
+            Assert.Contains("Invalid Login Link", phone.Do("restart https://my.qa.sample-host.example/idtoken/lt000made000up"));
 
             screen = phone.Do("restart https://my.app-host.example/incompatible-device");
             Assert.Contains("activity: Login", screen);
@@ -81,21 +79,22 @@ namespace ZenvoRo.Tests
         public async Task A_link_while_signed_in_asks_to_log_out_and_then_signs_in_with_it()
         {
             await using var phone = await LinkPartnerPhone();
-            phone.Do("link " + RequestLink(phone, "solo@zenvoro.example"));
-            phone.Do("tap getstarted_button");
             var link = RequestLink(phone, "ana@zenvoro.example");
+            phone.Do("tap btn_login");
+            phone.Do("link " + RequestLink(phone, "solo@zenvoro.example"), "tap getstarted_button");
 
             var screen = phone.Do("link " + link);
             Assert.Contains("Already Logged In", screen);
             Assert.Contains("You're already logged in. Do you want to log out of the current account?", screen);
             screen = phone.Do("tap Cancel");
             Assert.DoesNotContain("dialog:", screen);
-            Assert.Null(phone.Backend.Data.LoginLinks.Last().UsedUtc);
+            Assert.Contains("activity: SocialList", screen);
+            Assert.Null(phone.Backend.Data.LoginLinks.First().UsedUtc);
 
             phone.Do("link " + link);
             screen = phone.Do("tap Log Out");
             Assert.Contains("activity: Getstarted", screen);
-            Assert.NotNull(phone.Backend.Data.LoginLinks.Last().UsedUtc);
+            Assert.NotNull(phone.Backend.Data.LoginLinks.First().UsedUtc);
         }
 
         [Fact]

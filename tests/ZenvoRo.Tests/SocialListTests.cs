@@ -11,11 +11,11 @@ namespace ZenvoRo.Tests
     {
         static readonly Guid AnaBakery = Guid.Parse("9a000000-0000-4000-8000-000000000001");
 
-        static string Open(Phone phone, string email = "ana@zenvoro.example", string from = "social") =>
+        internal static string Open(Phone phone, string email = "ana@zenvoro.example", string from = "social") =>
             phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin", "start SocialList GetAccess=" + from);
 
         /// <summary>The person signs in on the provider's page the WebView shows; the page then goes where the provider sends it.</summary>
-        static async Task<string> SignInOnProvider(Phone phone, string screen)
+        internal static async Task<string> SignInOnProvider(Phone phone, string screen)
         {
             var page = new Uri(Regex.Match(screen, @"page=(\S+)").Groups[1].Value);
             using var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });

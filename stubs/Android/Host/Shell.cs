@@ -259,7 +259,7 @@ namespace Android.Host
         {
             var web = Roots().SelectMany(r => r.Walk()).LastOrDefault(w => w.IsShown && Is(w.GetType(), "Android.Webkit.WebView"))
                 ?? throw new InvalidOperationException("no web page is showing");
-            Call(web, "Navigate", url);
+            if (url.StartsWith("new ")) Call(web, "OpenWindow", url.Substring(4).Trim()); else Call(web, "Navigate", url);
             return "navigated";
         }
 

@@ -17,6 +17,7 @@ namespace Android.Host
         readonly Stopwatch clock = Stopwatch.StartNew();
         long seq;
         int operations;   // outstanding async void methods and network requests
+        long lastCompleted = -1000;   // a finished request's continuation reaches the loop a moment later
         bool running;     // an item is being run now
         bool stopped;
 
@@ -56,7 +57,7 @@ namespace Android.Host
         }
         public override SynchronizationContext CreateCopy() => this;
         public override void OperationStarted() { lock (gate) operations++; }
-        public override void OperationCompleted() { lock (gate) { operations--; Monitor.PulseAll(gate); } }
+        public override void OperationCompleted() { lock (gate) { operations--; lastCompleted = Now; Monitor.PulseAll(gate); } }
 
         /// <summary>Runs the action on the UI thread and waits for it.</summary>
         public T Invoke<T>(Func<T> func)
@@ -82,7 +83,7 @@ namespace Android.Host
                 while (true)
                 {
                     var now = Now;
-                    bool busy = running || operations > 0;
+                    bool busy = running || operations > 0 || now - lastCompleted < 50;
                     foreach (var i in items)
                         if (i.Due <= now + horizonMillis) { busy = true; break; }
                     if (!busy) return true;

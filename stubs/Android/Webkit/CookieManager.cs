@@ -71,21 +71,32 @@ namespace Android.Webkit
         /// <summary>The cookies a request to url would carry, "a=1; b=2", or null when there are none.</summary>
         public virtual string GetCookie(string url)
         {
+            var matching = Matching(url)?.Select(c => c.Name + "=" + c.Value).ToList();
+            return matching == null || matching.Count == 0 ? null : string.Join("; ", matching);
+        }
+
+        /// <summary>For the device's screen: the cookies a request to url would carry, with the domain each is set for.</summary>
+        internal string Describe(string url)
+        {
+            var matching = Matching(url)?.Select(c => c.Name + "=" + c.Value + " (" + (c.HostOnly ? "" : ".") + c.Domain + ")").ToList();
+            return matching == null || matching.Count == 0 ? null : string.Join("; ", matching);
+        }
+
+        List<Cookie> Matching(string url)
+        {
             var target = Parse(url);
             if (target == null) return null;
             var now = DateTime.UtcNow;
             lock (cookies)
             {
-                var matching = cookies
+                return cookies
                     .Where(c => c.Expires == null || c.Expires > now)
                     .Where(c => c.HostOnly ? target.Host.Equals(c.Domain, StringComparison.OrdinalIgnoreCase)
                                            : target.Host.Equals(c.Domain, StringComparison.OrdinalIgnoreCase) || target.Host.EndsWith("." + c.Domain, StringComparison.OrdinalIgnoreCase))
                     .Where(c => PathMatches(target.AbsolutePath, c.Path))
                     .Where(c => !c.Secure || target.Scheme == "https")
                     .OrderByDescending(c => c.Path.Length)
-                    .Select(c => c.Name + "=" + c.Value)
                     .ToList();
-                return matching.Count == 0 ? null : string.Join("; ", matching);
             }
         }
 

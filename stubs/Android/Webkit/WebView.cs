@@ -139,7 +139,27 @@ namespace Android.Webkit
             });
         }
 
-        public override string DeviceDescription() => "page=" + (Url ?? "(blank)") + (Error != null ? " (" + Error + ")" : "");
+        /// <summary>
+        /// The page opens url in a new window (target=_blank, window.open). Without multiple-window
+        /// support it loads here; with it, the chrome client's OnCreateWindow hands back the new
+        /// window's WebView through the message's transport, and that WebView loads url.
+        /// </summary>
+        public void OpenWindow(string url)
+        {
+            AppProcess.Current.Loop.Post(() =>
+            {
+                if (destroyed) return;
+                if (!Settings.SupportMultipleWindows) { LoadUrl(url); return; }
+                var transport = new WebViewTransport();
+                WebChromeClient?.OnCreateWindow(this, false, true, Android.OS.Message.Obtain(new Android.OS.Handler(m => transport.WebView?.LoadUrl(url)), 0, transport));
+            });
+        }
+
+        public override string DeviceDescription()
+        {
+            var cookies = Url != null && Url.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? CookieManager.Instance.Describe(Url) : null;
+            return "page=" + (Url ?? "(blank)") + (Error != null ? " (" + Error + ")" : "") + (Loads.Count > 1 ? " loads=" + Loads.Count : "") + (cookies != null ? " cookies: " + cookies : "");
+        }
 
         void Start(string url, string data, IDictionary<string, string> headers, bool reload, bool push)
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -25,11 +26,75 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
             webView.Settings.JavaScriptEnabled = true;
             webView.SetWebViewClient(new SocialWebViewClient(this));
 
-            // Facebook and Instagram sign in through the same Facebook dialog, with their own scopes.
-            string url = Intent.GetIntExtra("SocialType", 0) == (int)eSocialType.eInstagramOfficial
-                ? SocialParam.GetAndroidInstaUrl() : SocialParam.GetAndroidFBUrl();
             DisplayLoader("");
+            LoadSignInPage(webView);
+        }
+
+        int SocialType => Intent.GetIntExtra("SocialType", 0);
+        // The Tumblr request token's secret, which signs the access-token request.
+        string requestTokenSecret;
+
+        async void LoadSignInPage(WebView webView)
+        {
+            string url;
+            switch (SocialType)
+            {
+                case 1052:
+                case 16824:
+                    // OAuth 1.0a: a signed request token first, then the network's authorize page.
+                    bool twitter = SocialType == 1052;
+                    string reply = twitter ? await HttpUtility.GetTwitterToken(SocialClientId.twitterSecretKey, SocialClientId.twitterKey)
+                        : await HttpUtility.GetTumblrToken(SocialClientId.thumblrSecretKey, SocialClientId.thumblrKey);
+                    if (reply == null)
+                    {
+                        HideLoader();
+                        Alertpopup(Language.try_again, Language.something_went_wrong, null);
+                        return;
+                    }
+                    string[] pairs = reply.Split('&');
+                    string Value(string key) => pairs.FirstOrDefault(p => p.StartsWith(key + "="))?.Substring(key.Length + 1);
+                    requestTokenSecret = Value("oauth_token_secret");
+                    url = (twitter ? "https://api.twitter.com" : "https://www.tumblr.com") + "/oauth/authorize?oauth_token=" + Value("oauth_token");
+                    break;
+                case 16699:
+                    url = SocialParam.GetLinkedSignInUrl();
+                    break;
+                case 29154:
+                    url = SocialParam.GetGoogleSignInUrl();
+                    break;
+                default:
+                    // Facebook and Instagram sign in through the same Facebook dialog, with their own scopes.
+                    url = SocialType == (int)eSocialType.eInstagramOfficial ? SocialParam.GetAndroidInstaUrl() : SocialParam.GetAndroidFBUrl();
+                    break;
+            }
             webView.LoadUrl(url);
+        }
+
+        /// <summary>
+        /// The other networks come back to the dashboard's Callback.aspx: the token goes back in
+        /// the form SocialList splits ("token|verifier", "token|verifier|secret", "code|redirect_uri"
+        /// or the code). A denied sign-in carries none and closes the page without a result.
+        /// </summary>
+        void ReturnCallback(string url)
+        {
+            if (IsWebviewLoaded()) return;
+            SetWebviewLoaded(true);
+            var callback = Android.Net.Uri.Parse(url);
+            string code = callback.GetQueryParameter("code"), token = callback.GetQueryParameter("oauth_token"), verifier = callback.GetQueryParameter("oauth_verifier");
+            string result = SocialType == 1052 ? token + "|" + verifier
+                : SocialType == 16824 ? token + "|" + verifier + "|" + requestTokenSecret
+                : SocialType == 16699 ? code + "|" + SocialClientId.LinkdeinCallBackUrl : code;
+            if (string.IsNullOrEmpty(code) && string.IsNullOrEmpty(verifier))
+            {
+                SetResult(Result.Canceled);
+            }
+            else
+            {
+                Intent intent = new Intent();
+                intent.PutExtra("token", result);
+                SetResult(Result.Ok, intent);
+            }
+            Finish();
         }
 
         /// <summary>
@@ -67,6 +132,11 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
                 if (url.StartsWith(MOApiUrls.BUILDER_HOST + "/Default2.aspx"))
                 {
                     page.ReturnToken(url);
+                    return true;
+                }
+                if (url.StartsWith(MOApiUrls.DASHBOARDAPI + "/Callback.aspx"))
+                {
+                    page.ReturnCallback(url);
                     return true;
                 }
                 return false;
