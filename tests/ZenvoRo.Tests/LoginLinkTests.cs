@@ -73,6 +73,7 @@ namespace ZenvoRo.Tests
             screen = phone.Do("restart https://my.app-host.example/incompatible-device");
             Assert.Contains("activity: Login", screen);
             Assert.DoesNotContain("dialog:", screen);
+            Assert.DoesNotContain("crash:", screen);
         }
 
         [Fact]

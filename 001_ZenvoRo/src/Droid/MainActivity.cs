@@ -323,9 +323,9 @@ namespace ZenvoRo.Droid
                     }
                 }
 
-                // StartMethod passes the raw deep-link URI. The background path in OnCreate passes
-                // idToken, which is blanked for incompatible-device.
-                if (!string.IsNullOrEmpty((string)idTokenUriLink) && intent != null)
+                // StartMethod passes the raw deep-link URI. Like the background path in OnCreate, it
+                // passes none for incompatible-device.
+                if (!string.IsNullOrEmpty((string)idTokenUriLink) && !((string)idTokenUriLink).Contains("incompatible-device") && intent != null)
                 {
                     intent.PutExtra("idtoken", (string)idTokenUriLink);
                 }
