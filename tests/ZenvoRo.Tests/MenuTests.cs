@@ -45,8 +45,9 @@ namespace ZenvoRo.Tests
             await using var phone = await Phone.Start();
             Home(phone);
             Assert.Contains("page=https://www.zenvoro.example/privacy", phone.Do("tap menuButton", "tap privacy_text"));
-            var screen = phone.Do("web mailto:legal@sample-review.example", "web https://www.zenvoro.example/cookies");
-            Assert.Contains("VIEW dat=mailto:legal@sample-vendor.example?subject=PrivacyPolicy } in the mail app", screen);
+            var mail = phone.Do("web mailto:legal@sample-review.example");
+            Assert.Contains("the mail app with mailto:legal@sample-vendor.example?subject=PrivacyPolicy", mail);
+            var screen = phone.Do("back", "web https://www.zenvoro.example/cookies");
             Assert.Contains("page=https://www.zenvoro.example/cookies", screen);
             Assert.DoesNotContain("dialog:", screen);
         }

@@ -25,8 +25,8 @@ namespace ZenvoRo.Tests
             Assert.Contains("WebView #webview page=https://helpdesk.example/portal/en/kb/knowledge-base", phone.Do("start Help"));
             var screen = phone.Do("web new https://helpdesk.example/portal/en/kb/article");
             Assert.Contains("opened outside the app: Intent { act=android.intent.action.VIEW dat=https://helpdesk.example/portal/en/kb/article }", screen);
-            Assert.Contains("activity: Help", screen);
-            Assert.Contains("activity: Getstarted", phone.Do("web inapp://capture"));
+            Assert.Contains("in front: the browser", screen);
+            Assert.Contains("activity: Getstarted", phone.Do("back", "web inapp://capture"));
         }
 
         [Fact]

@@ -31,6 +31,8 @@ namespace Android.Host
         public ActivityManager(AppProcess process) { this.process = process; }
 
         public Activity Top => Stack.LastOrDefault(r => !r.Finishing)?.Activity;
+        /// <summary>The system's apps (browser, mail…) opened in front of this one, the newest last.</summary>
+        public readonly List<Intent> Outside = new List<Intent>();
         public Activity Resumed => Stack.LastOrDefault(r => r.State == ActivityState.Resumed)?.Activity;
 
         /// <summary>Starts the activity an intent names or whose filter matches; other intents go to the system's apps.</summary>
@@ -42,6 +44,16 @@ namespace Android.Host
                 if (intent.Component != null || string.IsNullOrEmpty(intent.Action))
                     throw new ActivityNotFoundException("No Activity found to handle " + intent);
                 lock (process.ExternalIntents) process.ExternalIntents.Add(intent);
+                if (Shell.AppFor(intent) != null)
+                    process.Loop.Post(() =>
+                    {
+                        // Another app comes to the front: this one's screen pauses and stops until back returns to it.
+                        Outside.Add(intent);
+                        var resumed = Resumed;
+                        if (resumed == null) return;
+                        Pause(resumed.Record);
+                        Step(resumed.Record, ActivityState.Stopped, resumed.PerformStop, "onStop");
+                    });
                 return;
             }
             if (!process.Manifest.ActivityTypes.Contains(type))
@@ -52,6 +64,7 @@ namespace Android.Host
 
         void Launch(Type type, Intent intent, Activity caller, int requestCode)
         {
+            Outside.Clear();
             var flags = intent.Flags;
             var launchMode = process.Manifest.ActivityAttributes[type].LaunchMode;
             bool singleTop = flags.HasFlag(ActivityFlags.SingleTop) || launchMode == Android.Content.PM.LaunchMode.SingleTop;
@@ -177,6 +190,12 @@ namespace Android.Host
         /// <summary>The back key: a dialog that can be cancelled closes, otherwise the top activity handles it.</summary>
         public void Back()
         {
+            if (Outside.Count > 0)
+            {
+                Outside.RemoveAt(Outside.Count - 1);
+                if (Outside.Count == 0) Cleanup();
+                return;
+            }
             var top = Top;
             if (top == null) return;
             var dialog = top.Dialogs.LastOrDefault(d => d.IsShowing);

@@ -94,6 +94,8 @@ namespace Android.Host
             var sb = new StringBuilder();
             var stack = process.Activities.Stack.Where(r => r.State != ActivityState.Destroyed).ToList();
             var top = process.Activities.Top;
+            var outside = process.Activities.Outside.LastOrDefault();
+            if (outside != null) { sb.AppendLine("in front: " + AppFor(outside) + " with " + outside.Data + " (back returns to the app)"); top = null; }
             sb.AppendLine("activity: " + (top == null ? "(none: home screen)" : top.GetType().Name));
             if (top?.Intent != null && top.Intent.AllExtras.Any()) sb.AppendLine("started with: " + Describe.Intent(top.Intent));
             if (stack.Count > 1) sb.AppendLine("stack: " + string.Join(" > ", stack.Select(r => r.Activity.GetType().Name)));
@@ -109,7 +111,7 @@ namespace Android.Host
                     sb.AppendLine("notification " + n++ + ": " + note.Title + " | " + note.Text + (note.Number > 0 ? " | badge " + note.Number : "") + (note.LargeIcon != null ? " | icon" : "") + (note.BigPicture != null ? " | picture" : "") + " | channel " + note.ChannelId);
             }
             lock (process.ExternalIntents)
-                foreach (var i in process.ExternalIntents) sb.AppendLine("opened outside the app: " + Describe.Intent(i) + " in " + App(i));
+                foreach (var i in process.ExternalIntents) sb.AppendLine("opened outside the app: " + Describe.Intent(i) + " in " + (AppFor(i) ?? "no app (nothing handles it)"));
             if (top != null)
             {
                 foreach (var d in top.Dialogs.Where(d => d.IsShowing))
@@ -124,12 +126,12 @@ namespace Android.Host
         }
 
         /// <summary>Which of the system's apps takes a view intent, by the scheme of its data.</summary>
-        static string App(Intent i) => (i.Data?.Scheme?.ToLowerInvariant()) switch
+        internal static string AppFor(Intent i) => (i.Data?.Scheme?.ToLowerInvariant()) switch
         {
             "http" or "https" => "the browser",
             "mailto" => "the mail app",
             "market" => "the market app",
-            _ => "no app (nothing handles it)",
+            _ => null,
         };
 
         void Tree(StringBuilder sb, View v, int depth)
@@ -160,6 +162,7 @@ namespace Android.Host
 
         IEnumerable<View> Roots()
         {
+            if (process.Activities.Outside.Count > 0) throw new InvalidOperationException("another app is in front: back returns to the app");
             var top = process.Activities.Top ?? throw new InvalidOperationException("no activity is showing");
             var dialog = top.Dialogs.LastOrDefault(d => d.IsShowing);
             return dialog != null ? new[] { dialog.Window.DecorView } : new[] { top.Window.DecorView };
