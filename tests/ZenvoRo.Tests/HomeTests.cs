@@ -7,9 +7,8 @@ namespace ZenvoRo.Tests
     public class HomeTests
     {
         // Signs in as Ana, goes through Get Started and picks business `row` (0 = Ana's Bakery, live; 1 = Ana's Catering, not live).
-        static string Home(Phone phone, bool generic = false, int row = 0) => generic
-            ? phone.Do("deny", "type edtemailaddress ana@zenvoro.example", "type edtpassword Secret123", "tap button_Login", "tap getstarted_button", "item biz_listView " + row)
-            : phone.Do("allow", "type txt_username ana@zenvoro.example", "type txt_password Secret123", "tap buttonlogin", "tap getstarted_button", "item biz_listView " + row);
+        static string Home(Phone phone, int row = 0) =>
+            phone.SignIn("ana@zenvoro.example", "Secret123", "tap getstarted_button", "item biz_listView " + row);
 
         [Fact]
         public async Task Classic_home_shows_the_tiles_as_cards()
@@ -28,7 +27,7 @@ namespace ZenvoRo.Tests
         public async Task Generic_home_shows_the_tiles_as_rows_with_icons_and_logo()
         {
             await using var phone = await Phone.Start(generic: true);
-            var home = Home(phone, generic: true);
+            var home = Home(phone);
             Assert.Contains("activity: HomeV2", home);
             Assert.Contains("#logo src=https://cdn.zenvoro.example/img/logo.png", home);
             Assert.Contains("#addonimg src=@drawable/reviewsimg", home);
@@ -55,7 +54,7 @@ namespace ZenvoRo.Tests
         public async Task Generic_row_opens_its_tool()
         {
             await using var phone = await Phone.Start(generic: true);
-            Home(phone, generic: true);
+            Home(phone);
             var tool = phone.Do("item recyclerView 1");
             Assert.Contains("#webTitle \"Competition Tracker\"", tool);
             Assert.Contains("/radar/competitiontracker", tool);

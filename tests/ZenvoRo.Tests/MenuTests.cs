@@ -7,7 +7,7 @@ namespace ZenvoRo.Tests
     {
         // Signs in, then opens Home with the session in memory.
         internal static string Home(Phone phone, string email = "ana@zenvoro.example") =>
-            phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin", "start Home");
+            phone.SignIn(email, "Secret123", "start Home");
 
         [Fact]
         public async Task Menu_opens_with_the_user_and_business_and_closes()

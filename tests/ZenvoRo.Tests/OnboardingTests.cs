@@ -9,7 +9,7 @@ namespace ZenvoRo.Tests
         static async Task<Phone> SignedIn(string email)
         {
             var phone = await Phone.Start();
-            Assert.Contains("activity: Getstarted", phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin"));
+            Assert.Contains("activity: Getstarted", phone.SignIn(email));
             return phone;
         }
 

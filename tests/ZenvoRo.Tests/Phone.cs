@@ -17,7 +17,7 @@ namespace ZenvoRo.Tests
         public static async Task<Phone> Start(bool online = true, bool generic = false)
         {
             Environment.SetEnvironmentVariable("ZENVORO_BUILD", generic ? "generic" : "classic");
-            var phone = new Phone();
+            var phone = new Phone { generic = generic };
             phone.Backend = await BackendServer.StartAsync();
             var data = Path.Combine(Path.GetTempPath(), "zenvoro-device-" + Guid.NewGuid().ToString("N"));
             phone.Device = new Device.Device(data, online ? phone.Backend.Url : null);
@@ -25,6 +25,13 @@ namespace ZenvoRo.Tests
         }
 
         public string Run(string command) => Device.Run(command);
+
+        bool generic;
+
+        /// <summary>Answers the permission prompt and signs in on the build's sign-in screen, then runs the commands after it.</summary>
+        public string SignIn(string email = "ana@zenvoro.example", string password = "Secret123", params string[] then) => generic
+            ? Do(["deny", "type edtemailaddress " + email, "type edtpassword " + password, "tap button_Login", .. then])
+            : Do(["allow", "type txt_username " + email, "type txt_password " + password, "tap buttonlogin", .. then]);
 
         /// <summary>Runs the commands in order, waiting for the app after each, and returns the screen.</summary>
         public string Do(params string[] commands)

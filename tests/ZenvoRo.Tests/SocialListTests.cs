@@ -12,7 +12,7 @@ namespace ZenvoRo.Tests
         static readonly Guid AnaBakery = Guid.Parse("9a000000-0000-4000-8000-000000000001");
 
         internal static string Open(Phone phone, string email = "ana@zenvoro.example", string from = "social") =>
-            phone.Do("allow", "type txt_username " + email, "type txt_password Secret123", "tap buttonlogin", "start SocialList GetAccess=" + from);
+            phone.SignIn(email, "Secret123", "start SocialList GetAccess=" + from);
 
         /// <summary>The person signs in on the provider's page the WebView shows; the page then goes where the provider sends it.</summary>
         internal static async Task<string> SignInOnProvider(Phone phone, string screen)

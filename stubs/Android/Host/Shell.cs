@@ -96,7 +96,7 @@ namespace Android.Host
             var top = process.Activities.Top;
             var outside = process.Activities.Outside.LastOrDefault();
             if (outside != null) { sb.AppendLine("in front: " + AppFor(outside) + " with " + outside.Data + " (back returns to the app)"); top = null; }
-            sb.AppendLine("activity: " + (top == null ? "(none: home screen)" : top.GetType().Name));
+            else sb.AppendLine("activity: " + (top == null ? "(none: home screen)" : top.GetType().Name));
             if (top?.Intent != null && top.Intent.AllExtras.Any()) sb.AppendLine("started with: " + Describe.Intent(top.Intent));
             if (stack.Count > 1) sb.AppendLine("stack: " + string.Join(" > ", stack.Select(r => r.Activity.GetType().Name)));
             lock (process.Permissions.Pending)
