@@ -12,13 +12,14 @@ namespace ZenvoRo.Device
             var data = Environment.GetEnvironmentVariable("DEVICE_DATA") ?? "device-data";
             var net = Environment.GetEnvironmentVariable("DEVICE_NET");
             if (string.IsNullOrEmpty(net)) net = null;
+            var screen = Console.Out; // the app's own console output goes to the device log
             using var device = new Device(data, net);
-            Console.WriteLine("device on: network " + (net ?? "off") + ", data " + device.DataDir + ". Commands: screen, tap, type, key, item, back, wait, allow, deny, link, start, web, push, notification, token, log, restart, quit");
+            screen.WriteLine("device on: network " + (net ?? "off") + ", data " + device.DataDir + ". Commands: screen, tap, type, key, item, back, wait, allow, deny, link, start, web, push, notification, token, log, restart, quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {
                 if (line.Trim().Length == 0) continue;
-                Console.WriteLine(device.Run(line));
+                screen.WriteLine(device.Run(line));
                 if (line.Trim() == "quit") break;
             }
             return 0;

@@ -56,6 +56,8 @@ namespace Android.Host
             PackageManager = new PackageManager(Manifest);
             Activities = new ActivityManager(this);
             Permissions = new PermissionService(Path.Combine(dataDir, "permissions.txt"));
+            // As on Android, what the app writes to the console goes to the device log.
+            Console.SetOut(new LogcatWriter(this));
             Loop.OnError = e =>
             {
                 Crashes.Add(e.GetType().FullName + ": " + e.Message);
@@ -127,6 +129,22 @@ namespace Android.Host
         {
             Loop.Stop();
             if (Current == this) Current = null;
+        }
+    }
+
+    sealed class LogcatWriter : TextWriter
+    {
+        readonly AppProcess process;
+        readonly System.Text.StringBuilder line = new System.Text.StringBuilder();
+        public LogcatWriter(AppProcess process) { this.process = process; }
+        public override System.Text.Encoding Encoding => System.Text.Encoding.UTF8;
+        public override void Write(char value)
+        {
+            lock (line)
+            {
+                if (value == '\n') { lock (process.Log) process.Log.Add("I/mono-stdout: " + line); line.Clear(); }
+                else if (value != '\r') line.Append(value);
+            }
         }
     }
 
