@@ -104,7 +104,10 @@ namespace Xamarin.Android.Net
             try
             {
                 global::Android.Net.DeviceNetwork.Route(request);
-                return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                var response = await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                // The body is read while the request still counts as the app's work, so `wait` waits for it.
+                await response.Content.LoadIntoBufferAsync().ConfigureAwait(false);
+                return response;
             }
             finally { loop?.OperationCompleted(); }
         }
