@@ -36,7 +36,7 @@ namespace ZenvoRo.Tests
             Assert.Contains("activity: NavTabWebviewActivity", notes);
             Assert.Contains("/notifications", notes);
             Assert.Contains("activity: Bizoption", phone.Do("back", "tap menuButton", "tap manageProject_text"));
-            Assert.Contains("VIEW dat=anasbakery.example", phone.Do("back", "tap menuButton", "tap profile_icon"));
+            Assert.Contains("in front: the browser with http://www.anasbakery.example", phone.Do("back", "tap menuButton", "tap profile_icon"));
         }
 
         [Fact]
