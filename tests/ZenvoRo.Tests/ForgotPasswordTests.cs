@@ -43,7 +43,9 @@ namespace ZenvoRo.Tests
         public async Task Classic_offline_shows_the_network_alert()
         {
             await using var phone = await AtReset(online: false);
-            Assert.Contains("Network Error!", Send(phone, "ana@zenvoro.example"));
+            var screen = Send(phone, "ana@zenvoro.example");
+            Assert.Contains("Network Error!", screen);
+            Assert.Contains("#btn_cancel \"Cancel\"", screen);
         }
 
         [Fact]

@@ -76,6 +76,18 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task Generic_locked_row_asks_for_its_own_tool_when_a_tile_is_dropped()
+        {
+            await using var phone = await Phone.Start(generic: true);
+            phone.Backend.Data.Projects.First(p => p.Name == "Ana's Bakery").NavTabs
+                .First(t => (string)t["NavTabID"] == "7ab00000-0000-4000-8000-000000000303")["SeqNo"] = 0;
+            Home(phone);
+            var popup = phone.Do("item recyclerView 2");
+            Assert.Contains("#lockedTitle \"Reputation Manager\"", popup);
+            Assert.Contains("planId=245", popup);
+        }
+
+        [Fact]
         public async Task Refused_request_keeps_the_popup_and_says_try_again()
         {
             await using var phone = await Phone.Start();

@@ -97,6 +97,18 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task Disconnect_on_a_redrawn_row_asks_to_remove_that_account()
+        {
+            await using var phone = await Phone.Start();
+            Open(phone);
+            await SignInOnProvider(phone, phone.Do("item RViewSocialList 4", "tap Remove", "item RViewSocialList 1"));
+            phone.Do("item recyclerView1 0", "tap bt_confirm");
+            var screen = phone.Do("item RViewSocialList 1");
+            Assert.Contains("Remove Account?", screen);
+            Assert.Contains("activity: SocialList", screen);
+        }
+
+        [Fact]
         public async Task Done_from_onboarding_goes_home_only_with_an_account_connected()
         {
             await using var phone = await Phone.Start();

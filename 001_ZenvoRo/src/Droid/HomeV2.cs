@@ -681,20 +681,20 @@ namespace ZenvoRo.Droid
         void Mainview_Click(object sender, EventArgs e)
         {
             // The position comes from the clicked row view, so one shared handler serves every
-            // row. It is used to index both navTab and mContext.tileDetails, which assumes the two
-            // lists are the same length and in the same order.
+            // row. It indexes navTab; tileDetails can hold tiles that navTab drops.
             int pos = mRecyclerView.GetChildAdapterPosition((View)sender);
 
             if (navTab[pos].IsLocked == 1)
             {
                 Intent intent = new Intent(mContext, typeof(TileLockedPopup));
                 // The locked-tile popup reads its title, description, background, plan and project
-                // from tileDetails, not from the NavTab list the adapter binds.
-                intent.PutExtra("title", mContext.tileDetails[pos].TabName);
-                intent.PutExtra("description", mContext.tileDetails[pos].TourDescription);
-                intent.PutExtra("bgurl", mContext.tileDetails[pos].BgUrl);
-                intent.PutExtra("planId", mContext.tileDetails[pos].PlanTypeID.ToString());
-                intent.PutExtra("projectId", mContext.tileDetails[pos].ProjectID);
+                // from the stored locked tile with the row's plan type, not from the NavTab row.
+                TileDetail tile = mContext.tileDetails.Find(x => x.PlanTypeID == (int)navTab[pos].NavTabType && x.IsLocked == 1);
+                intent.PutExtra("title", tile.TabName);
+                intent.PutExtra("description", tile.TourDescription);
+                intent.PutExtra("bgurl", tile.BgUrl);
+                intent.PutExtra("planId", tile.PlanTypeID.ToString());
+                intent.PutExtra("projectId", tile.ProjectID);
                 mContext.StartActivity(intent);
             }
             else

@@ -615,9 +615,8 @@ namespace ZenvoRo.Droid
                 // Stored as an int so the click handler can cast it back to eSocialType.
                 socialitemholder.Connect.Tag = (int)socialList[position - 1].Socialtypeid;
                 // Holders are recycled, so the click handler is attached only once per button. The
-                // lambda captures the position of the first bind, so a recycled holder still reads
-                // socialList at that earlier position. The network type is taken from the Tag,
-                // which is reset on every bind.
+                // network type is taken from the Tag, which is reset on every bind, and the row's
+                // status is read from the socialList entry of that type.
                 if (!socialitemholder.Connect.HasOnClickListeners)
                 {
                     socialitemholder.Connect.Click += (o, e) =>
@@ -626,11 +625,12 @@ namespace ZenvoRo.Droid
 
                         eSocialType Tag = (eSocialType) (int) (o as Button).Tag;
                         var buttonTitle = (o as Button).Text;
+                        var row = socialList.Find(x => x.Socialtypeid == Tag);
 
 						// An empty or "error" status counts as not linked and starts a new
 						// connection. Any other status asks the user to confirm removal of the
 						// account.
-						if (string.IsNullOrEmpty(socialList[position - 1].StatusName)|| socialList[position - 1].StatusName == "error")
+						if (string.IsNullOrEmpty(row.StatusName)|| row.StatusName == "error")
 						{
 							OpenConnection(Tag);
 						}

@@ -73,7 +73,7 @@ namespace ZenvoRo.Shared
 
         public string please_enter_a_valid_email_address { get; set; } = "Please enter a valid email address";
         public string reset_please_check_your_email_address_you_must_have_account { get; set; } = "Please check your email address. You must have a {0} account to sign in.";
-        public string cancel { get; set; } = "Canel";
+        public string cancel { get; set; } = "Cancel";
         public string send_reset_link { get; set; } = "Send Reset Link";
 
         public string email_not_found { get; set; } = "This email is not linked to an account";
