@@ -55,7 +55,7 @@ namespace ZenvoRo.Backend
         /// <summary>Style packages applied through the builder API.</summary>
         public List<JsonObject> StylePackagesApplied { get; } = new();
 
-        /// <summary>Lines worth showing to a person: mails sent ("MAIL ...") and sign-in redirects ("SIGNIN ...").</summary>
+        /// <summary>Lines worth showing to a person: mails sent ("MAIL ..."), sign-in redirects ("SIGNIN ...") and device registrations ("DEVICE ...").</summary>
         public event Action<string> Output;
         public event Action<MailRecord> MailSent;
 

@@ -82,7 +82,9 @@ namespace ZenvoRo.Tests
             await using var phone = await LinkPartnerPhone();
             var link = RequestLink(phone, "ana@zenvoro.example");
             phone.Do("tap btn_login");
-            phone.Do("link " + RequestLink(phone, "solo@zenvoro.example"), "tap getstarted_button");
+            phone.Do("link " + RequestLink(phone, "solo@zenvoro.example"));
+            Assert.Contains("Already Logged In", phone.Do("link " + link));
+            phone.Do("tap Cancel", "tap getstarted_button");
 
             var screen = phone.Do("link " + link);
             Assert.Contains("Already Logged In", screen);

@@ -71,9 +71,10 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
-        public async Task With_one_project_and_no_connected_account_Getstarted_opens_social_accounts_and_a_restart_keeps_them()
+        public async Task With_one_project_and_no_connected_account_Getstarted_opens_social_accounts_across_restarts()
         {
             await using var phone = await SignedIn("solo@zenvoro.example");
+            Assert.Contains("activity: Getstarted", phone.Do("restart"));
             var social = phone.Do("tap getstarted_button");
             Assert.Contains("extras={GetAccess=fromGetstarted}", social);
             Assert.Contains("#doneButton \"Let's Go\"", social);

@@ -10,7 +10,7 @@ namespace ZenvoRo.Droid
 {
     /// <summary>
     /// The onboarding screen opened after every sign-in, with the extra "IsSocialConnected": the
-    /// number of linked social accounts, as a string.
+    /// number of linked social accounts, as a string; or "idtoken", a login link to confirm.
     /// </summary>
     [Activity(Label = "ZenvoRo", ScreenOrientation = ScreenOrientation.Portrait)]
     public class Getstarted : MOActivity
@@ -34,6 +34,13 @@ namespace ZenvoRo.Droid
             getStarted.SetTypeface(AppFont.GetButton(this), TypefaceStyle.Bold);
             getStarted.Background.SetColorFilter(Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
             getStarted.Click += (o, e) => NextStep();
+
+            // A login link that arrived while someone is signed in asks first, as on Home.
+            var idtoken = Intent.GetStringExtra("idtoken");
+            if (!string.IsNullOrEmpty(idtoken))
+            {
+                DeeplinkConfirmationPopup(idtoken);
+            }
         }
 
         protected override void UpdateLanguage(LocalizationData lang)
@@ -56,7 +63,8 @@ namespace ZenvoRo.Droid
                 intent = new Intent(this, typeof(Bizoption));
                 intent.PutExtra("GetStarted", true);
             }
-            else if (Intent.GetStringExtra("IsSocialConnected") == "0")
+            // Reopened after a restart, without the extra: the count saved at sign-in.
+            else if ((Intent.GetStringExtra("IsSocialConnected") ?? Utility.GetSocialListCount(this, "listcount").ToString()) == "0")
             {
                 intent = new Intent(this, typeof(SocialList));
                 intent.PutExtra("GetAccess", "fromGetstarted");

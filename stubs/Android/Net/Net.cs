@@ -83,6 +83,39 @@ namespace Android.Net
         }
 
         public static System.Net.Http.HttpClient Client() => new System.Net.Http.HttpClient(new Xamarin.Android.Net.AndroidClientHandler());
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<global::Android.Widget.ImageView, string> latestImage = new();
+
+        /// <summary>
+        /// The image loaders' stand-ins (Glide, FFImageLoading): a web address is fetched through the
+        /// device's network off the UI thread, and the view shows it only when an image comes back and
+        /// no later load was started on the view; otherwise the view stays as it was. Another source
+        /// (a file, a resource) shows at once.
+        /// </summary>
+        internal static void LoadImage(global::Android.Widget.ImageView view, string url)
+        {
+            if (string.IsNullOrEmpty(url)) return;
+            latestImage.AddOrUpdate(view, url);
+            if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+            {
+                view.Source = url;
+                return;
+            }
+            var loop = AppProcess.Current.Loop;
+            loop.OperationStarted();
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using var client = Client();
+                    var data = await client.GetByteArrayAsync(url);
+                    if (global::Android.Graphics.BitmapFactory.DecodeByteArray(data, 0, data.Length) != null)
+                        loop.Post(() => { if (latestImage.TryGetValue(view, out var latest) && latest == url) view.Source = url; });
+                }
+                catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) { }
+                finally { loop.OperationCompleted(); }
+            });
+        }
     }
 }
 

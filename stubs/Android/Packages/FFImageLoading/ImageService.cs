@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.FFImageLoading (FFImageLoading): ImageService.Instance.LoadUrl(url).Into(imageView) shows the URL's image in the view.
-// Nothing is downloaded: the view's Source becomes the URL, as the device's screen lists it; offline the load fails and the view stays empty.
+// The image is fetched through the device's network; when one comes back the view's Source becomes the URL, as the device's screen lists it.
+// Offline, or when the address gives no image, the view stays as it was.
 using System;
-using Android.Host;
 using Android.Widget;
 using FFImageLoading.Work;
 
@@ -19,9 +19,7 @@ namespace FFImageLoading
     {
         public static IScheduledWork Into(this TaskParameter parameters, ImageView imageView)
         {
-            var url = parameters.Path;
-            bool web = url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase));
-            if (imageView != null) imageView.Source = !string.IsNullOrEmpty(url) && (!web || AppProcess.Current.Online) ? url : null;
+            if (imageView != null) Android.Net.DeviceNetwork.LoadImage(imageView, parameters.Path);
             return parameters;
         }
     }

@@ -1,9 +1,8 @@
 // Stand-in for Xamarin.Android.Glide (Com.Bumptech.Glide): With(context).Load(url).Into(imageView) shows the URL's image in the view.
-// Nothing is downloaded: the view's Source becomes the URL, as the device's screen lists it; offline the load fails and the view stays empty.
-using System;
+// The image is fetched through the device's network; when one comes back the view's Source becomes the URL, as the device's screen lists it.
+// Offline, or when the address gives no image, the view stays as it was.
 using Android.App;
 using Android.Content;
-using Android.Host;
 using Android.Widget;
 
 namespace Com.Bumptech.Glide
@@ -35,16 +34,8 @@ namespace Com.Bumptech.Glide
         public Request.Target.ViewTarget Into(ImageView view)
         {
             if (view == null) throw new Java.Lang.Exception("java.lang.NullPointerException: Argument must not be null");
-            view.Source = Loads(url) ? url : null;
+            Android.Net.DeviceNetwork.LoadImage(view, url);
             return new Request.Target.ViewTarget(view);
-        }
-
-        /// <summary>A web address loads only when the device is online.</summary>
-        internal static bool Loads(string url)
-        {
-            if (string.IsNullOrEmpty(url)) return false;
-            bool web = url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
-            return !web || AppProcess.Current.Online;
         }
     }
 }
