@@ -171,7 +171,7 @@ namespace ZenvoRo.Backend
             };
             d.DeviceRegistrations.Add(reg);
             d.DeviceTokens[reg.DeviceTokenID] = reg;
-            d.Note($"DEVICE token={reg.DeviceTokenID} user={reg.LoggedInUserID} project={reg.LoggedInProjectID} active={reg.IsDeviceActive}");
+            d.Note($"DEVICE token={reg.DeviceTokenID} user={reg.LoggedInUserID} project={reg.LoggedInProjectID}");
             return Rest(200, "Success", JsonSerializer.SerializeToNode(reg));
         }
 
