@@ -40,6 +40,15 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task A_website_without_www_or_scheme_opens_in_the_browser()
+        {
+            await using var phone = await Phone.Start();
+            lock (phone.Backend.Data.Sync) phone.Backend.Data.Projects.Find(p => p.Domain == "www.solostudio.example").Domain = "solostudio.example";
+            Home(phone, "solo@zenvoro.example");
+            Assert.Contains("in front: the browser with http://solostudio.example", phone.Do("tap menuButton", "tap profile_icon"));
+        }
+
+        [Fact]
         public async Task Privacy_page_sends_its_mail_link_to_the_mail_app_and_loads_others_in_place()
         {
             await using var phone = await Phone.Start();

@@ -61,6 +61,18 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task Switching_after_the_server_reorders_the_businesses_marks_one_as_current_and_only_the_live_one()
+        {
+            await using var phone = await SignedIn("ana@zenvoro.example");
+            phone.Do("tap getstarted_button", "item biz_listView 1");
+            lock (phone.Backend.Data.Sync) phone.Backend.Data.Accounts.Find(a => a.Email == "ana@zenvoro.example").Projects.Reverse();
+            var list = phone.Do("tap editBizSelection").Replace("\r", "");
+            Assert.Contains("\"Ana's Catering\"\n      TextView #project_plan \"Subscription status : Canceled\"\n      TextView #live_icon\n", list);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(list, "gradient"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(list, "live_icon tint"));
+        }
+
+        [Fact]
         public async Task A_restart_reopens_the_onboarding_step_that_was_left_open()
         {
             await using var phone = await SignedIn("ana@zenvoro.example");

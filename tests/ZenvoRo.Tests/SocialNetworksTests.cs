@@ -46,6 +46,21 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task Tumblr_refusing_the_user_info_hides_the_loader_and_asks_to_try_again()
+        {
+            await using var phone = await Phone.Start();
+            Open(phone, Solo);
+            phone.Backend.RequestHandled += line =>
+            {
+                if (line.StartsWith("POST www.tumblr.com/oauth/access_token"))
+                    lock (phone.Backend.Data.Sync) phone.Backend.Data.Grants.RemoveAll(g => g.Kind == "tumblr-access");
+            };
+            var screen = await SignInOnProvider(phone, phone.Do("item RViewSocialList 6"));
+            Assert.DoesNotContain("#progress_txt", screen);
+            Assert.Contains("Something went wrong", screen);
+        }
+
+        [Fact]
         public async Task Connecting_Google_Reviews_saves_the_chosen_location()
         {
             await using var phone = await Phone.Start();

@@ -191,8 +191,11 @@ namespace ZenvoRo.Droid
             Glide.With(socialListContext).Load(picurl).Into(viewHolder.Photo);
             viewHolder.Name.Text = socialPageList[position].name;
 
+            // Recycled cards keep their one handler, which reads the card's position at the tap.
+            if (!viewHolder.Card.HasOnClickListeners)
             viewHolder.Card.Click += (o, e) =>
             {
+                var position = viewHolder.AdapterPosition;
                 if (mSocialTypeId == eSocialType.eInstagramOfficial)
                 {
                     instaId = "";

@@ -274,8 +274,6 @@ namespace ZenvoRo.Droid
         
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            // Recycled rows keep the background and icon colour set earlier, since they are only
-            // set, never reset.
             View view = convertView; // re-use an existing view, if one is available
 
             if (view == null) // otherwise create a new one
@@ -293,7 +291,9 @@ namespace ZenvoRo.Droid
 
             if (item != null)
             {
-                // No highlight on the first picker, where nothing has been chosen yet.
+                // No highlight on the first picker, where nothing has been chosen yet. A recycled
+                // row loses the highlight and the live colour of the project it showed before.
+                GrayView.SetBackgroundDrawable(null);
                 if (mSelectedProject != null && !GET_STARTED_FLAG)
                 {
                     if (mSelectedProject.ProjectID == item.ProjectID)
@@ -314,6 +314,10 @@ namespace ZenvoRo.Droid
                 if (item.IsPublish == 1)
                 {
                     live_icon.Background.SetColorFilter(Color.ParseColor("#17cd7c"), PorterDuff.Mode.SrcOver);
+                }
+                else
+                {
+                    live_icon.Background.ClearColorFilter();
                 }
             }
 

@@ -36,8 +36,11 @@ namespace ZenvoRo.Droid
             var viewHolder = holder as LocationViewHolder;
             viewHolder.Name.Text = mLocations[position].locationName;
 
+            // Recycled cards keep their one handler, which reads the card's position at the tap.
+            if (!viewHolder.Card.HasOnClickListeners)
             viewHolder.Card.Click += (o, e) =>
             {
+                var position = viewHolder.AdapterPosition;
                 selectedPosition = position;
                 GoogleReviewPagePopup.googleReviewPosition = position;
                 this.NotifyDataSetChanged();

@@ -36,7 +36,7 @@ namespace ZenvoRo.Droid
         TextView mSignoutText, introtxt, overlaySignoutText, mTileOverlayTitle, mTileOverlayMsg, mHeader, notileContent;
         Button EditScreen, scrollButton, ButtonIntro, EditBizSelection, NonLiveSelectWebsite;
         ScrollView Scrollview;
-        public static Button Closemenu;
+        public Button Closemenu;
 
         public bool tileClicked = false;
 

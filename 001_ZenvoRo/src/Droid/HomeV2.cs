@@ -40,7 +40,7 @@ namespace ZenvoRo.Droid
         mTileOverlayTitle, mTileOverlayMsg,
         mHeader, notileContent;
         Button ButtonIntro, EditBizSelection, NonLiveSelectWebsite;
-        public static Button Closemenu;
+        public Button Closemenu;
         public bool tileClicked = false;
         Sidemenu menu;
 

@@ -224,7 +224,8 @@ namespace ZenvoRo.Droid
                               myContext.StartActivity(launchBrowser);
                           }
                           else {
-                              Android.Net.Uri uriUrl = Android.Net.Uri.Parse(Customer.LoggedInCustomer.SelectedProject.Domain);
+                              // A bare host gets a scheme, so that the browser takes it.
+                              Android.Net.Uri uriUrl = Android.Net.Uri.Parse(url.Contains("://") ? url : "http://" + url);
                               Intent launchBrowser = new Intent(Intent.ActionView, uriUrl);
                               myContext.StartActivity(launchBrowser);
                           }

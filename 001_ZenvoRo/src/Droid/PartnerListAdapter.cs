@@ -47,7 +47,8 @@ namespace ZenvoRo.Droid
 			viewHolder.Name.Text = LoginV2.mPartnerDetails[position].Name;
 			FFImageLoading.ImageService.Instance.LoadUrl(LoginV2.mPartnerDetails[position].Favicon).Into(viewHolder.Photo);
 
-			viewHolder.Mainview.Click += (sender, e) => Mainview_Click (sender, e);
+			viewHolder.Mainview.Click -= Mainview_Click;
+			viewHolder.Mainview.Click += Mainview_Click;
 		 }
 
 		private async void Mainview_Click(object sender, EventArgs e){

@@ -445,6 +445,11 @@ namespace ZenvoRo.Droid
                     }
 
                 }
+                else
+                {
+                    HideLoader();
+                    Alertpopup(Language.try_again, Language.something_went_wrong, null);
+                }
             }
             else
             {
