@@ -243,7 +243,7 @@ namespace ZenvoRo.Backend
             try { env = JsonNode.Parse(req.Body) as JsonObject; } catch { env = null; }
             if (env == null) return EnvFail("The request body is not an envelope", 400);
             string method = Str(env["method"]);
-            var p = Req.Pairs(Str(env["parameters"]) ?? Str(env["params"]), unescape: false);   // the app sends the values as they are
+            var p = Req.Pairs(Str(env["parameters"]) ?? Str(env["params"]));   // percent-decoded, as a real server reads them
             string P(string key) => p.TryGetValue(key, out var v) ? v : "";
             if (method == null || !MethodService.TryGetValue(method, out var owner) || owner != service)
                 return EnvFail($"{service} has no method {method}");

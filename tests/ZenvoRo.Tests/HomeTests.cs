@@ -24,6 +24,17 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task A_tile_of_an_unknown_plan_type_without_a_host_leaves_the_others_shown()
+        {
+            await using var phone = await Phone.Start();
+            phone.Backend.Data.Projects.First(p => p.Name == "Ana's Bakery").NavTabs
+                .Add(new System.Text.Json.Nodes.JsonObject { ["NavTabID"] = "7ab00000-0000-4000-8000-000000000e03", ["SeqNo"] = 12, ["PlanTypeID"] = 999, ["TabName"] = "New Tool" });
+            var home = Home(phone);
+            Assert.Contains("#count_text \"Get 5 Star Reviews\"", home);
+            Assert.Contains("#count_text \"Order Supplies\"", home);
+        }
+
+        [Fact]
         public async Task Generic_home_shows_the_tiles_as_rows_with_icons_and_logo()
         {
             await using var phone = await Phone.Start(generic: true);

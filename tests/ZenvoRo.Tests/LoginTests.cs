@@ -28,6 +28,14 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task A_password_with_an_ampersand_and_an_equals_sign_signs_in()
+        {
+            await using var phone = await AtLogin();
+            phone.Backend.Data.AccountOf(1001, "solo@zenvoro.example").Password = "Salt&Pepper=1";
+            Assert.Contains("activity: Getstarted", SignIn(phone, "solo@zenvoro.example", "Salt&Pepper=1"));
+        }
+
+        [Fact]
         public async Task A_stored_session_skips_sign_in_after_restart()
         {
             await using var phone = await AtLogin();

@@ -17,6 +17,16 @@ namespace ZenvoRo.Tests
         }
 
         [Fact]
+        public async Task A_missing_locale_file_keeps_the_default_texts_and_the_password_sign_in()
+        {
+            await using var phone = await Phone.Start();
+            phone.Backend.Data.PartnerByClientId(1001).LocaleURL = "https://cdn.zenvoro.example/locale/xx.json";
+            var screen = phone.Do("allow");
+            Assert.Contains("activity: Login", screen);
+            Assert.Contains("#txt_password hint=\"Password\"", screen);
+        }
+
+        [Fact]
         public async Task Generic_app_opens_the_partner_lookup_sign_in()
         {
             await using var phone = await Phone.Start(generic: true);

@@ -92,7 +92,7 @@ namespace ZenvoRo.Shared
              // session.
              LoggedInCustomer = null;
              string url = MOApiUrls.WEBSITE_OUTPUT_API + "/api/get";
-            string parameters = string.Format("Email={0}&Password={1}&ClientID={2}", email, password, AppDetail.Instance.ClientID);
+            string parameters = string.Format("Email={0}&Password={1}&ClientID={2}", Uri.EscapeDataString(email), Uri.EscapeDataString(password), AppDetail.Instance.ClientID);
 
             try
             {
@@ -248,7 +248,7 @@ namespace ZenvoRo.Shared
         {
             bool isSuccess = false;
 
-            var url = MOApiUrls.RESELLER_API + "/v2/partner/" + AppDetail.Instance.PartnerID.ToString() + "/account/" + email + "/login";
+            var url = MOApiUrls.RESELLER_API + "/v2/partner/" + AppDetail.Instance.PartnerID.ToString() + "/account/" + Uri.EscapeDataString(email) + "/login";
 
             try
             {
@@ -298,7 +298,7 @@ namespace ZenvoRo.Shared
             bool isSuccess = false;
 
             string url = MOApiUrls.WEBSITE_OUTPUT_API + "/api/get";
-            string parameters = string.Format("Email={0}", email);
+            string parameters = string.Format("Email={0}", Uri.EscapeDataString(email));
 
             try
             {

@@ -32,7 +32,7 @@ namespace ZenvoRo.Shared
                     HttpResponseMessage resMsg = null;
                     Dictionary<int, string> dictResult = new Dictionary<int, string>();
 
-                    using (resMsg = new HttpResponseMessage())
+                    try
                     {
                         Uri uri = new Uri(requestURL);
 
@@ -92,6 +92,10 @@ namespace ZenvoRo.Shared
                             dictResult.Add(2, strResult);
                         }
                     }
+                    finally
+                    {
+                        resMsg?.Dispose();
+                    }
                     return dictResult;
                 }
                 catch (Exception exc)
@@ -113,8 +117,7 @@ namespace ZenvoRo.Shared
         private static string m_golbalSign;
 
         /// <summary>
-        /// Returns null on any failure. The stream is read after its client is disposed, so callers
-        /// should copy it promptly.
+        /// Returns null on any failure. The image is read in full before its client is disposed.
         /// </summary>
         public static async Task<Stream> LoadImageFromURL(string imageURL)
         {
@@ -126,7 +129,7 @@ namespace ZenvoRo.Shared
                 handler.AutomaticDecompression = System.Net.DecompressionMethods.Deflate | System.Net.DecompressionMethods.GZip;
                 using (HttpClient client = new HttpClient(handler))
                 {
-                    stream = await client.GetStreamAsync(imageURL);
+                    stream = new MemoryStream(await client.GetByteArrayAsync(imageURL));
                 }
             }
             catch(Exception ex)

@@ -149,7 +149,8 @@ namespace ZenvoRo.Shared
         public string must_be_active_subscriber { get; set; } = "You must be an active subscriber to use the {0} app. Log in to the {1} portal on a desktop or laptop computer to sign up.";
 
         /// <summary>
-        /// Returns null when there is no URL or no response, and callers fall back to the defaults.
+        /// Returns null when there is no URL, no response or a status other than OK, and callers
+        /// fall back to the defaults.
         /// A body without a "mobile" object throws here, because nothing in this method catches it.
         /// </summary>
         public static async Task<LocalizationData> GetLocalization(string localeCode, string localeURL)
@@ -160,7 +161,7 @@ namespace ZenvoRo.Shared
                 var apiResponse = await HttpUtility.MakeRequest(localeURL, HttpUtility.eRequestMethod.eGet, null, "", "application/json");
 
 
-                if (apiResponse != null)
+                if (apiResponse != null && apiResponse[1].Equals("OK"))
                 {
                     /*Parsing Mobile Cs Json*/
                     Newtonsoft.Json.Linq.JObject parsedJObject = Newtonsoft.Json.Linq.JObject.Parse(apiResponse[2]);

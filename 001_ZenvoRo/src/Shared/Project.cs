@@ -167,9 +167,7 @@ namespace ZenvoRo.Shared
                 }
                 else
                 {
-                    // The format keeps a single slash after "http:", so the SEO URL passed here
-                    // must carry its own leading slash to form a valid address.
-                    url = string.Format("http:/{0}", url);
+                    url = string.Format("http://{0}/{1}", domain, url.TrimStart('/'));
                 }
             }
             else
@@ -514,7 +512,7 @@ namespace ZenvoRo.Shared
         public static async Task<List<PartnerData>> GetPartnerDetails(string user_mailId)
         {
             List<PartnerData> partnerDatas = null;
-            string url = string.Format("{0}/v1/partner/email?emailId={1}", MOApiUrls.RESELLER_API, user_mailId);
+            string url = string.Format("{0}/v1/partner/email?emailId={1}", MOApiUrls.RESELLER_API, Uri.EscapeDataString(user_mailId));
             try
             {
                 var result = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet, "", "X-Api-Key", "application/json");

@@ -18,9 +18,7 @@ namespace ZenvoRo.Shared
             Dictionary<string, string> status = new Dictionary<string, string>();
             status.Add("status", "apifailed");
             string URL = MOApiUrls.CONTENT_DELIVERY_API + "/api/get";
-            // Values go into a query-style string without escaping, so an '&' or '=' in the
-            // username or password would split or shift the fields.
-            string param = string.Format("ProjectID={0}&gaUsername={1}&gaPassword={2}", Customer.LoggedInCustomer.SelectedProject.ProjectID, username, passowrd);
+            string param = string.Format("ProjectID={0}&gaUsername={1}&gaPassword={2}", Customer.LoggedInCustomer.SelectedProject.ProjectID, Uri.EscapeDataString(username), Uri.EscapeDataString(passowrd));
             
             try
             {

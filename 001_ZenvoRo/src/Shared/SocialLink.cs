@@ -65,15 +65,14 @@ namespace ZenvoRo.Shared
         }
 
         /// <summary>
-        /// Asks for the first 10 images starting at index 1. The URL goes into the filter without
-        /// escaping, so any "&amp;" inside it would split the parameters.
+        /// Asks for the first 10 images starting at index 1.
         /// </summary>
         public static async Task<List<string>> GetImageFromSocialURL(int socialMediaTypeID, string socialURL)
         {
             List<string> imageUrls = new List<string>();
 
             string url = MOApiUrls.BUILDER_API + "/api/get";
-            string filter = string.Format("intSocialMediaType={0}&strURL={1}&strPageToken=&intStartIndex=1&intCount=10&yelpPageFlag=false", socialMediaTypeID, socialURL);
+            string filter = string.Format("intSocialMediaType={0}&strURL={1}&strPageToken=&intStartIndex=1&intCount=10&yelpPageFlag=false", socialMediaTypeID, System.Uri.EscapeDataString(socialURL));
             try
             {
                 var result = await MOUtility.MakeRequest(url, "_ScrapImages", filter, "BusObj", "builder");

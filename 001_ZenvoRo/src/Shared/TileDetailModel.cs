@@ -174,7 +174,7 @@ namespace ZenvoRo.Shared
                                 List<TileDetail> lstDashboardTiles = (from getTileName in lstInboxCustomers
                                                                       where (getTileName.PlanTypeID == (int)TilePlanTypeID.FiveStarReviews || getTileName.PlanTypeID == (int)TilePlanTypeID.EmailMarketing || getTileName.PlanTypeID == (int)TilePlanTypeID.SocialConnect ||
                                                                      getTileName.PlanTypeID == (int)TilePlanTypeID.SocialCalendar || getTileName.PlanTypeID == (int)TilePlanTypeID.Listing360 || getTileName.PlanTypeID == (int)TilePlanTypeID.Reputation ||
-                                                                     getTileName.PlanTypeID == (int)TilePlanTypeID.EmailAddon || getTileName.PlanTypeID == (int)TilePlanTypeID.Conversations || getTileName.Host.Equals("External")) && getTileName.LinkTypeID == (int)TileLinkTypeID.DashboardTab
+                                                                     getTileName.PlanTypeID == (int)TilePlanTypeID.EmailAddon || getTileName.PlanTypeID == (int)TilePlanTypeID.Conversations || "External".Equals(getTileName.Host)) && getTileName.LinkTypeID == (int)TileLinkTypeID.DashboardTab
                                                                       orderby getTileName.SeqNo
                                                                       select getTileName).ToList();
                                 // The same filter without SocialConnect, Conversations and
