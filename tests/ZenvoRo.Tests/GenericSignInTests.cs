@@ -66,7 +66,7 @@ namespace ZenvoRo.Tests
         public async Task Checks_before_and_after_the_lookup()
         {
             await using var phone = await AtLoginV2();
-            Assert.Contains("Please enter your email address.", SignIn(phone, "solo@zenvoro.example", ""));
+            Assert.Contains("Please enter your email address and password.", SignIn(phone, "solo@zenvoro.example", ""));
             Assert.Contains("Please enter a valid email address.", SignIn(phone, "solo@zenvoro", "x", "tap OK"));
             Assert.Contains("Please check your email address and password.", SignIn(phone, "nobody@nowhere.example", "x", "tap OK"));
             phone.Backend.Data.ApiKey = "other";

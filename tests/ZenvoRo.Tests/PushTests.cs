@@ -24,7 +24,9 @@ namespace ZenvoRo.Tests
         {
             await using var phone = await Phone.Start();
             MenuTests.Home(phone);
-            var screen = phone.Do("push title=T body=B badge=1 icon= img_url= navigate_to=competitiontracker", "notification 1");
+            // The older of two notifications opens its own target.
+            var screen = phone.Do("push title=T body=B badge=1 icon= img_url= navigate_to=competitiontracker",
+                "push title=U body=B badge=1 icon= img_url= navigate_to=https://offers.example/spring", "notification 1");
             Assert.Contains("activity: NavTabWebviewActivity", screen);
             Assert.Contains("/radar/competitiontracker", screen);
         }

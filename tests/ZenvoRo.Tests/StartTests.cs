@@ -1,3 +1,4 @@
+using System.IO;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -40,6 +41,26 @@ namespace ZenvoRo.Tests
             var screen = phone.Do("allow");
             Assert.Contains("activity: MainActivity", screen);
             Assert.Contains("Network Error!", screen);
+        }
+
+        [Fact]
+        public async Task With_one_permission_granted_the_others_are_asked_apart_and_sign_in_opens_once()
+        {
+            await using var phone = await Phone.Start();
+            File.WriteAllText(Path.Combine(phone.Device.DataDir, "permissions.txt"), "android.permission.CAMERA\n");
+            var screen = phone.Do("restart", "allow", "allow", "allow", "allow");
+            Assert.Contains("activity: Login", screen);
+            Assert.DoesNotContain("stack:", screen);
+        }
+
+        [Fact]
+        public async Task A_link_while_the_app_is_in_the_background_opens_one_screen()
+        {
+            await using var phone = await Phone.Start();
+            MenuTests.Home(phone);
+            var screen = phone.Do("link https://my.app-host.example/incompatible-device");
+            Assert.Contains("stack: Getstarted > Home > Getstarted", screen);
+            Assert.DoesNotContain("Getstarted > Getstarted", screen);
         }
     }
 }

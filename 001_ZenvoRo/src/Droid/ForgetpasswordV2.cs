@@ -106,8 +106,9 @@ namespace ZenvoRo.Droid
             SetUpperHintColor(text_input_layout, (int)Color.ParseColor(AppDetail.Instance.HexColor1));
 
             EditEmailid.RequestFocus();
-            // The keyboard action submits directly, the same as pressing Reset.
-            EditEmailid.EditorAction += PressResetButton;
+            // The keyboard action submits directly, the same as pressing Reset. A hardware Enter
+            // reports both key down and key up; only the down submits.
+            EditEmailid.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) PressResetButton(sender, e); };
         }
 
         public override bool OnTouchEvent(MotionEvent e)

@@ -319,6 +319,10 @@ namespace ZenvoRo.Droid
 					{
 
 					}
+					finally
+					{
+						cursor?.Close();
+					}
 				}
 				else if (requestCode == 2)
 				{
@@ -381,7 +385,7 @@ namespace ZenvoRo.Droid
                     }
                 }
                 view.LoadUrl(url);
-                return false;
+                return true;
             }
 
             public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
@@ -444,14 +448,15 @@ namespace ZenvoRo.Droid
                 }
                 else
                 {
+                    // Origin and callback are kept on the activity for OnRequestPermissionsResult
+                    // to answer. They are stored first: that answer comes while the request is
+                    // awaited.
+                    getAccess.mGeolocationOrigin = origin;
+                    getAccess.mGeolocationCallback = callback;
+
                     var results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Plugin.Permissions.Abstractions.Permission.Location });
                     if (results.ContainsKey(Plugin.Permissions.Abstractions.Permission.Location))
                         status = results[Plugin.Permissions.Abstractions.Permission.Location];
-
-                    // Origin and callback are kept on the activity for OnRequestPermissionsResult
-                    // to answer.
-                    getAccess.mGeolocationOrigin = origin;
-                    getAccess.mGeolocationCallback = callback;
                 }
             }
 
@@ -487,8 +492,8 @@ namespace ZenvoRo.Droid
             }
 
             /// <summary>
-            /// Serves only popup windows: each page start is handed to an outside app through
-            /// ACTION_VIEW instead of being shown here.
+            /// Serves only popup windows: the first page start is handed to an outside app through
+            /// ACTION_VIEW instead of being shown here, and the popup stops loading.
             /// </summary>
             class RssWebViewClient : WebViewClient
             {
@@ -512,7 +517,14 @@ namespace ZenvoRo.Droid
                     // the popup's URL.
                     Intent intent = new Intent(Intent.ActionView);
                     intent.SetData(uri);
-                    getAccess.StartActivity(intent);
+                    view.StopLoading();
+                    try
+                    {
+                        getAccess.StartActivity(intent);
+                    }
+                    catch (ActivityNotFoundException)
+                    {
+                    }
                 }
             }
         }

@@ -130,7 +130,8 @@ namespace ZenvoRo.Droid
 
             EditUsername.RequestFocus();
 
-            EditPassword.EditorAction += OnEditorAction;
+            // A hardware Enter reports both key down and key up; only the down signs in.
+            EditPassword.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) OnEditorAction(sender, e); };
 
 
             // A stored non-empty email means "remember me" was on last time, so the field is
@@ -213,10 +214,10 @@ namespace ZenvoRo.Droid
             email = EditUsername.Text.Trim();
             password = EditPassword.Text.Trim();
 
-            // The same message is shown when only the password is empty.
+            // One message asks for both when either is empty.
             if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password))
             {
-                Alertpopup("Try Again", "Please enter your email address.", null);
+                Alertpopup("Try Again", "Please enter your email address and password.", null);
             }
             else if (!MOUtility.IsEmailValid(email))
             {
@@ -298,7 +299,7 @@ namespace ZenvoRo.Droid
                 DeviceInfo.SyncDeviceToken(deviceToken);
                 HideLoader();
                 // Unless the project status update succeeds, the session is treated as failed:
-                // AppDetail is reset and the user stays on this screen, still signed in.
+                // AppDetail is reset, the customer is logged out and the user stays on this screen.
                 if (isProjectStatusUpdated)
                 {
                     // The partner table is always rebuilt, so it holds only the partner just
@@ -335,6 +336,7 @@ namespace ZenvoRo.Droid
                     // Restores the default app identity so the failed partner's branding and
                     // settings are not kept.
                     AppDetail.ResetInstance();
+                    Customer.LogOut();
                     Alertpopup("Try Again", AppConstant.SOMETHINGWENTWRONG, null);
                 }
             }

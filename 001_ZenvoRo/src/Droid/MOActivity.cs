@@ -488,10 +488,9 @@ namespace ZenvoRo.Droid
                 ColorStateList colorStateList = new ColorStateList(states, colors);
                 defaultHintColorField.Set(textInputLayout, colorStateList);
 
-                Java.Lang.Reflect.Method updateLabelMethod = textInputLayout.Class.GetDeclaredMethod("updateLabelState", new Java.Lang.Class[] { });
+                // updateLabelState takes one boolean, animate.
+                Java.Lang.Reflect.Method updateLabelMethod = textInputLayout.Class.GetDeclaredMethod("updateLabelState", new Java.Lang.Class[] { Java.Lang.Boolean.Type });
                 updateLabelMethod.Accessible = true;
-                // An argument is passed although the method is looked up with no parameter types.
-                // Any resulting exception is caught below.
                 updateLabelMethod.Invoke(textInputLayout, new Java.Lang.Object[] { true });
             }
             catch (System.Exception e)
@@ -842,8 +841,8 @@ namespace ZenvoRo.Droid
 
         public void UpdateSpanableNotes(TextView NotesView, string Notes)
         {
-            // This throws if Notes is null, even though the check below allows for null.
-            string[] lines = Regex.Split(Notes, "\n|\r\n|\r\\s*");
+            // Null notes split as empty ones, so they get the "N/A" below.
+            string[] lines = Regex.Split(Notes ?? string.Empty, "\n|\r\n|\r\\s*");
             // Over 150 characters, the first 150 are shown with a bold "...more". For example, 200
             // characters become 150 plus the marker. Otherwise, more than three lines shows the
             // first three.

@@ -62,6 +62,7 @@ namespace ZenvoRo.Droid
         internal static readonly int NOTIFICATION_ID = 100;
         Android.Net.Uri idTokenUriLink;
         public static bool isBackground;
+        bool startMethodCalled;
         // Runs SQLite setup and App Center start before base.OnCreate, so storage and crash
         // reporting are ready before any layout or navigation code runs.
         protected override void OnCreate(Bundle bundle)
@@ -229,11 +230,15 @@ namespace ZenvoRo.Droid
             notificationManager.CreateNotificationChannel(channel);
         }
         // Called once for each permission request that finishes. When AccessPermissions makes
-        // several separate requests, StartMethod can run more than once.
+        // several separate requests, only the first answer runs StartMethod.
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
-            StartMethod();
+            if (!startMethodCalled)
+            {
+                startMethodCalled = true;
+                StartMethod();
+            }
         }
         protected override void OnPause()
         {
@@ -245,8 +250,8 @@ namespace ZenvoRo.Droid
             isBackground = false;
             base.OnResume();
         }
-        // Async void: exceptions can't reach the caller. Only Java.Lang.Exception is caught here,
-        // so managed exceptions from the network or JSON calls are not handled by this block.
+        // Async void: exceptions can't reach the caller, so every exception, managed ones from the
+        // network or JSON calls included, is caught here.
         private async void StartMethod()
         {
             var userInfo = Utility.GetUserInfo(this);
@@ -380,7 +385,7 @@ namespace ZenvoRo.Droid
                     Finish();
                 }
             }
-            catch (Java.Lang.Exception ex)
+            catch (System.Exception ex)
             {
                 System.Console.WriteLine("Error" + ex.ToString());
             }

@@ -90,9 +90,9 @@ namespace ZenvoRo.Droid
 
         void SendNotification(string Title, string Body, Intent nev_intent)
         {
-            // All notifications share one request code with UpdateCurrent, so tapping an older
-            // notification opens the extras of the newest one.
-            var pendingIntent = PendingIntent.GetActivity(this, MainActivity.NOTIFICATION_ID, nev_intent, PendingIntentFlags.UpdateCurrent);
+            // A request code of its own for each notification: with a shared one, UpdateCurrent
+            // would give every notification the extras of the newest one.
+            var pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), nev_intent, PendingIntentFlags.UpdateCurrent);
 
             NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)
                                     .SetSmallIcon(GetNotificationIcon())
@@ -149,7 +149,7 @@ namespace ZenvoRo.Droid
         {
 
 
-            var pendingIntent = PendingIntent.GetActivity(this, MainActivity.NOTIFICATION_ID, nev_intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), nev_intent, PendingIntentFlags.UpdateCurrent);
 
             NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)
                                    .SetSmallIcon(GetNotificationIcon())
@@ -188,7 +188,7 @@ namespace ZenvoRo.Droid
 
         void SendNotificationWithAllImg(string Title, string Body, Bitmap imgIconBitmap, Bitmap largeImgBitmap, Intent nev_intent)
         {
-            var pendingIntent = PendingIntent.GetActivity(this, MainActivity.NOTIFICATION_ID, nev_intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), nev_intent, PendingIntentFlags.UpdateCurrent);
 
 
             NotificationCompat.Builder notificationBuilder = new NotificationCompat.Builder(this, MainActivity.CHANNEL_ID)
@@ -233,17 +233,25 @@ namespace ZenvoRo.Droid
         private Bitmap GetImageBitmapFromUrl(string m_url)
         {
             Bitmap imageBitmap = null;
+            URLConnection connection = null;
 
             try
             {
                 var imageUrl = new URL(m_url);
-                var stream = imageUrl.OpenConnection().InputStream;
-                imageBitmap = BitmapFactory.DecodeStream(stream);
+                connection = imageUrl.OpenConnection();
+                using (var stream = connection.InputStream)
+                {
+                    imageBitmap = BitmapFactory.DecodeStream(stream);
+                }
 
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+            }
+            finally
+            {
+                (connection as HttpURLConnection)?.Disconnect();
             }
             return imageBitmap;
         }

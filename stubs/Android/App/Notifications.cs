@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.Graphics;
 using Android.Host;
@@ -16,14 +17,45 @@ namespace Android.App
     [Flags] public enum NotificationFlags { AutoCancel = 16 }
     public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
 
+    /// <summary>
+    /// As on Android, the system keeps one PendingIntent for each kind, request code and intent (equal but for
+    /// its extras): asking again gives that same one, whose intent UpdateCurrent overwrites with the new extras;
+    /// CancelCurrent makes a new one, NoCreate gives null when there is none.
+    /// </summary>
     public partial class PendingIntent : Java.Lang.Object
     {
+        static readonly ConditionalWeakTable<AppProcess, List<PendingIntent>> kept = new ConditionalWeakTable<AppProcess, List<PendingIntent>>();
         readonly Context context;
         public Intent Intent { get; }
         readonly bool broadcast;
-        PendingIntent(Context context, Intent intent, bool broadcast) { this.context = context; Intent = new Intent(intent); this.broadcast = broadcast; }
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, false);
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, true);
+        readonly int requestCode;
+        PendingIntent(Context context, int requestCode, Intent intent, bool broadcast) { this.context = context; this.requestCode = requestCode; Intent = new Intent(intent); this.broadcast = broadcast; }
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(context, requestCode, intent, flags, false);
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(context, requestCode, intent, flags, true);
+
+        static PendingIntent Get(Context context, int requestCode, Intent intent, PendingIntentFlags flags, bool broadcast)
+        {
+            var list = kept.GetValue(AppProcess.Current, _ => new List<PendingIntent>());
+            lock (list)
+            {
+                var existing = list.FirstOrDefault(p => p.broadcast == broadcast && p.requestCode == requestCode && FilterEquals(p.Intent, intent));
+                if (existing != null && flags.HasFlag(PendingIntentFlags.CancelCurrent)) { list.Remove(existing); existing = null; }
+                if (existing != null)
+                {
+                    if (flags.HasFlag(PendingIntentFlags.UpdateCurrent)) existing.Intent.ReplaceExtras(intent.Extras);
+                    return existing;
+                }
+                if (flags.HasFlag(PendingIntentFlags.NoCreate)) return null;
+                var created = new PendingIntent(context, requestCode, intent, broadcast);
+                list.Add(created);
+                return created;
+            }
+        }
+
+        /// <summary>Intent.filterEquals: action, data, type, package, component and categories; extras do not count.</summary>
+        static bool FilterEquals(Intent a, Intent b) => a.Action == b.Action && Equals(a.Data?.ToString(), b.Data?.ToString()) && a.Type == b.Type && a.Package == b.Package
+            && a.Component?.PackageName == b.Component?.PackageName && a.Component?.ClassName == b.Component?.ClassName && a.CategoryList.OrderBy(c => c).SequenceEqual(b.CategoryList.OrderBy(c => c));
+
         public void Send()
         {
             var app = AppProcess.Current.Application;

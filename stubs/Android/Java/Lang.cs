@@ -80,6 +80,8 @@ namespace Java.Lang
     {
         readonly bool value;
         public Boolean(bool value) { this.value = value; }
+        /// <summary>The class of the primitive boolean, as in a method's parameter types.</summary>
+        public static Class Type { get; } = Class.FromType(typeof(bool));
         public bool BooleanValue() => value;
         public override string ToString() => value ? "true" : "false";
     }

@@ -140,8 +140,8 @@ namespace ZenvoRo.Droid.Utilities
         {
             //Load the URL into the WebView.
             view.LoadUrl(url);
-            //The URL has been loaded, no futher processing required. Returning false.
-            return false;
+            //The URL has been loaded, no futher processing required. Returning true, so the WebView does not load it again.
+            return true;
         }
     }
 }
