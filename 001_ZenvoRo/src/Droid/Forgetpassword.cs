@@ -90,8 +90,8 @@ namespace ZenvoRo.Droid
             EditEmailid.RequestFocus();
 
 			// The keyboard action reuses the reset handler, so pressing done on the keyboard
-			// submits the form.
-			EditEmailid.EditorAction += PressResetButton;
+			// submits the form. A hardware Enter reports both key down and key up; only the down submits.
+			EditEmailid.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) PressResetButton(sender, e); };
         }
 
         /// <summary>

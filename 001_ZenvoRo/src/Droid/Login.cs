@@ -118,8 +118,8 @@ namespace ZenvoRo.Droid
 			EditPassword.RequestFocus ();
 			EditUsername.RequestFocus ();
 			// Pressing the keyboard action on the password field runs the same checks as the login
-			// button.
-			EditPassword.EditorAction += new EventHandler<TextView.EditorActionEventArgs> (OnEditorAction);
+			// button. A hardware Enter reports both key down and key up; only the down counts.
+			EditPassword.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) OnEditorAction(sender, e); };
 
 			// deeplink flow 
 			string uri = Intent.GetStringExtra("idtoken");
@@ -154,7 +154,7 @@ namespace ZenvoRo.Droid
 
 			if (checkLogninType == 31413) {
 				EditUsername.ImeOptions = Android.Views.InputMethods.ImeAction.Go;
-				EditUsername.EditorAction += new EventHandler<TextView.EditorActionEventArgs> (OnEditorEmailOnlyAction);
+				EditUsername.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) OnEditorEmailOnlyAction(sender, e); };
 				// In link mode the password field, the remember checkbox and forgot-password are
 				// hidden. Invisible keeps forgot-password's space in the layout, while Gone
 				// collapses the others.
