@@ -339,15 +339,22 @@ namespace ZenvoRo.Droid
             }
 
             /// <summary>
-            /// Any page start in the new window opens that address with ACTION_VIEW, outside the
-            /// app.
+            /// The first page start in the new window opens that address with ACTION_VIEW, outside
+            /// the app, and the window stops loading.
             /// </summary>
             public override void OnPageStarted(WebView view, string url, Bitmap favicon)
             {
                 var uri = Android.Net.Uri.Parse(url);
                 Intent intent = new Intent(Intent.ActionView);
                 intent.SetData(uri);
-                mActivity.StartActivity(intent);
+                view.StopLoading();
+                try
+                {
+                    mActivity.StartActivity(intent);
+                }
+                catch (ActivityNotFoundException)
+                {
+                }
             }
         }
         #endregion
