@@ -56,14 +56,14 @@ namespace Antistatic.Spinnerwheel {
 			return cb_recreateAssets_II;
 		}
 
-		static void n_RecreateAssets_II (global::System.IntPtr jnienv, global::System.IntPtr native__this, int p0, int p1)
+		static void n_RecreateAssets_II (global::System.IntPtr jnienv, global::System.IntPtr native__this, int width, int height)
 		{
 			AbstractWheel __this = global::Java.Lang.Object.GetObject<AbstractWheel> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.RecreateAssets (p0, p1);
+			__this.RecreateAssets (width, height);
 		}
 
 		/// <summary>Abstract in Java; AbstractWheelView implements it.</summary>
 		[global::Android.Runtime.Register ("recreateAssets", "(II)V", "GetRecreateAssets_IIHandler")]
-		protected abstract void RecreateAssets (int p0, int p1);
+		protected abstract void RecreateAssets (int width, int height);
 	}
 }

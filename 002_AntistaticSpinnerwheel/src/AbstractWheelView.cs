@@ -90,7 +90,7 @@ namespace Antistatic.Spinnerwheel {
 		/// call.
 		/// </summary>
 		[global::Android.Runtime.Register ("drawItems", "(Landroid/graphics/Canvas;)V", "GetDrawItems_Landroid_graphics_Canvas_Handler")]
-		protected abstract void DrawItems (global::Android.Graphics.Canvas p0);
+		protected abstract void DrawItems (global::Android.Graphics.Canvas canvas);
 
 		/// <summary>
 		/// Reached from Java through GetMeasureLayoutHandler. Subclasses compute their layout here.
@@ -103,7 +103,7 @@ namespace Antistatic.Spinnerwheel {
 		/// also the setter that the animator property name above depends on.
 		/// </summary>
 		[global::Android.Runtime.Register ("setSelectorPaintCoeff", "(F)V", "GetSetSelectorPaintCoeff_FHandler")]
-		public abstract void SetSelectorPaintCoeff (float p0);
+		public abstract void SetSelectorPaintCoeff (float coeff);
 
 		[global::Android.Runtime.Register ("mActiveCoeff")]
 		protected float MActiveCoeff {
@@ -382,7 +382,7 @@ namespace Antistatic.Spinnerwheel {
 		}
 
 		[global::Android.Runtime.Register (".ctor", "(Landroid/content/Context;Landroid/util/AttributeSet;I)V", "")]
-		public unsafe AbstractWheelView (global::Android.Content.Context p0, global::Android.Util.IAttributeSet p1, int p2)
+		public unsafe AbstractWheelView (global::Android.Content.Context context, global::Android.Util.IAttributeSet attrs, int defStyle)
 			: base (global::System.IntPtr.Zero, global::Android.Runtime.JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero Handle means the Java object already exists, for example when Java
@@ -392,9 +392,9 @@ namespace Antistatic.Spinnerwheel {
 				return;
 
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [3];
-			args [0] = new global::Android.Runtime.JValue (p0);
-			args [1] = new global::Android.Runtime.JValue (p1);
-			args [2] = new global::Android.Runtime.JValue (p2);
+			args [0] = new global::Android.Runtime.JValue (context);
+			args [1] = new global::Android.Runtime.JValue (attrs);
+			args [2] = new global::Android.Runtime.JValue (defStyle);
 			// A managed subclass needs a Java peer of its own type, so the instance is created
 			// from GetType(). If the base <init> were called directly, Java would never dispatch
 			// drawItems, measureLayout and the other callbacks to the subclass overrides.
@@ -462,13 +462,13 @@ namespace Antistatic.Spinnerwheel {
 			return cb_drawItems_Landroid_graphics_Canvas_;
 		}
 
-		static void n_DrawItems_Landroid_graphics_Canvas_ (global::System.IntPtr jnienv, global::System.IntPtr native__this, global::System.IntPtr native_p0)
+		static void n_DrawItems_Landroid_graphics_Canvas_ (global::System.IntPtr jnienv, global::System.IntPtr native__this, global::System.IntPtr native_canvas)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
 			// The canvas is wrapped without taking ownership, because the JNI frame owns
-			// native_p0. A wrapper kept past the call must not rely on the underlying reference
+			// native_canvas. A wrapper kept past the call must not rely on the underlying reference
 			// still being valid.
-			global::Android.Graphics.Canvas canvas = global::Java.Lang.Object.GetObject<global::Android.Graphics.Canvas> (native_p0, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
+			global::Android.Graphics.Canvas canvas = global::Java.Lang.Object.GetObject<global::Android.Graphics.Canvas> (native_canvas, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
 			__this.DrawItems (canvas);
 		}
 
@@ -496,20 +496,20 @@ namespace Antistatic.Spinnerwheel {
 		/// Entry point for Java calls to recreateAssets on a managed subclass. The two ints are
 		/// forwarded unchanged.
 		/// </summary>
-		static void n_RecreateAssets_II (global::System.IntPtr jnienv, global::System.IntPtr native__this, int p0, int p1)
+		static void n_RecreateAssets_II (global::System.IntPtr jnienv, global::System.IntPtr native__this, int width, int height)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.RecreateAssets (p0, p1);
+			__this.RecreateAssets (width, height);
 		}
 
 		[global::Android.Runtime.Register ("recreateAssets", "(II)V", "GetRecreateAssets_IIHandler")]
-		protected override unsafe void RecreateAssets (int p0, int p1)
+		protected override unsafe void RecreateAssets (int width, int height)
 		{
 			if (id_recreateAssets_II == global::System.IntPtr.Zero)
 				id_recreateAssets_II = global::Android.Runtime.JNIEnv.GetMethodID (class_ref, "recreateAssets", "(II)V");
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [2];
-			args [0] = new global::Android.Runtime.JValue (p0);
-			args [1] = new global::Android.Runtime.JValue (p1);
+			args [0] = new global::Android.Runtime.JValue (width);
+			args [1] = new global::Android.Runtime.JValue (height);
 
 			// Same dispatch rule as MaxOverScrollDimension. A subclass override that calls
 			// base.RecreateAssets reaches the Java body without looping back to itself.
@@ -526,19 +526,19 @@ namespace Antistatic.Spinnerwheel {
 			return cb_setActiveCoeff_F;
 		}
 
-		static void n_SetActiveCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float p0)
+		static void n_SetActiveCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float coeff)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.SetActiveCoeff (p0);
+			__this.SetActiveCoeff (coeff);
 		}
 
 		[global::Android.Runtime.Register ("setActiveCoeff", "(F)V", "GetSetActiveCoeff_FHandler")]
-		public virtual unsafe void SetActiveCoeff (float p0)
+		public virtual unsafe void SetActiveCoeff (float coeff)
 		{
 			if (id_setActiveCoeff_F == global::System.IntPtr.Zero)
 				id_setActiveCoeff_F = global::Android.Runtime.JNIEnv.GetMethodID (class_ref, "setActiveCoeff", "(F)V");
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [1];
-			args [0] = new global::Android.Runtime.JValue (p0);
+			args [0] = new global::Android.Runtime.JValue (coeff);
 
 			// Same virtual versus nonvirtual split as the other overridable calls. The float is
 			// passed unchanged in a one-slot JValue array.
@@ -555,19 +555,19 @@ namespace Antistatic.Spinnerwheel {
 			return cb_setPassiveCoeff_F;
 		}
 
-		static void n_SetPassiveCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float p0)
+		static void n_SetPassiveCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float coeff)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.SetPassiveCoeff (p0);
+			__this.SetPassiveCoeff (coeff);
 		}
 
 		[global::Android.Runtime.Register ("setPassiveCoeff", "(F)V", "GetSetPassiveCoeff_FHandler")]
-		public virtual unsafe void SetPassiveCoeff (float p0)
+		public virtual unsafe void SetPassiveCoeff (float coeff)
 		{
 			if (id_setPassiveCoeff_F == global::System.IntPtr.Zero)
 				id_setPassiveCoeff_F = global::Android.Runtime.JNIEnv.GetMethodID (class_ref, "setPassiveCoeff", "(F)V");
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [1];
-			args [0] = new global::Android.Runtime.JValue (p0);
+			args [0] = new global::Android.Runtime.JValue (coeff);
 
 			// Same dispatch rule. The argument buffer is stack allocated, so it is only valid for
 			// the duration of this call.
@@ -584,22 +584,22 @@ namespace Antistatic.Spinnerwheel {
 			return cb_setSelectionDivider_Landroid_graphics_drawable_Drawable_;
 		}
 
-		static void n_SetSelectionDivider_Landroid_graphics_drawable_Drawable_ (global::System.IntPtr jnienv, global::System.IntPtr native__this, global::System.IntPtr native_p0)
+		static void n_SetSelectionDivider_Landroid_graphics_drawable_Drawable_ (global::System.IntPtr jnienv, global::System.IntPtr native__this, global::System.IntPtr native_divider)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
 			// The drawable is wrapped without ownership, for the same reason as the canvas in
 			// n_DrawItems.
-			global::Android.Graphics.Drawables.Drawable divider = global::Java.Lang.Object.GetObject<global::Android.Graphics.Drawables.Drawable> (native_p0, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
+			global::Android.Graphics.Drawables.Drawable divider = global::Java.Lang.Object.GetObject<global::Android.Graphics.Drawables.Drawable> (native_divider, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
 			__this.SetSelectionDivider (divider);
 		}
 
 		[global::Android.Runtime.Register ("setSelectionDivider", "(Landroid/graphics/drawable/Drawable;)V", "GetSetSelectionDivider_Landroid_graphics_drawable_Drawable_Handler")]
-		public virtual unsafe void SetSelectionDivider (global::Android.Graphics.Drawables.Drawable p0)
+		public virtual unsafe void SetSelectionDivider (global::Android.Graphics.Drawables.Drawable divider)
 		{
 			if (id_setSelectionDivider_Landroid_graphics_drawable_Drawable_ == global::System.IntPtr.Zero)
 				id_setSelectionDivider_Landroid_graphics_drawable_Drawable_ = global::Android.Runtime.JNIEnv.GetMethodID (class_ref, "setSelectionDivider", "(Landroid/graphics/drawable/Drawable;)V");
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [1];
-			args [0] = new global::Android.Runtime.JValue (p0);
+			args [0] = new global::Android.Runtime.JValue (divider);
 
 			// Same dispatch rule. The JValue holds the drawable's handle for the duration of the
 			// call, and the drawable is passed through without any check here.
@@ -620,10 +620,10 @@ namespace Antistatic.Spinnerwheel {
 		/// Java dispatches setSelectorPaintCoeff here, including calls made by the animator, and
 		/// this forwards to the abstract override.
 		/// </summary>
-		static void n_SetSelectorPaintCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float p0)
+		static void n_SetSelectorPaintCoeff_F (global::System.IntPtr jnienv, global::System.IntPtr native__this, float coeff)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.SetSelectorPaintCoeff (p0);
+			__this.SetSelectorPaintCoeff (coeff);
 		}
 
 		static global::System.Delegate GetSetSeparatorsPaintAlpha_IHandler ()
@@ -637,19 +637,19 @@ namespace Antistatic.Spinnerwheel {
 		/// Java dispatches setSeparatorsPaintAlpha here, including animator calls, and the value is
 		/// forwarded as is.
 		/// </summary>
-		static void n_SetSeparatorsPaintAlpha_I (global::System.IntPtr jnienv, global::System.IntPtr native__this, int p0)
+		static void n_SetSeparatorsPaintAlpha_I (global::System.IntPtr jnienv, global::System.IntPtr native__this, int alpha)
 		{
 			AbstractWheelView __this = global::Java.Lang.Object.GetObject<AbstractWheelView> (jnienv, native__this, global::Android.Runtime.JniHandleOwnership.DoNotTransfer);
-			__this.SetSeparatorsPaintAlpha (p0);
+			__this.SetSeparatorsPaintAlpha (alpha);
 		}
 
 		[global::Android.Runtime.Register ("setSeparatorsPaintAlpha", "(I)V", "GetSetSeparatorsPaintAlpha_IHandler")]
-		public virtual unsafe void SetSeparatorsPaintAlpha (int p0)
+		public virtual unsafe void SetSeparatorsPaintAlpha (int alpha)
 		{
 			if (id_setSeparatorsPaintAlpha_I == global::System.IntPtr.Zero)
 				id_setSeparatorsPaintAlpha_I = global::Android.Runtime.JNIEnv.GetMethodID (class_ref, "setSeparatorsPaintAlpha", "(I)V");
 			global::Android.Runtime.JValue* args = stackalloc global::Android.Runtime.JValue [1];
-			args [0] = new global::Android.Runtime.JValue (p0);
+			args [0] = new global::Android.Runtime.JValue (alpha);
 
 			// Same dispatch rule. The int reaches Java unchanged; no range is enforced on this
 			// side.
