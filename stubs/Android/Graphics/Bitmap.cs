@@ -5,10 +5,11 @@ using Android.Runtime;
 namespace Android.Graphics
 {
     [Register("android/graphics/Bitmap", DoNotGenerateAcw = true)]
-    public partial class Bitmap : Java.Lang.Object
+    public class Bitmap : Java.Lang.Object
     {
         readonly Config config;
         Bitmap(int width, int height, Config config) { Width = width; Height = height; this.config = config; }
+        internal static Bitmap Decoded(int width, int height) => new Bitmap(width, height, Config.Argb8888);
 
         public int Width { get; }
         public int Height { get; }
