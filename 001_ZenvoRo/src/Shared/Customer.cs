@@ -100,9 +100,9 @@ namespace ZenvoRo.Shared
 
                 // apiResponse[1] is the status text and apiResponse[2] is the body. The body is an
                 // array whose second element holds "rows".
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JArray jArray = JArray.Parse(apiResponse[2]);
+                    JArray jArray = JArray.Parse(apiResponse[(int)MOUtility.eResult.eData]);
 
                     if (jArray.Count > 1)
                     {
@@ -149,9 +149,9 @@ namespace ZenvoRo.Shared
             {
                 var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet,"", "X-Api-Key","");
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JObject jObject = JObject.Parse(apiResponse[2]);
+                    JObject jObject = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
                     RootObject rootobject = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(jObject.ToString());
 
                     //To Check for Error Response
@@ -197,16 +197,16 @@ namespace ZenvoRo.Shared
                 {
                     var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet, "", "X-Api-Key", "");
 
-                    if (apiResponse[1].Equals("OK"))
+                    if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                     {
-                        JObject jObject = JObject.Parse(apiResponse[2]);
+                        JObject jObject = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
                         RootObject rootobject = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(jObject.ToString());
 
                         //To Check for Error Response
                         if (rootobject.status == 200 && rootobject.message == "Success")
                         {
-                            var data = JObject.Parse(apiResponse[2])["data"];
-                            var token = data["Signuptype"];
+                            var data = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData])["data"];
+                            var signupType = data["Signuptype"];
 
                             
                             // PartnerData and LanguagePartner are shared app state. They are
@@ -222,7 +222,7 @@ namespace ZenvoRo.Shared
 
                             // This cast throws if Signuptype is missing. The catch then keeps the
                             // default type, but PartnerData has already been replaced.
-                            authType = (Int32)token;
+                            authType = (Int32)signupType;
                             if (authType <= 0)
                             {
                                 authType = (int)(eSubscriptionPlanType.LOGINVIEW_MAGICLINK);
@@ -255,15 +255,15 @@ namespace ZenvoRo.Shared
                 var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet, "", "X-Api-Key", "");
                 
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JObject jObject = JObject.Parse(apiResponse[2]);
+                    JObject jObject = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
                     RootObject rootobject = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(jObject.ToString());
 
                     //To Check for Error Response
                     if (rootobject.status == 200 && rootobject.message == "Success")
                     {
-                        string msg = JObject.Parse(apiResponse[2])["message"].ToString();
+                        string msg = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData])["message"].ToString();
                         isSuccess = (msg.Equals("Success"));
                     }
                 }
@@ -304,9 +304,9 @@ namespace ZenvoRo.Shared
             {
                 var apiResponse = await MOUtility.MakeRequest(url, "RecoverPassword", parameters, "BusObj", "websiteoutput");
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JArray jArray = JArray.Parse(apiResponse[2]);
+                    JArray jArray = JArray.Parse(apiResponse[(int)MOUtility.eResult.eData]);
 
                     if (jArray.Count > 1)
                     {
@@ -343,9 +343,9 @@ namespace ZenvoRo.Shared
 
                 var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet, null, LoggedInCustomer.AuthHeader, "application/json");
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JObject parsedJObject = JObject.Parse(apiResponse[2]);
+                    JObject parsedJObject = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
                     JArray projectsJArray = JArray.Parse(parsedJObject["data"].ToString());
 
                     // An empty result leaves the existing projects untouched and returns false.
@@ -382,14 +382,14 @@ namespace ZenvoRo.Shared
 
                 var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.eGet, null, LoggedInCustomer.AuthHeader, "application/json");
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JObject parsedJObject = JObject.Parse(apiResponse[2]);
+                    JObject parsedJObject = JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
                     // The profile arrives as an array, and only its first element is used.
-                    JArray projectsJArray = JArray.Parse(parsedJObject["data"].ToString());
-                    if (projectsJArray != null && projectsJArray.Count > 0)
+                    JArray profileJArray = JArray.Parse(parsedJObject["data"].ToString());
+                    if (profileJArray != null && profileJArray.Count > 0)
                     {
-                        Customer.LoggedInCustomer.UserProfileInfo = JsonConvert.DeserializeObject<Profile>(projectsJArray[0].ToString());
+                        Customer.LoggedInCustomer.UserProfileInfo = JsonConvert.DeserializeObject<Profile>(profileJArray[0].ToString());
                         Customer.LoggedInCustomer.JsonCustomerInfo = "";
 
                         var strCustomer = JsonConvert.SerializeObject(Customer.LoggedInCustomer);
@@ -431,8 +431,7 @@ namespace ZenvoRo.Shared
         /// </summary>
         public static int FilterLiveSite()
         {
-            var count = Customer.LoggedInCustomer.projects.Count;
-            return count;
+            return Customer.LoggedInCustomer.projects.Count;
         }
 
         /// <summary>

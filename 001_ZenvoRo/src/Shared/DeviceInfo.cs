@@ -40,13 +40,13 @@ namespace ZenvoRo.Shared
             try
             {
                 var url = MOApiUrls.RESELLER_API + "/v1/notification/deviceToken";
-                string currentUserJson = Newtonsoft.Json.JsonConvert.SerializeObject(this);
+                string deviceInfoJson = Newtonsoft.Json.JsonConvert.SerializeObject(this);
 
-                var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.ePost, currentUserJson, "X-Api-Key", "application/json");
+                var apiResponse = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.ePost, deviceInfoJson, "X-Api-Key", "application/json");
 
-                if (apiResponse[1].Equals("OK"))
+                if (apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    RootObject jsonResults = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(apiResponse[2]);
+                    RootObject jsonResults = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject>(apiResponse[(int)MOUtility.eResult.eData]);
                 }
             }
             catch (Exception exc)

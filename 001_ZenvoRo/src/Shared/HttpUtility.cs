@@ -86,9 +86,7 @@ namespace ZenvoRo.Shared
                             Console.WriteLine("StatusCode:" + resMsg.StatusCode.ToString());
                             dictResult.Add(1, resMsg.StatusCode.ToString());
 
-                            string str = await resMsg.Content.ReadAsStringAsync();
-
-                            strResult = str;
+                            strResult = await resMsg.Content.ReadAsStringAsync();
                             dictResult.Add(2, strResult);
                         }
                     }
@@ -271,7 +269,7 @@ namespace ZenvoRo.Shared
             if (result != null)
             {
 
-                ThumblrUserInfo Obj = JsonConvert.DeserializeObject<ThumblrUserInfo>(result.ToString());
+                ThumblrUserInfo Obj = JsonConvert.DeserializeObject<ThumblrUserInfo>(result);
                 if(Obj.Jsonstatus.Status == 200)
                 {
                     return Obj;

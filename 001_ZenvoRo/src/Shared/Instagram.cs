@@ -40,9 +40,9 @@ namespace ZenvoRo.Shared
 
             // Only an exact "OK" status (HTTP 200) is parsed; 201 or 204 give their own names and
             // are treated as failure.
-            if (dictResult != null && dictResult[1].Equals("OK"))
+            if (dictResult != null && dictResult[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[2]);
+                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[(int)MOUtility.eResult.eData]);
             }
 
             return igResponse;
@@ -74,9 +74,9 @@ namespace ZenvoRo.Shared
                 Customer.LoggedInCustomer.AuthHeader,
                 "application/json");
 
-            if (dictResult != null && dictResult[1].Equals("OK"))
+            if (dictResult != null && dictResult[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[2]);
+                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[(int)MOUtility.eResult.eData]);
             }
 
             return igResponse;
@@ -105,9 +105,9 @@ namespace ZenvoRo.Shared
                 Customer.LoggedInCustomer.AuthHeader,
                 "application/json");
 
-            if (dictResult != null && dictResult[1].Equals("OK"))
+            if (dictResult != null && dictResult[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[2]);
+                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[(int)MOUtility.eResult.eData]);
             }
 
             return igResponse;
@@ -138,9 +138,9 @@ namespace ZenvoRo.Shared
                 Customer.LoggedInCustomer.AuthHeader,
                 "application/json");
 
-            if (dictResult != null && dictResult[1].Equals("OK"))
+            if (dictResult != null && dictResult[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[2]);
+                igResponse = JsonConvert.DeserializeObject<InstagramResponse>(dictResult[(int)MOUtility.eResult.eData]);
             }
 
             return igResponse;

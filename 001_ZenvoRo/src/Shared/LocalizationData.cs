@@ -161,10 +161,10 @@ namespace ZenvoRo.Shared
                 var apiResponse = await HttpUtility.MakeRequest(localeURL, HttpUtility.eRequestMethod.eGet, null, "", "application/json");
 
 
-                if (apiResponse != null && apiResponse[1].Equals("OK"))
+                if (apiResponse != null && apiResponse[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
                     /*Parsing Mobile Cs Json*/
-                    Newtonsoft.Json.Linq.JObject parsedJObject = Newtonsoft.Json.Linq.JObject.Parse(apiResponse[2]);
+                    Newtonsoft.Json.Linq.JObject parsedJObject = Newtonsoft.Json.Linq.JObject.Parse(apiResponse[(int)MOUtility.eResult.eData]);
 
                     var mobileJson = (Newtonsoft.Json.Linq.JObject)parsedJObject["mobile"];
                     Newtonsoft.Json.Linq.JObject mobileJSon = Newtonsoft.Json.Linq.JObject.Parse(mobileJson.ToString());

@@ -35,7 +35,7 @@ namespace ZenvoRo.Shared
 
         string GetDomain()
         {
-            var projectDetail = (PartnerDetailTable)SQLiteDB.PartnerDetailTableAllData();
+            var projectDetail = SQLiteDB.PartnerDetailTableAllData();
             return projectDetail.Domain ?? "";
         }
 

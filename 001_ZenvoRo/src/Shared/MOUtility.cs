@@ -48,10 +48,9 @@ namespace ZenvoRo.Shared
 
             try
             {
-                var dictResult = await HttpUtility.MakeRequest(requestURL, HttpUtility.eRequestMethod.ePost,
+                return await HttpUtility.MakeRequest(requestURL, HttpUtility.eRequestMethod.ePost,
                                                       JsonConvert.SerializeObject(dict), authHeader,
                                                       "application/json");
-                return dictResult;
             }
             catch (Exception exc)
             {

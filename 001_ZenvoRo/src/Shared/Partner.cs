@@ -45,7 +45,7 @@ namespace ZenvoRo.Shared
                     // and is caught.
                     if (apiResponse1.Count > 1)
                     {
-                        apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseData>(apiResponse1[2]);
+                        apiResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<ResponseData>(apiResponse1[(int)MOUtility.eResult.eData]);
                     }
                 }
                 catch (Exception exc)

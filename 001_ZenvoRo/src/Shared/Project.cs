@@ -256,9 +256,9 @@ namespace ZenvoRo.Shared
                 var result = await HttpUtility.MakeRequest(url, HttpUtility.eRequestMethod.ePost, JsonConvert.SerializeObject(param), Customer.LoggedInCustomer.AuthHeader,"application/json");
                 if (result[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    RootObject authResult = JsonConvert.DeserializeObject<RootObject>(result[(int)MOUtility.eResult.eData]);
+                    RootObject requestResult = JsonConvert.DeserializeObject<RootObject>(result[(int)MOUtility.eResult.eData]);
 
-                    if (authResult.status == 200)
+                    if (requestResult.status == 200)
                     {
                         isUpdated = true;
                     }
@@ -342,7 +342,7 @@ namespace ZenvoRo.Shared
 
             foreach (TileDetail tileDetail in tileDetailList)
             {
-                eSubscriptionPlanType tileNavTab = (eSubscriptionPlanType)Convert.ToInt32(tileDetail.PlanTypeID);
+                eSubscriptionPlanType tileNavTab = (eSubscriptionPlanType)tileDetail.PlanTypeID;
                 // Puts "_l" before a four-character extension, so "a/b.png" becomes "a/b_l.png".
                 // BgUrl must be non-null and at least four characters long or this throws.
                 string tileNormalImageUrlExtension = tileDetail.BgUrl.Substring(tileDetail.BgUrl.Length - 4);
@@ -552,17 +552,16 @@ namespace ZenvoRo.Shared
                         // may have signed out during the request.
                         if (Customer.LoggedInCustomer != null)
                         {
-                            JObject authResult = JObject.Parse(result[(int)MOUtility.eResult.eData]);
-                            JObject authData = JObject.Parse(authResult["data"].ToString());
+                            JObject statusResult = JObject.Parse(result[(int)MOUtility.eResult.eData]);
+                            JObject statusData = JObject.Parse(statusResult["data"].ToString());
 
-                            Customer.LoggedInCustomer.SelectedProject.Status = JsonConvert.DeserializeObject<ProjectStatus>(authData.ToString());
+                            Customer.LoggedInCustomer.SelectedProject.Status = JsonConvert.DeserializeObject<ProjectStatus>(statusData.ToString());
 
                             Project project = Customer.LoggedInCustomer.SelectedProject;
                             // The localization is fetched after the status is stored. If it
                             // returns null, an empty LocalizationData is put in its place so later
                             // readers such as PlanType always see a non-null value.
-                            LocalizationData theObject = await LocalizationData.GetLocalization(authData["Locale"].ToString(), authData["LocaleURL"].ToString());
-                            project.LanguageProject = theObject;
+                            project.LanguageProject = await LocalizationData.GetLocalization(statusData["Locale"].ToString(), statusData["LocaleURL"].ToString());
                             if (Customer.LoggedInCustomer.SelectedProject.LanguageProject == null) {
                                 Customer.LoggedInCustomer.SelectedProject.LanguageProject = new LocalizationData();
                             }

@@ -45,13 +45,13 @@ namespace ZenvoRo.Shared
                     // running.
                     if (Customer.LoggedInCustomer != null)
                     {
-                        JObject authResult = JObject.Parse(result[(int)MOUtility.eResult.eData]);
+                        JObject saleResult = JObject.Parse(result[(int)MOUtility.eResult.eData]);
 
-                        JArray authData = JArray.Parse(authResult["data"].ToString());
+                        JArray saleRows = JArray.Parse(saleResult["data"].ToString());
 
-                        if(authData != null && authData.Count > 0)
+                        if(saleRows != null && saleRows.Count > 0)
                         {
-                            Customer.LoggedInCustomer.SelectedProject.Sale = JsonConvert.DeserializeObject<Sale>(authData[0].ToString());
+                            Customer.LoggedInCustomer.SelectedProject.Sale = JsonConvert.DeserializeObject<Sale>(saleRows[0].ToString());
                             isUpdated = true;
                         }
                         

@@ -24,15 +24,15 @@ namespace ZenvoRo.Shared
             {
                 var response =  await MOUtility.MakeRequest(URL, "CheckValidGACredential", param, "ContentRow", "dashboard");
       
-                if (response[1].Equals("OK"))
+                if (response[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
                     //check the list type
-                    var str = JToken.Parse(response[2]);
+                    var str = JToken.Parse(response[(int)MOUtility.eResult.eData]);
                     // The expected reply is an array: element 0 is a TileList header, and element
                     // 1 holds "rows". Any other shape leaves the default result.
                     if (str is JArray)
                     {
-                        JArray array = JArray.Parse(response[2]);
+                        JArray array = JArray.Parse(response[(int)MOUtility.eResult.eData]);
                         if (array.Count > 1)
                         {
                             TileList s = JsonConvert.DeserializeObject<TileList>(array[0].ToString());
@@ -73,13 +73,13 @@ namespace ZenvoRo.Shared
             try
             {
                 var response = await MOUtility.MakeRequest(URL, "SaveSocialAuthentication", param, "AppSettingRow", "appsetting");
-                if (response[1].Equals("OK"))
+                if (response[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
                     //check the list type
-                    var str = JToken.Parse(response[2]);
+                    var str = JToken.Parse(response[(int)MOUtility.eResult.eData]);
                     if (str is JArray)
                     {
-                        JArray array = JArray.Parse(response[2]);
+                        JArray array = JArray.Parse(response[(int)MOUtility.eResult.eData]);
                         if (array.Count > 1)
                         {
                             TileList s = JsonConvert.DeserializeObject<TileList>(array[0].ToString());
@@ -129,13 +129,13 @@ namespace ZenvoRo.Shared
             {
                 var response = await HttpUtility.MakeRequest(URL, HttpUtility.eRequestMethod.ePost, JsonConvert.SerializeObject(postData),
                     Customer.LoggedInCustomer.AuthHeader, "application/json");
-                if (response[1].Equals("OK"))
+                if (response[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
                     //check the list type
-                    var str = JToken.Parse(response[2]);
+                    var str = JToken.Parse(response[(int)MOUtility.eResult.eData]);
                     if (str is JArray)
                     {
-                        JArray array = JArray.Parse(response[2]);
+                        JArray array = JArray.Parse(response[(int)MOUtility.eResult.eData]);
                         if (array.Count > 1)
                         {
                             TileList s = JsonConvert.DeserializeObject<TileList>(array[0].ToString());
@@ -171,8 +171,7 @@ namespace ZenvoRo.Shared
             string oauth_token_secret = keyValues.FirstOrDefault(s => s.Contains("oauth_token_secret=")).Split('=')[1];
             string userid = keyValues.FirstOrDefault(s => s.Contains("user_id=")).Split('=')[1];
             string screenname = keyValues.FirstOrDefault(s => s.Contains("screen_name=")).Split('=')[1];
-            var outcome = await SaveSocialToken(appSettingId, socialType, oauth_token, oauth_token_secret, userid, screenname);
-            return outcome;
+            return await SaveSocialToken(appSettingId, socialType, oauth_token, oauth_token_secret, userid, screenname);
         }
 
 
@@ -185,7 +184,7 @@ namespace ZenvoRo.Shared
             string encpalceid = System.Convert.ToBase64String(data);
             string URL = MOApiUrls.APPSETTINGS_API + "/api/get";
             var postData = new Dictionary<string, object>();
-            if (socialtype == 29154)
+            if (socialtype == (int)eSocialType.eGoogleReviewTypeid)
             {
                postData =new Dictionary<string, object>
                 {
@@ -207,13 +206,13 @@ namespace ZenvoRo.Shared
             {
                 var response = await HttpUtility.MakeRequest(URL, HttpUtility.eRequestMethod.ePost, JsonConvert.SerializeObject(postData),
                     Customer.LoggedInCustomer.AuthHeader, "application/json");
-                if (response[1].Equals("OK"))
+                if (response[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
                     //check the list type
-                    var str = JToken.Parse(response[2]);
+                    var str = JToken.Parse(response[(int)MOUtility.eResult.eData]);
                     if (str is JArray)
                     {
-                        JArray array = JArray.Parse(response[2]);
+                        JArray array = JArray.Parse(response[(int)MOUtility.eResult.eData]);
                         if (array.Count > 1)
                         {
                             TileList s = JsonConvert.DeserializeObject<TileList>(array[0].ToString());
@@ -239,15 +238,13 @@ namespace ZenvoRo.Shared
 
         public async Task<bool> SaveTumblrToken(string appSettingId, string acesstoken, string tokensecret, string hostname, string blogcount,int socialtype)
         {
-            var outcome = await SaveSocialToken(appSettingId, socialtype, acesstoken, tokensecret, hostname, blogcount);
-            return outcome;
+            return await SaveSocialToken(appSettingId, socialtype, acesstoken, tokensecret, hostname, blogcount);
         }
         public async Task<bool> SaveLinkedInToken(string appSettingId, string authorId, string acesstoken)
         {
             // The LinkedIn token goes in param1 and the author id in param2, the reverse of this
             // method's argument order. param3 and param4 are sent empty.
-            var outcome = await SaveSocialToken(appSettingId, 16699, acesstoken, authorId,"","");
-            return outcome;
+            return await SaveSocialToken(appSettingId, (int)eSocialType.eLinkedinTypeid, acesstoken, authorId,"","");
         }
     }
 }

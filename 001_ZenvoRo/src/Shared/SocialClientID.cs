@@ -120,9 +120,9 @@ namespace ZenvoRo.Shared
             {
                 var response = await HttpUtility.MakeRequest(URL, HttpUtility.eRequestMethod.eGet, "", "X-Api-Key", "application/json");
                 // response[1] holds the status text and response[2] the body.
-                if (response[1].Equals("OK"))
+                if (response[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    JObject root = JObject.Parse(response[2]);
+                    JObject root = JObject.Parse(response[(int)MOUtility.eResult.eData]);
                     // If data or social is missing, the indexer yields null and the ToString call
                     // throws. The catch below handles that.
                     if (!string.IsNullOrEmpty(root["data"]["social"].ToString()))

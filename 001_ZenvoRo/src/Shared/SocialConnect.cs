@@ -40,9 +40,9 @@ namespace ZenvoRo.Shared
                 // responseData is read as a status/body array: element 1 is the status text and
                 // element 2 is the body. Only an "OK" status is parsed; anything else leaves the
                 // result null.
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    googleToken = JsonConvert.DeserializeObject<GoogleTokendetail>(responseData[2]);
+                    googleToken = JsonConvert.DeserializeObject<GoogleTokendetail>(responseData[(int)MOUtility.eResult.eData]);
                 }
             }
             catch (Exception)
@@ -63,9 +63,9 @@ namespace ZenvoRo.Shared
             {
                 string postData = "access_token=" + acesstoken;
                 var responseData = await HttpUtility.MakeRequest("https://mybusiness.googleapis.com/v4/accounts?" + postData, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    userAccountList = JsonConvert.DeserializeObject<GoogleAccountCollection>(responseData[2]);
+                    userAccountList = JsonConvert.DeserializeObject<GoogleAccountCollection>(responseData[(int)MOUtility.eResult.eData]);
                 }
             }
             catch (Exception e)
@@ -84,7 +84,7 @@ namespace ZenvoRo.Shared
 
         public static async Task<List<Location>> GetLocationCollectionList(string accessToken, string accountlocationname)
         {
-            List<Location> alreadyveriay = null;
+            List<Location> reviewLocations = null;
             try
             {
                 //GET https://mybusiness.googleapis.com/v4/accounts/{accountId}/locations
@@ -94,14 +94,14 @@ namespace ZenvoRo.Shared
                 accountlocationname = accountlocationname.Contains("locations/") == true ? accountlocationname : (accountlocationname + "/locations");
                 string weblink = string.Format("https://mybusiness.googleapis.com/v4/{0}?access_token={1}", accountlocationname, accessToken);
                 var responseData = await HttpUtility.MakeRequest(weblink, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    GoogleLocationList googleReviewPages = JsonConvert.DeserializeObject<GoogleLocationList>(responseData[2]);
+                    GoogleLocationList googleReviewPages = JsonConvert.DeserializeObject<GoogleLocationList>(responseData[(int)MOUtility.eResult.eData]);
                     // Only locations whose metadata carries newReviewUrl are kept, because that
                     // field is what gives a review page. If the body has no locations or a
                     // location has no metadata, the exception is caught and the method returns
                     // null instead of an empty list.
-                    alreadyveriay = googleReviewPages.locations.Where(a => a.metadata.newReviewUrl != null).ToList();
+                    reviewLocations = googleReviewPages.locations.Where(a => a.metadata.newReviewUrl != null).ToList();
                 }
 
 
@@ -109,7 +109,7 @@ namespace ZenvoRo.Shared
             catch (Exception e)
             {
             }
-            return alreadyveriay;
+            return reviewLocations;
 
         }
 
@@ -144,7 +144,7 @@ namespace ZenvoRo.Shared
         /// <returns></returns>
         public static async Task<List<SocialMenu>> GetSocialCollectionByProjectId()
         {
-            List<SocialMenu> getTotalSocailItem = null;
+            List<SocialMenu> socialMenuList = null;
             string url = MOApiUrls.CONTENT_DELIVERY_API + "/api/get";
 
             // This requires a logged in customer with a selected project. The lookup happens
@@ -155,13 +155,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "GetSocialUserInformation", param, "ContentRow", "dashboard");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         // The server envelope is an array with a status object first and a data
                         // object carrying "rows" second. Fewer than two elements means there is no
                         // data, and the result stays null.
@@ -175,23 +175,23 @@ namespace ZenvoRo.Shared
                                 List<SocialStatus> socialUserCollectionValue = JsonConvert.DeserializeObject<List<SocialStatus>>(jsonArray[1]["rows"].ToString());
                                 if (socialUserCollectionValue.Count > 0)
                                 {
-                                    getTotalSocailItem = GetSocialMenuList();
-                                    foreach (SocialStatus acutalsocialvalue in socialUserCollectionValue)
+                                    socialMenuList = GetSocialMenuList();
+                                    foreach (SocialStatus linkedNetwork in socialUserCollectionValue)
                                     {
                                         // Server rows are matched to menu entries by network id.
                                         // Rows whose id has no menu entry are ignored.
-                                        int findindex = getTotalSocailItem.FindIndex(c => (int)c.Socialtypeid == acutalsocialvalue.Networkid);
+                                        int findindex = socialMenuList.FindIndex(c => (int)c.Socialtypeid == linkedNetwork.Networkid);
 
                                         if (findindex >= 0)
                                         {
-                                            SocialMenu actualsocialname = getTotalSocailItem[findindex];
+                                            SocialMenu menuEntry = socialMenuList[findindex];
                                             // The title and image come from the static menu; only
                                             // the page name comes from the server. The rebuilt
                                             // entry is put back at the same index so the menu
                                             // order is preserved.
-                                            SocialMenu totalset = new SocialMenu((eSocialType)acutalsocialvalue.Networkid, actualsocialname.SetTitle, actualsocialname.ImageName, acutalsocialvalue.Name, "");
-                                            getTotalSocailItem.RemoveAt(findindex);
-                                            getTotalSocailItem.Insert(findindex, totalset);
+                                            SocialMenu linkedEntry = new SocialMenu((eSocialType)linkedNetwork.Networkid, menuEntry.SetTitle, menuEntry.ImageName, linkedNetwork.Name, "");
+                                            socialMenuList.RemoveAt(findindex);
+                                            socialMenuList.Insert(findindex, linkedEntry);
                                         }
 
                                     }
@@ -208,7 +208,7 @@ namespace ZenvoRo.Shared
                                         // This runs after the replacement loop. Index 1 still
                                         // holds the Instagram(Publisher) entry, because
                                         // replacements keep positions.
-                                        getTotalSocailItem.RemoveAt(1);//no have so remove from the list
+                                        socialMenuList.RemoveAt(1);//no have so remove from the list
                                     }
                                 }
                                 else
@@ -216,9 +216,9 @@ namespace ZenvoRo.Shared
                                     // With no linked networks, the full unlinked menu is returned,
                                     // minus the entry at index 1, so the result is never null on
                                     // this path.
-                                    getTotalSocailItem = GetSocialMenuList();
-                                    getTotalSocailItem.RemoveAt(1);
-                                    return getTotalSocailItem;
+                                    socialMenuList = GetSocialMenuList();
+                                    socialMenuList.RemoveAt(1);
+                                    return socialMenuList;
                                 }
                             }
 
@@ -237,7 +237,7 @@ namespace ZenvoRo.Shared
             // Null here means the request failed, the envelope was not a two-part array, or the
             // status check failed. An empty server list never gives null; it gives the unlinked
             // menu.
-            return getTotalSocailItem;
+            return socialMenuList;
 
 
         }
@@ -257,13 +257,13 @@ namespace ZenvoRo.Shared
                 var responseData = await MOUtility.MakeRequest(url, "GetSocialNetworkSettings", param, "SocialNetworkSettingsRow", "appsetting");
 
                 // Unlike the sibling methods, this one also tolerates a null response array.
-                if (responseData != null && responseData[1].Equals("OK"))
+                if (responseData != null && responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -302,13 +302,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "DeleteBySocialMediaTypeID", param, "AdministrationBO.BusinessCompetitorRow", "administration");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -349,13 +349,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "DeleteProjectSocialInfo", param, "ContentRow", "dashboard");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -393,13 +393,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "GetProjectAppSetting", param, "AppSettingRow", "appsetting");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -439,7 +439,7 @@ namespace ZenvoRo.Shared
         {
             // Possible results are "valid", "invalid" or null. Null means the request or parse
             // failed, or the envelope had fewer than two elements.
-            string isSuccess = null;
+            string urlStatus = null;
             string baseurl = MOApiUrls.CONTENT_DELIVERY_API + "/api/get";
             //projectID, socialTypeId, veneuId
             string param = string.Format("ProjectID={0}&SocialTypeId={1}&VeneuId={2}", Customer.LoggedInCustomer.SelectedProject.ProjectID, socialtype.ToString(), pagename);
@@ -448,13 +448,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(baseurl, "CheckAPIURLValidation", param, "ContentRow", "appsetting");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -462,19 +462,17 @@ namespace ZenvoRo.Shared
                             {
                                 JArray mcol = JArray.Parse(jsonArray[1]["rows"].ToString());
 
-                                var values = mcol.Count;
-
                                 // The check counts the returned rows: at least one row means the
                                 // page is valid, for example 1 row gives "valid" and 0 rows gives
                                 // "invalid".
-                                isSuccess = values>0 ?"valid":"invalid";
+                                urlStatus = mcol.Count > 0 ? "valid" : "invalid";
                             }
                             else
                             {
                                 // A well-formed envelope with a failed status is reported as
                                 // "invalid" rather than null, so callers can tell a rejected page
                                 // from a failed request.
-                                isSuccess = "invalid";
+                                urlStatus = "invalid";
                             }
 
 
@@ -492,7 +490,7 @@ namespace ZenvoRo.Shared
             {
                 Console.WriteLine(e);
             }
-            return isSuccess;
+            return urlStatus;
 
 
         }
@@ -521,13 +519,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "SaveSocialAuthentication", param, "AppSettingRow", "appsetting");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -567,13 +565,13 @@ namespace ZenvoRo.Shared
 
                 var responseData = await MOUtility.MakeRequest(url, "DeleteAuthentication", param, "SocialNetworkSettingsRow", "appsetting");
 
-                if (responseData[1].Equals("OK"))
+                if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
 
-                    JToken token = JToken.Parse(responseData[2]);
+                    JToken token = JToken.Parse(responseData[(int)MOUtility.eResult.eData]);
                     if (token is JArray)
                     {
-                        JArray jsonArray = JArray.Parse(responseData[2]);
+                        JArray jsonArray = JArray.Parse(responseData[(int)MOUtility.eResult.eData]);
                         if (jsonArray.Count > 1)
                         {
                             var jsonstattus = JsonConvert.DeserializeObject<TileList>(jsonArray[0].ToString());
@@ -611,10 +609,10 @@ namespace ZenvoRo.Shared
             // of becoming null.
             var responseData = await HttpUtility.MakeRequest(fbpageUrl, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
 
-                cDetail = JsonConvert.DeserializeObject<CategoryList>(responseData[2].ToString());
+                cDetail = JsonConvert.DeserializeObject<CategoryList>(responseData[(int)MOUtility.eResult.eData]);
             }
             return cDetail;
         }
@@ -630,10 +628,10 @@ namespace ZenvoRo.Shared
             string fbpageUrl = string.Format("https://graph.facebook.com/me/accounts?access_token={0}", acessToken);
             var responseData = await HttpUtility.MakeRequest(fbpageUrl, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
 
-                lstFBPage = FBPageCollection.GetPageList(responseData[2].ToString());
+                lstFBPage = FBPageCollection.GetPageList(responseData[(int)MOUtility.eResult.eData]);
             }
             return lstFBPage;
         }
@@ -651,11 +649,11 @@ namespace ZenvoRo.Shared
             string fbpageUrl = string.Format("https://graph.facebook.com/me/accounts?fields=id,name,access_token,instagram_business_account&access_token={0}", acessToken);
             var responseData = await HttpUtility.MakeRequest(fbpageUrl, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
 
 
-                lstFBPage = FBPageCollection.GetPageList(responseData[2].ToString());
+                lstFBPage = FBPageCollection.GetPageList(responseData[(int)MOUtility.eResult.eData]);
             }
             return lstFBPage;
         }
@@ -676,11 +674,11 @@ namespace ZenvoRo.Shared
             string twitturl = string.Format("https://api.twitter.com/oauth/access_token?oauth_token={0}&oauth_verifier={1}", acc[0], acc[1]);
             var responseData = await HttpUtility.MakeRequest(twitturl, HttpUtility.eRequestMethod.ePost, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
                 // The raw response body is returned unparsed, so the caller must split out the
                 // token fields itself.
-                token = responseData[2];
+                token = responseData[(int)MOUtility.eResult.eData];
             }
             return token;
         }
@@ -698,9 +696,9 @@ namespace ZenvoRo.Shared
             string linkedinurl = string.Format("https://www.linkedin.com/oauth/v2/accessToken?grant_type=authorization_code&code={0}&redirect_uri={1}&client_id={2}&client_secret={3}", WebUtility.UrlEncode(oauthtoken), WebUtility.HtmlEncode(redirect_uri), SocialClientId.LinkedInconsumerKey, SocialClientId.LinkedInconsumerSecret);
             var responseData = await HttpUtility.MakeRequest(linkedinurl, HttpUtility.eRequestMethod.ePost, contentType: "application/x-www-form-urlencoded");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                tokenDetail = JsonConvert.DeserializeObject<LinkedInList>(responseData[2].ToString());
+                tokenDetail = JsonConvert.DeserializeObject<LinkedInList>(responseData[(int)MOUtility.eResult.eData]);
             }
             return tokenDetail;
         }
@@ -719,10 +717,10 @@ namespace ZenvoRo.Shared
             string linkedinurl = "https://api.linkedin.com/v2/me?oauth2_access_token=" + access_token + "&projection=(id,localizedFirstName,localizedLastName)";
             var responseData = await HttpUtility.MakeRequest(linkedinurl, HttpUtility.eRequestMethod.eGet, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
 
-                userList = JsonConvert.DeserializeObject<LinkedInUserList>(responseData[2].ToString());
+                userList = JsonConvert.DeserializeObject<LinkedInUserList>(responseData[(int)MOUtility.eResult.eData]);
             }
             return userList;
         }
@@ -737,13 +735,13 @@ namespace ZenvoRo.Shared
             // oauthtoken must have the form "token|verifier", as in GetTwitterToken. A value with
             // no '|' throws.
             string[] acc = oauthtoken.Split('|');
-            string fbpageUrl = string.Format("https://www.tumblr.com/oauth/access_token?oauth_token={0}&oauth_verifier={1}", acc[0], acc[1]);
-            var responseData = await HttpUtility.MakeRequest(fbpageUrl, HttpUtility.eRequestMethod.ePost, contentType: "application/json");
+            string tumblrUrl = string.Format("https://www.tumblr.com/oauth/access_token?oauth_token={0}&oauth_verifier={1}", acc[0], acc[1]);
+            var responseData = await HttpUtility.MakeRequest(tumblrUrl, HttpUtility.eRequestMethod.ePost, contentType: "application/json");
 
-            if (responseData[1].Equals("OK"))
+            if (responseData[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
 
-                tumblrToken = responseData[2];
+                tumblrToken = responseData[(int)MOUtility.eResult.eData];
             }
             return tumblrToken;
         }
@@ -769,8 +767,8 @@ namespace ZenvoRo.Shared
         {
             // The empty list created here is always replaced by the deserialized one.
             List<FBPageList> lstfbPage = new List<FBPageList>();
-            var googleReviewPages = JObject.Parse(fbData);
-            lstfbPage = JsonConvert.DeserializeObject<List<FBPageList>>(googleReviewPages["data"].ToString());
+            var fbJson = JObject.Parse(fbData);
+            lstfbPage = JsonConvert.DeserializeObject<List<FBPageList>>(fbJson["data"].ToString());
 
             return lstfbPage;
         }

@@ -63,34 +63,32 @@ namespace ZenvoRo.Shared
             {
                 if (Customer.LoggedInCustomer.SelectedProject.LanguageProject != null)
                 {
-                    // The 'as' cast yields null if LanguageProject is some other type, and the
-                    // member reads below would then throw.
-                    var thirdOption = Customer.LoggedInCustomer.SelectedProject.LanguageProject as LocalizationData;
+                    var localization = Customer.LoggedInCustomer.SelectedProject.LanguageProject;
 
                     if (string.IsNullOrEmpty(StatusName))
                     {
-                        if (!string.IsNullOrEmpty(thirdOption.connect))
+                        if (!string.IsNullOrEmpty(localization.connect))
                         {
-                            return thirdOption.connect;
+                            return localization.connect;
                         }
                     }
                     else if (StatusName.Equals("error"))
                     {
-                        if (!string.IsNullOrEmpty(thirdOption.reconnect))
+                        if (!string.IsNullOrEmpty(localization.reconnect))
                         {
-                            return thirdOption.reconnect;
+                            return localization.reconnect;
                         }
                     }
                     else
                     {
-                        if (!string.IsNullOrEmpty(thirdOption.disconnect))
+                        if (!string.IsNullOrEmpty(localization.disconnect))
                         {
-                            return thirdOption.disconnect;
+                            return localization.disconnect;
                         }
                     }
                     // Reached when the chosen localized label is empty. It returns the disconnect
                     // text whatever the state.
-                    return thirdOption.disconnect;
+                    return localization.disconnect;
                 }
                 else
                 {

@@ -16,8 +16,7 @@ namespace ZenvoRo.Shared
         {
             get
             {
-                var auth = SQLiteDB.GetAppName();
-                return auth;
+                return SQLiteDB.GetAppName();
             }
         }
         public static string SocialConnectText
@@ -144,7 +143,7 @@ namespace ZenvoRo.Shared
         /// </summary>
         public static string LoginPage = "rr_login";
 
-        public static string Changepassowrd = "rr_forgotpassword";
+        public static string ForgotPassword = "rr_forgotpassword";
 
         public static string TermsCondition = "rr_Terms_condition";
 

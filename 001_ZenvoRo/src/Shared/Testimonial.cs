@@ -71,14 +71,14 @@ namespace ZenvoRo.Shared
 
             var dictResult = await MOUtility.MakeRequest(requestUrl, "GetSurveyByProjectID",
                                                           parameters, "Social.Survey.SurveyRow", "dashboard");
-            if (dictResult != null && dictResult[1].Equals("OK"))
+            if (dictResult != null && dictResult[(int)MOUtility.eResult.eStatus].Equals("OK"))
             {
-                var jsonJtoken = JToken.Parse(dictResult[2]);
+                var jsonJtoken = JToken.Parse(dictResult[(int)MOUtility.eResult.eData]);
                 // The response is expected as an array: element 0 carries status, element 1
                 // carries "rows".
                 if ((jsonJtoken is JArray))
                 {
-                    var JarrayList = JArray.Parse(dictResult[2]);
+                    var JarrayList = JArray.Parse(dictResult[(int)MOUtility.eResult.eData]);
                     var jObj = JObject.Parse(JarrayList[0].ToString());
                     Testimonial Obj = JsonConvert.DeserializeObject<Testimonial>(jObj.ToString());
 

@@ -144,8 +144,8 @@ namespace ZenvoRo.Shared
         /// </summary>
         public static async Task<string> GetTileDetail()
         {
-            List<TileDetail> lstInboxCustomers = new List<TileDetail>();
-            string tileName = "";
+            List<TileDetail> allTiles = new List<TileDetail>();
+            string tilesJson = "";
             string tileAPIUrl = MOApiUrls.ADMINISTRATION_API + "/api/get";
             var dataToSend = string.Format("ProjectID={0}&UserID={1}&IsPhone=flase", Customer.LoggedInCustomer.SelectedProject.ProjectID, Customer.LoggedInCustomer.userID);
             try
@@ -153,39 +153,39 @@ namespace ZenvoRo.Shared
                 Dictionary<int, string> result;
                 // Index 1 of the result holds the request status and index 2 the response body.
                 result = await MOUtility.MakeRequest(tileAPIUrl, "GetNavTabs", dataToSend, "ProjectNavTabMapRow", "administration");
-                if (result[1].Equals("OK"))
+                if (result[(int)MOUtility.eResult.eStatus].Equals("OK"))
                 {
-                    var responses = JToken.Parse(result[2]);
+                    var responses = JToken.Parse(result[(int)MOUtility.eResult.eData]);
                     if (responses is JArray)
                     {
                         // Element 0 is the status header and element 1 holds "rows", so at least
                         // two elements are required.
-                        var jResult = JArray.Parse(result[2]);
+                        var jResult = JArray.Parse(result[(int)MOUtility.eResult.eData]);
                         if (jResult.Count > 1)
                         {
-                            var inboxResult = JsonConvert.DeserializeObject<TileList>(jResult[0].ToString());
+                            var header = JsonConvert.DeserializeObject<TileList>(jResult[0].ToString());
                             // Both values must match exactly, including case and the trailing
                             // period. Any other message yields an empty result.
-                            if (inboxResult.Status.Equals("OK") && inboxResult.Message.Equals("Good Job."))
+                            if (header.Status.Equals("OK") && header.Message.Equals("Good Job."))
                             {
-                                lstInboxCustomers = JsonConvert.DeserializeObject<List<TileDetail>>(jResult[1]["rows"].ToString());
+                                allTiles = JsonConvert.DeserializeObject<List<TileDetail>>(jResult[1]["rows"].ToString());
                                 // Keeps dashboard-tab tiles whose plan type is one of the eight
                                 // known ones or whose Host is "External", ordered by SeqNo.
-                                List<TileDetail> lstDashboardTiles = (from getTileName in lstInboxCustomers
-                                                                      where (getTileName.PlanTypeID == (int)TilePlanTypeID.FiveStarReviews || getTileName.PlanTypeID == (int)TilePlanTypeID.EmailMarketing || getTileName.PlanTypeID == (int)TilePlanTypeID.SocialConnect ||
-                                                                     getTileName.PlanTypeID == (int)TilePlanTypeID.SocialCalendar || getTileName.PlanTypeID == (int)TilePlanTypeID.Listing360 || getTileName.PlanTypeID == (int)TilePlanTypeID.Reputation ||
-                                                                     getTileName.PlanTypeID == (int)TilePlanTypeID.EmailAddon || getTileName.PlanTypeID == (int)TilePlanTypeID.Conversations || "External".Equals(getTileName.Host)) && getTileName.LinkTypeID == (int)TileLinkTypeID.DashboardTab
-                                                                      orderby getTileName.SeqNo
-                                                                      select getTileName).ToList();
+                                List<TileDetail> lstDashboardTiles = (from tile in allTiles
+                                                                      where (tile.PlanTypeID == (int)TilePlanTypeID.FiveStarReviews || tile.PlanTypeID == (int)TilePlanTypeID.EmailMarketing || tile.PlanTypeID == (int)TilePlanTypeID.SocialConnect ||
+                                                                     tile.PlanTypeID == (int)TilePlanTypeID.SocialCalendar || tile.PlanTypeID == (int)TilePlanTypeID.Listing360 || tile.PlanTypeID == (int)TilePlanTypeID.Reputation ||
+                                                                     tile.PlanTypeID == (int)TilePlanTypeID.EmailAddon || tile.PlanTypeID == (int)TilePlanTypeID.Conversations || "External".Equals(tile.Host)) && tile.LinkTypeID == (int)TileLinkTypeID.DashboardTab
+                                                                      orderby tile.SeqNo
+                                                                      select tile).ToList();
                                 // The same filter without SocialConnect, Conversations and
                                 // External tiles. It only decides whether the SocialConnect tile
                                 // stays.
-                                List<TileDetail> lstScrollableDashboardTiles = (from getTileName in lstInboxCustomers
-                                                                                where (getTileName.PlanTypeID == (int)TilePlanTypeID.FiveStarReviews || getTileName.PlanTypeID == (int)TilePlanTypeID.EmailMarketing ||
-                                                                               getTileName.PlanTypeID == (int)TilePlanTypeID.SocialCalendar || getTileName.PlanTypeID == (int)TilePlanTypeID.Listing360 || getTileName.PlanTypeID == (int)TilePlanTypeID.Reputation ||
-                                                                               getTileName.PlanTypeID == (int)TilePlanTypeID.EmailAddon) && getTileName.LinkTypeID == (int)TileLinkTypeID.DashboardTab
-                                                                                orderby getTileName.SeqNo
-                                                                                select getTileName).ToList();
+                                List<TileDetail> lstScrollableDashboardTiles = (from tile in allTiles
+                                                                                where (tile.PlanTypeID == (int)TilePlanTypeID.FiveStarReviews || tile.PlanTypeID == (int)TilePlanTypeID.EmailMarketing ||
+                                                                               tile.PlanTypeID == (int)TilePlanTypeID.SocialCalendar || tile.PlanTypeID == (int)TilePlanTypeID.Listing360 || tile.PlanTypeID == (int)TilePlanTypeID.Reputation ||
+                                                                               tile.PlanTypeID == (int)TilePlanTypeID.EmailAddon) && tile.LinkTypeID == (int)TileLinkTypeID.DashboardTab
+                                                                                orderby tile.SeqNo
+                                                                                select tile).ToList();
                                 // This runs after the scrollable list is built, so hidden tiles
                                 // still count toward keeping SocialConnect.
                                 lstDashboardTiles.RemoveAll(t => t.IsHidden == 1);
@@ -259,9 +259,9 @@ namespace ZenvoRo.Shared
                                         }
                                     }
                                 }
-                                // tileName is assigned only here, so a failure anywhere earlier
+                                // tilesJson is assigned only here, so a failure anywhere earlier
                                 // never returns a partial list.
-                                tileName = JsonConvert.SerializeObject(lstDashboardTiles);
+                                tilesJson = JsonConvert.SerializeObject(lstDashboardTiles);
                             }
                         }
                     }
@@ -272,7 +272,7 @@ namespace ZenvoRo.Shared
                 // Errors are only logged; the caller sees the empty-string result.
                 Console.WriteLine(ex);
             }
-            return tileName;
+            return tilesJson;
         }
     }
 }
