@@ -32,10 +32,10 @@ namespace ZenvoRo.Droid
         public eSocialType Socialtypeid { get; private set; }
         ZenvoRo.Shared.SaveSocialMediaToken m_saveSocialMediaToken;
         string user_id, user_token;
-        public SocialPagePopup(SocialList socialListContext, List<FBPageList> fbUser, eSocialType socialTypeId,string userid,string usertoken)
+        public SocialPagePopup(SocialList socialListContext, List<FBPageList> fbPages, eSocialType socialTypeId,string userid,string usertoken)
         {
             this.socialListContext = socialListContext;
-            this.fbUserPagelist = fbUser;
+            this.fbUserPagelist = fbPages;
             this.user_id = userid;
             this.user_token = usertoken;
             Dialog dialog = new Dialog(socialListContext);
@@ -61,12 +61,12 @@ namespace ZenvoRo.Droid
 
             mConfirm.Background.SetColorFilter(Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
             mCancel.SetTextColor(Color.ParseColor(AppDetail.Instance.HexColor1));
-            RecyclerView mCustomerListView = dialog.FindViewById<RecyclerView>(Resource.Id.recyclerView1);
-            mCustomerListView.SetLayoutManager(new GridLayoutManager(socialListContext, 2));
+            RecyclerView pageListView = dialog.FindViewById<RecyclerView>(Resource.Id.recyclerView1);
+            pageListView.SetLayoutManager(new GridLayoutManager(socialListContext, 2));
 
 
             var mAdapter = new GridePopupCustomAdapter(fbUserPagelist, socialListContext, socialTypeId,this);
-            mCustomerListView.SetAdapter(mAdapter);
+            pageListView.SetAdapter(mAdapter);
 
             dialog.Show();
 
@@ -135,8 +135,8 @@ namespace ZenvoRo.Droid
 
                 if (result)
                 {
-                    var count = Utility.GetSocialListCount(socialListContext, "listcount");
-                    Utility.SaveSocialListCount(socialListContext, "listcount", count + 1);
+                    var count = Utility.GetSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT);
+                    Utility.SaveSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT, count + 1);
 
                     if (socialTypeId == eSocialType.eFBTypeid)
                     {
@@ -172,14 +172,14 @@ namespace ZenvoRo.Droid
         SocialPagePopup mSocialPagePopup;
         eSocialType mSocialTypeId;
         string instaId;
-        public GridePopupCustomAdapter(List<FBPageList> users, SocialList context, eSocialType socialTypeId, SocialPagePopup ctx)
+        public GridePopupCustomAdapter(List<FBPageList> pages, SocialList context, eSocialType socialTypeId, SocialPagePopup ctx)
         {
-            socialPageList = users;
+            socialPageList = pages;
             socialListContext = context;
             mSocialPagePopup = ctx;
             mSocialTypeId = socialTypeId;
         }
-        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position)
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
         {
             var view = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.fbpagecustom_view, viewGroup, false);
             return new SocialPageViewHolder(view);
@@ -268,7 +268,7 @@ namespace ZenvoRo.Droid
         TextView mTitle, mContent, mlink1,mlink2;
         Button mCancel, mConfirm;
         EditText username, password;
-        TextInputLayout mTxtInputLayout, mTxtInputLayoutPassword;
+        TextInputLayout mTxtInputLayoutPassword, mTxtInputLayoutUsername;
         ZenvoRo.Shared.SaveSocialMediaToken m_saveSocialMediaToken;
         LinearLayout mErrorLayout;
         ScrollView scrollView;
@@ -307,8 +307,8 @@ namespace ZenvoRo.Droid
             mlink1.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
             mlink2.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
 
-            mTxtInputLayout = dialog.FindViewById<TextInputLayout>(Resource.Id.et_password_wrapper);
-            mTxtInputLayoutPassword = dialog.FindViewById<TextInputLayout>(Resource.Id.et_username_wrapper);
+            mTxtInputLayoutPassword = dialog.FindViewById<TextInputLayout>(Resource.Id.et_password_wrapper);
+            mTxtInputLayoutUsername = dialog.FindViewById<TextInputLayout>(Resource.Id.et_username_wrapper);
 
             mErrorLayout = dialog.FindViewById<LinearLayout>(Resource.Id.mErrorLayout);
             scrollView = dialog.FindViewById<ScrollView>(Resource.Id.scrollView1);
@@ -317,11 +317,11 @@ namespace ZenvoRo.Droid
             mErrorLayout.Visibility = ViewStates.Gone;
             TextView mErrorTitle = dialog.FindViewById<TextView>(Resource.Id.tv_title2);
             TextView mErrorMessage = dialog.FindViewById<TextView>(Resource.Id.tv_content1);
-            TextView tv_link2 = dialog.FindViewById<TextView>(Resource.Id.tv_link3);
+            TextView tv_link3 = dialog.FindViewById<TextView>(Resource.Id.tv_link3);
             TextView tv_link4 = dialog.FindViewById<TextView>(Resource.Id.tv_link4);
             mErrorTitle.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Bold);
             mErrorMessage.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
-            tv_link2.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
+            tv_link3.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
             tv_link4.SetTypeface(AppFont.GetText(socialListContext), TypefaceStyle.Normal);
 
             dialog.Window.SetGravity(GravityFlags.Bottom);
@@ -329,15 +329,15 @@ namespace ZenvoRo.Droid
             mlink1.SetLinkTextColor(Color.ParseColor(AppDetail.Instance.HexColor1));
             mlink2.SetLinkTextColor(Color.ParseColor(AppDetail.Instance.HexColor1));
             mErrorMessage.SetLinkTextColor(Android.Graphics.Color.ParseColor(AppDetail.Instance.HexColor1));
-            tv_link2.SetLinkTextColor(Android.Graphics.Color.ParseColor(AppDetail.Instance.HexColor1));
+            tv_link3.SetLinkTextColor(Android.Graphics.Color.ParseColor(AppDetail.Instance.HexColor1));
 
 
             Android.Content.Res.ColorStateList colorStateList = Android.Content.Res.ColorStateList.ValueOf(Color.ParseColor(AppDetail.Instance.HexColor1));
             username.BackgroundTintList = colorStateList;
             password.BackgroundTintList = colorStateList;
 
-            socialListContext.SetUpperHintColor(mTxtInputLayout, Color.ParseColor(AppDetail.Instance.HexColor1));
             socialListContext.SetUpperHintColor(mTxtInputLayoutPassword, Color.ParseColor(AppDetail.Instance.HexColor1));
+            socialListContext.SetUpperHintColor(mTxtInputLayoutUsername, Color.ParseColor(AppDetail.Instance.HexColor1));
 
             password.RequestFocus();
             username.RequestFocus();
@@ -346,7 +346,7 @@ namespace ZenvoRo.Droid
             mlink1.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
             mlink2.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
             mErrorMessage.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
-            tv_link2.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
+            tv_link3.MovementMethod = Android.Text.Method.LinkMovementMethod.Instance;
             mCancel.Click += (object sender, EventArgs e) =>
             {
                  dialog.Dismiss();
@@ -459,16 +459,16 @@ namespace ZenvoRo.Droid
            
 
 
-            RecyclerView mCustomerListView = dialog.FindViewById<RecyclerView>(Resource.Id.recyclerView1);
+            RecyclerView locationListView = dialog.FindViewById<RecyclerView>(Resource.Id.recyclerView1);
            
 
             mConfirm.Background.SetColorFilter(Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
             mCancel.SetTextColor(Color.ParseColor(AppDetail.Instance.HexColor1));
-            mCustomerListView.SetLayoutManager(new GridLayoutManager(socialListContext, 2));
+            locationListView.SetLayoutManager(new GridLayoutManager(socialListContext, 2));
 
 
             var mAdapter = new GoogleReviewPopupAdapter(gReviewUserPagelist, socialListContext,  this);
-            mCustomerListView.SetAdapter(mAdapter);
+            locationListView.SetAdapter(mAdapter);
 
             dialog.Show();
 
@@ -511,7 +511,7 @@ namespace ZenvoRo.Droid
             }
         }
 
-        public async void GooglereviewPagePageSelectionSave(string location,string placeid,string username)
+        public async void GooglereviewPagePageSelectionSave(string location,string placeid,string locationName)
         {
             socialListContext.DisplayLoader("");
             m_saveSocialMediaToken = m_saveSocialMediaToken == null ? new SaveSocialMediaToken() : m_saveSocialMediaToken;
@@ -519,15 +519,15 @@ namespace ZenvoRo.Droid
             var socialSettingId = await SocialConnect.GetProjectAppSettingId();
             if (socialSettingId != null)
             {
-                var result = await m_saveSocialMediaToken.SaveGoogleReviewToken(socialSettingId, refreshtoken, user_token,location, placeid,29154);
+                var result = await m_saveSocialMediaToken.SaveGoogleReviewToken(socialSettingId, refreshtoken, user_token,location, placeid,(int)eSocialType.eGoogleReviewTypeid);
 
                 if (result)
                 {
-                    var count = Utility.GetSocialListCount(socialListContext, "listcount");
-                    Utility.SaveSocialListCount(socialListContext, "listcount", count + 1);
+                    var count = Utility.GetSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT);
+                    Utility.SaveSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT, count + 1);
                     int socialpos = SocialListCustomAdapter.socialList.FindIndex((SocialMenu x) => x.Socialtypeid == eSocialType.eGoogleReviewTypeid);
                     var itemData = SocialListCustomAdapter.socialList[socialpos];
-                    SocialMenu socialMenu = new SocialMenu(itemData.Socialtypeid, itemData.SetTitle, itemData.ImageName, username, "");
+                    SocialMenu socialMenu = new SocialMenu(itemData.Socialtypeid, itemData.SetTitle, itemData.ImageName, locationName, "");
 
                     SocialListCustomAdapter.socialList.RemoveAt(socialpos);
                     SocialListCustomAdapter.socialList.Insert(socialpos, socialMenu);

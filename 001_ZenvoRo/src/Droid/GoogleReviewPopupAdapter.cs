@@ -18,14 +18,14 @@ namespace ZenvoRo.Droid
         GoogleReviewPagePopup mGoogleReviewPagePopup;
         public int selectedPosition = -1;
 
-        public GoogleReviewPopupAdapter(List<Location> locations, SocialList context, GoogleReviewPagePopup ctx)
+        public GoogleReviewPopupAdapter(List<Location> locations, SocialList context, GoogleReviewPagePopup popup)
         {
             mLocations = locations;
             socialListContext = context;
-            mGoogleReviewPagePopup = ctx;
+            mGoogleReviewPagePopup = popup;
         }
 
-        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position)
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
         {
             var view = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.fbpagecustom_view, viewGroup, false);
             return new LocationViewHolder(view);

@@ -22,6 +22,7 @@ using Android.Views.InputMethods;
 using Android.Support.V4.Widget;
 using static ZenvoRo.Shared.Customer;
 using ZenvoRo.Droid.Adapter;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid
 {
@@ -200,7 +201,7 @@ namespace ZenvoRo.Droid
 
             // Only this one stage loads tiles. Any other stage shows the no-tile overlay instead,
             // so no tile list or scroll listener is set up for that project.
-            if (LoggedInCustomer.SelectedProject.Status.StageID != 381415)
+            if (LoggedInCustomer.SelectedProject.Status.StageID != (int)MOApiUrls.ePLItemValue.ePublished)
                 NoTilePopupScreenVisible();
             else
                 LoadProducts();
@@ -253,7 +254,7 @@ namespace ZenvoRo.Droid
           
         async void LoadProducts()
         {
-            var SaveTileData = Utility.GetUserDetails(this, "KEY_DYNAMIC_TILES_COPY");
+            var SaveTileData = Utility.GetUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY);
             // Tiles come from the copy saved under KEY_DYNAMIC_TILES_COPY, not from a network
             // call, so the home screen shows whatever was last stored.
             tileDetails = JsonConvert.DeserializeObject<List<TileDetail>>(SaveTileData);
@@ -330,10 +331,8 @@ namespace ZenvoRo.Droid
         {
             // Looks up a drawable by name. GetIdentifier returns 0 when no resource of that name
             // exists, and callers receive that 0 unchanged.
-            string who = "@drawable/" + type;
-            int imageResource = Resources.GetIdentifier(who, null, PackageName);
-
-            return imageResource;
+            string name = "@drawable/" + type;
+            return Resources.GetIdentifier(name, null, PackageName);
         }
 
         protected override void OnStop()
@@ -556,7 +555,7 @@ namespace ZenvoRo.Droid
 
             // Only request code 105 with an Ok result refreshes the menu, clears the tile
             // container and scrolls it back to the top.
-            if (resultCode == Result.Ok && requestCode == 105)
+            if (resultCode == Result.Ok && requestCode == AppConstant.CHANGE_SITE)
             {
                 mAdapterMenu.NotifyDataSetChanged();
                 TileContainer.RemoveAllViews();

@@ -23,6 +23,7 @@ using Android.Support.V4.Content;
 using ZenvoRo.Shared;
 using Android.Support.V4.App;
 using ZenvoRo.Droid.Adapter;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid
 {    
@@ -193,7 +194,7 @@ namespace ZenvoRo.Droid
 
             // Only projects at this stage ID load the tile list. Any other stage shows the no-tile
             // overlay instead, and the recycler view gets no adapter.
-            if (Customer.LoggedInCustomer.SelectedProject.Status.StageID != 381415)
+            if (Customer.LoggedInCustomer.SelectedProject.Status.StageID != (int)MOApiUrls.ePLItemValue.ePublished)
             {
                 NoTilePopupScreenVisible();
             }
@@ -273,7 +274,7 @@ namespace ZenvoRo.Droid
         private async void LoadProducts()
         {
 
-            string savedpreference = Utility.GetUserDetails(this, "KEY_DYNAMIC_TILES_COPY");
+            string savedpreference = Utility.GetUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY);
             // The tile list is read from a saved JSON copy rather than fetched here. The Count
             // check below assumes deserialization returned a list and not null.
             this.tileDetails = JsonConvert.DeserializeObject<List<TileDetail>>(savedpreference);
@@ -358,9 +359,7 @@ namespace ZenvoRo.Droid
             var name = "@drawable/" + type;
             // This returns 0 when no drawable matches the tile name. The resulting row then gets a
             // resource ID of 0.
-            var imageResource = Resources.GetIdentifier(name, null, PackageName);
-
-            return imageResource;
+            return Resources.GetIdentifier(name, null, PackageName);
         }
         protected override void OnStop()
         {
@@ -516,7 +515,7 @@ namespace ZenvoRo.Droid
 
             // Request code 105 with an OK result refreshes the side menu list, for example after a
             // project change.
-            if (resultCode == Result.Ok && requestCode == 105)
+            if (resultCode == Result.Ok && requestCode == AppConstant.CHANGE_SITE)
             {
                 mAdapterMenu.NotifyDataSetChanged();
             }
@@ -635,7 +634,7 @@ namespace ZenvoRo.Droid
             navTab = addons;
         }
 
-        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position)
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
         {
             
             // Inflating with attachToRoot false lets the RecyclerView attach the row itself.

@@ -363,10 +363,10 @@ namespace ZenvoRo.Droid
                 var titleText = new TextView(this);
 				// The custom title view is a replacement for the default title, styled with the
 				// app title font at 16sp, bold, with 24dp padding on the left and top.
-				Typeface mediumt = ZenvoRo.Droid.AppFont.GetTitle(this);
+				Typeface titleTypeface = ZenvoRo.Droid.AppFont.GetTitle(this);
 				titleText.Text = title;
 				titleText.TextSize = 16;
-                titleText.SetTypeface(mediumt, TypefaceStyle.Bold);
+                titleText.SetTypeface(titleTypeface, TypefaceStyle.Bold);
                 titleText.SetPadding(ZenvoRo.Droid.Helper.AppValidation.ToPixels(this, 24), ZenvoRo.Droid.Helper.AppValidation.ToPixels(this, 24), 0,0);
                 alertDialog.SetCustomTitle(titleText);
                 alertDialog.SetView(message);
@@ -400,8 +400,7 @@ namespace ZenvoRo.Droid
             var activeConnection = connectivityManager.ActiveNetworkInfo;
             bool status = (activeConnection != null) && activeConnection.IsConnected;
 
-            bool isFinishing = IsFinishing;
-            if (!status && !isFinishing)
+            if (!status && !IsFinishing)
             {
                 if (Language != null)
                 {
@@ -669,8 +668,7 @@ namespace ZenvoRo.Droid
 
         protected bool IsSpeechRecognizationAvail()
         {
-            var voiceSearchIntent = SpeechRecognizer.IsRecognitionAvailable(this);
-            return voiceSearchIntent;
+            return SpeechRecognizer.IsRecognitionAvailable(this);
 
         }
 
@@ -785,10 +783,10 @@ namespace ZenvoRo.Droid
             SetIsSocialPageLoaded(false);
             Customer.LogOut();
             Utility.SaveUserInfo(this, string.Empty);
-            Utility.SaveUserDetails(this, "KEY_DYNAMIC_TILES_COPY", string.Empty);
-            Utility.SaveUserDetails(this, "addreceiptent", string.Empty);
+            Utility.SaveUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY, string.Empty);
+            Utility.SaveUserDetails(this, AppConstant.ADD_TESTIMONIAL_STATUS, string.Empty);
 
-            string StoredDeviceToken = Utility.GetDeviceToken(Android.App.Application.Context, "DEVICE_TOKEN");
+            string StoredDeviceToken = Utility.GetDeviceToken(Android.App.Application.Context, AppConstant.DEVICETOKEN_KEY);
 
             // The stored device token is synced again after the user is cleared.
             ZenvoRo.Shared.DeviceInfo.SyncDeviceToken(StoredDeviceToken);
@@ -809,7 +807,7 @@ namespace ZenvoRo.Droid
         {
             Intent mainscreen = new Intent(this, typeof(Bizoption));
             // Request code 105 identifies the Bizoption result in OnActivityResult.
-            this.StartActivityForResult(mainscreen, 105);
+            this.StartActivityForResult(mainscreen, AppConstant.CHANGE_SITE);
             this.OverridePendingTransition(Resource.Animation.pull_out_from_left, Resource.Animation.push_in_right);
             
 

@@ -139,8 +139,7 @@ namespace ZenvoRo.Droid
 			// success, so a failed fetch is retried on the next refresh.
 			if (!AppConstant.SOCIALID_UPDATED)
 			{
-				var Flag = await SocialClientId.GetSocialIdList();
-				AppConstant.SOCIALID_UPDATED = Flag;
+				AppConstant.SOCIALID_UPDATED = await SocialClientId.GetSocialIdList();
 			}
 
 			socialJson = await SocialConnect.GetSocialCollectionByProjectId();
@@ -167,7 +166,7 @@ namespace ZenvoRo.Droid
         {
             if(socialJson != null)
             {
-				var connected = Utility.GetSocialListCount(this, "listcount");
+				var connected = Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT);
 
 				// When opened from SocialWebPage, the caller gets Ok whether or not the screen
 				// actually closes.
@@ -206,24 +205,24 @@ namespace ZenvoRo.Droid
                 {
                     // These cases are the request codes that the adapter's OpenConnection starts.
                     // Tumblr's 16824 reaches the default branch.
-                    case 1051:
+                    case (int)eSocialType.eFBTypeid:
                         Facebook(token, eSocialType.eFBTypeid);
                         break;
-                    case 33622:
+                    case (int)eSocialType.eInstagramOfficial:
                         Facebook(token, eSocialType.eInstagramOfficial);
                         break;
-                    case 1052:
+                    case (int)eSocialType.eTwitterTypeid:
                         Twitter(token, (eSocialType)requestCode);
                         break;
-                    case 29154:
+                    case (int)eSocialType.eGoogleReviewTypeid:
                         GoogleReviews(token);
                         break;
-                    case 16699:
+                    case (int)eSocialType.eLinkedinTypeid:
                         LinkedIn(token);
                         break;
                     // The Instagram page returns no token to use. Success only raises the count
                     // and reloads the list.
-                    case 31577:
+                    case (int)eSocialType.eInstagramTypeid:
                         Instagram((eSocialType)requestCode);
                         break;
                     default:
@@ -236,8 +235,8 @@ namespace ZenvoRo.Droid
 
         private void Instagram(eSocialType requestCode)
         {
-			var connected = Utility.GetSocialListCount(this, "listcount");
-			Utility.SaveSocialListCount(this, "listcount", connected + 1);
+			var connected = Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT);
+			Utility.SaveSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT, connected + 1);
 			GetSocialListAsync();
         }
 
@@ -319,8 +318,8 @@ namespace ZenvoRo.Droid
 
                         if (Flag)
                         {
-                            var connected = Utility.GetSocialListCount(this, "listcount");
-                            Utility.SaveSocialListCount(this, "listcount", connected + 1);
+                            var connected = Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT);
+                            Utility.SaveSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT, connected + 1);
                             int stackIndex = SocialListCustomAdapter.socialList.FindIndex(x => x.Socialtypeid == eSocialType.eLinkedinTypeid);
                             SocialMenu data = SocialListCustomAdapter.socialList[stackIndex];
                             // First and last names are joined with no space between them.
@@ -380,8 +379,8 @@ namespace ZenvoRo.Droid
 
                     if (Flag)
                     {
-                        var connected = Utility.GetSocialListCount(this, "listcount");
-                        Utility.SaveSocialListCount(this, "listcount", connected + 1);
+                        var connected = Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT);
+                        Utility.SaveSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT, connected + 1);
 
                         int stackIndex = SocialListCustomAdapter.socialList.FindIndex(x => x.Socialtypeid == socialType);
                         SocialMenu data = SocialListCustomAdapter.socialList[stackIndex];
@@ -389,8 +388,8 @@ namespace ZenvoRo.Droid
                         // The screen_name value from the token response is shown as the row
                         // subtitle. If the response has no screen_name, FirstOrDefault returns
                         // null and the call throws.
-                        string removedAccessToken = array.FirstOrDefault(s => s.Contains("screen_name=")).Split('=')[1];
-                        var userInfoDetails = new SocialMenu(data.Socialtypeid, data.SetTitle, data.ImageName, removedAccessToken, "");
+                        string screenName = array.FirstOrDefault(s => s.Contains("screen_name=")).Split('=')[1];
+                        var userInfoDetails = new SocialMenu(data.Socialtypeid, data.SetTitle, data.ImageName, screenName, "");
                         SocialListCustomAdapter.socialList.RemoveAt(stackIndex);
                         SocialListCustomAdapter.socialList.Insert(stackIndex, userInfoDetails);
 
@@ -468,7 +467,7 @@ namespace ZenvoRo.Droid
             {
 				if (navFrom == "fromGetstarted")
 				{
-					var connected = Utility.GetSocialListCount(this, "listcount");
+					var connected = Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT);
 					if (connected > 0)
 					{
 
@@ -515,11 +514,11 @@ namespace ZenvoRo.Droid
 
         private SocialList socialListContext;
 
-        private int dissconnectIndex = -1;
+        private int firstConnectedIndex = -1;
 
-        public SocialListCustomAdapter(List<SocialMenu> users, SocialList context)
+        public SocialListCustomAdapter(List<SocialMenu> socialMenus, SocialList context)
         {
-            socialList = users;
+            socialList = socialMenus;
             socialListContext = context;
         }
 
@@ -527,10 +526,10 @@ namespace ZenvoRo.Droid
         /// The second parameter carries the view type from GetItemViewType rather than a position,
         /// so 0 means header and 1 means item.
         /// </summary>
-        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position)
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
         {
 
-            if (position == TYPE_HEADER)
+            if (viewType == TYPE_HEADER)
             {
                 View view = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.SocialListHeader, viewGroup, false);
                 TextView textView = view.FindViewById<TextView>(Resource.Id.headerviewtextView);
@@ -544,7 +543,7 @@ namespace ZenvoRo.Droid
 
                 return new HeaderViewHolder(view);
             }
-            if (position == TYPE_ITEM)
+            if (viewType == TYPE_ITEM)
             {
                 //infalte your layout and pass it to view holder
                 View view = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.SocialListItem, viewGroup, false);
@@ -580,8 +579,8 @@ namespace ZenvoRo.Droid
 
 				// Recomputed on every bind: if no row has a non-empty StatusName, no account is
 				// linked, so the screen hides back and refresh and shows sign-out instead.
-				dissconnectIndex = socialList.FindIndex(x => x.StatusName != "");
-                if (dissconnectIndex < 0)
+				firstConnectedIndex = socialList.FindIndex(x => x.StatusName != "");
+                if (firstConnectedIndex < 0)
                 {
 					socialListContext.SetIsSocialPageLoaded(true);
                     socialListContext.doneButton.SetBackgroundResource(Resource.Drawable.corner_shape_round);
@@ -628,16 +627,16 @@ namespace ZenvoRo.Droid
                     {
                         socialListContext.SetWebviewLoaded(false);
 
-                        eSocialType Tag = (eSocialType) (int) (o as Button).Tag;
+                        eSocialType socialType = (eSocialType) (int) (o as Button).Tag;
                         var buttonTitle = (o as Button).Text;
-                        var row = socialList.Find(x => x.Socialtypeid == Tag);
+                        var row = socialList.Find(x => x.Socialtypeid == socialType);
 
 						// An empty or "error" status counts as not linked and starts a new
 						// connection. Any other status asks the user to confirm removal of the
 						// account.
 						if (string.IsNullOrEmpty(row.StatusName)|| row.StatusName == "error")
 						{
-							OpenConnection(Tag);
+							OpenConnection(socialType);
 						}
 						else
 						{
@@ -648,7 +647,7 @@ namespace ZenvoRo.Droid
 							alertDialog.SetPositiveButton(Customer.LoggedInCustomer.SelectedProject.LanguageProject.remove, delegate
 							{
 								alertDialog.Dispose();
-								DeleteSocialSetting(Tag);
+								DeleteSocialSetting(socialType);
 							});
 							alertDialog.SetNegativeButton(Customer.LoggedInCustomer.SelectedProject.LanguageProject.cancel, delegate
 							{
@@ -724,49 +723,49 @@ namespace ZenvoRo.Droid
         /// Tumblr's 16824 has no case of its own there and falls to the default branch, which runs
         /// the Tumblr flow. Any type not listed opens the Google reviews flow with 29154.
         /// </summary>
-        private void OpenConnection(eSocialType Tag)
+        private void OpenConnection(eSocialType socialType)
         {
             Intent m_ToSocialWebviewPage = new Intent(socialListContext, typeof(SocialWebviewPage));
-            switch (Tag)
+            switch (socialType)
             {
                 case eSocialType.eFBTypeid:
-                    m_ToSocialWebviewPage.PutExtra("SocialType", 1051);
-                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 1051);
+                    m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eFBTypeid);
+                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eFBTypeid);
                     break;
                 case eSocialType.eTwitterTypeid:
-					m_ToSocialWebviewPage.PutExtra("SocialType", 1052);
-					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 1052);
+					m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eTwitterTypeid);
+					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eTwitterTypeid);
                     break;
                 case eSocialType.eLinkedinTypeid:
-					m_ToSocialWebviewPage.PutExtra("SocialType", 16699);
-					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 16699);
+					m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eLinkedinTypeid);
+					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eLinkedinTypeid);
                     break;
                 // Yelp and Foursquare are linked through a dialog, not a sign-in page, so no
                 // activity result comes back here.
                 case eSocialType.eYelpTypeid:
-                    SocialDialog YelpDialog = new SocialDialog(socialListContext, Tag);
+                    SocialDialog YelpDialog = new SocialDialog(socialListContext, socialType);
                     break;
                 case eSocialType.eTumblrTypeid:
-                    m_ToSocialWebviewPage.PutExtra("SocialType", 16824);
-                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 16824);
+                    m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eTumblrTypeid);
+                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eTumblrTypeid);
                     break;
                 case eSocialType.eFourSquareTypeid:
-                    SocialDialog FourSDialog = new SocialDialog(socialListContext, Tag);
+                    SocialDialog FourSDialog = new SocialDialog(socialListContext, socialType);
                     break;
                 case eSocialType.eGoogleAlertTypeid:
-                    GoogleAlertDialog googleAlertDialog = new GoogleAlertDialog(socialListContext, Tag);
+                    GoogleAlertDialog googleAlertDialog = new GoogleAlertDialog(socialListContext, socialType);
                     break;
                 case eSocialType.eInstagramTypeid:
-                    Intent fromIntent = new Intent(socialListContext, typeof(InstagramPage));
-                    socialListContext.StartActivityForResult(fromIntent, 31577);
+                    Intent instagramIntent = new Intent(socialListContext, typeof(InstagramPage));
+                    socialListContext.StartActivityForResult(instagramIntent, (int)eSocialType.eInstagramTypeid);
                     break;
 				case eSocialType.eInstagramOfficial:
-					m_ToSocialWebviewPage.PutExtra("SocialType", 33622);
-					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 33622);
+					m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eInstagramOfficial);
+					socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eInstagramOfficial);
 					break;
                 default:
-                    m_ToSocialWebviewPage.PutExtra("SocialType", 29154);
-                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, 29154);
+                    m_ToSocialWebviewPage.PutExtra("SocialType", (int)eSocialType.eGoogleReviewTypeid);
+                    socialListContext.StartActivityForResult(m_ToSocialWebviewPage, (int)eSocialType.eGoogleReviewTypeid);
                     break;
             }
         }
@@ -793,7 +792,7 @@ namespace ZenvoRo.Droid
                     {
                         // The count is set to the server row count before deletion, minus one. For
                         // example, 3 rows before removal gives 2.
-                        Utility.SaveSocialListCount(socialListContext, "listcount", socialNetworkCollections.Count - 1);
+                        Utility.SaveSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT, socialNetworkCollections.Count - 1);
                         int stackIndex = socialList.FindIndex(x => x.Socialtypeid == Socialtype_id);
                         SocialMenu data = socialList[stackIndex];
                         // A new row is built with an empty subtitle and status so the item shows
