@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Android.Views;
 using System;
 using ZenvoRo.Shared;
+using ZenvoRo.Droid.Utilities;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -104,24 +105,24 @@ namespace ZenvoRo.Droid
                 Customer.LoggedInCustomer.SetSelectedProject(e.Position);
 
                 bool isProjectStatusUpdated = await Project.UpdateProjectStatus();
-                string tileNameJson = await TileList.GetTileDetail();
+                string tilesJson = await TileList.GetTileDetail();
                 List<SocialSettingsIdList> socialSettingsList = await SocialConnect.GetSocialNetworkSettings();
 
                 if (socialSettingsList != null)
                 {
                     // Saved only when the call returned a list; a null result leaves the previous
                     // count in place.
-                    Utility.SaveSocialListCount(this, "listcount", socialSettingsList.Count);
+                    Utility.SaveSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT, socialSettingsList.Count);
                 }
 
                 // The tile JSON is stored only when the status update succeeded, so a failed
                 // refresh keeps the last good copy.
                 if (isProjectStatusUpdated)
                 {
-                    Utility.SaveUserDetails(this, "KEY_DYNAMIC_TILES_COPY", tileNameJson);
+                    Utility.SaveUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY, tilesJson);
                 }
                 // Update any existing Device campaign tokens to have the customer ID
-                string DEVICE_TOKEN = Utility.GetDeviceToken(Android.App.Application.Context, "DEVICE_TOKEN");
+                string DEVICE_TOKEN = Utility.GetDeviceToken(Android.App.Application.Context, AppConstant.DEVICETOKEN_KEY);
                 // Run after selection so the stored device token is linked to the signed-in
                 // customer.
                 DeviceInfo.SyncDeviceToken(DEVICE_TOKEN);
@@ -141,7 +142,7 @@ namespace ZenvoRo.Droid
                 else
                 {
                     // Under product development
-                    if (selectedProject.StageID == 381415)
+                    if (selectedProject.StageID == (int)MOApiUrls.ePLItemValue.ePublished)
                     {
                         intent = new Intent(this, typeof(SocialList));
                     }
@@ -240,11 +241,11 @@ namespace ZenvoRo.Droid
 
         Activity context;
 
-        public AdapterBussinessList(Activity context, List<Project> Listitemsv, bool GET_STARTED_FLAG) : base()
+        public AdapterBussinessList(Activity context, List<Project> projects, bool GET_STARTED_FLAG) : base()
         {
             this.context = context;
             this.GET_STARTED_FLAG = GET_STARTED_FLAG;
-            m_Projects = Listitemsv;
+            m_Projects = projects;
             // The selection is read once here; a later change needs a new adapter.
             setSelectedProject();
 

@@ -33,12 +33,12 @@ namespace ZenvoRo.Droid
         {
             // TAG is set before base.OnCreate so the base activity already sees it during its own
             // setup.
-            TAG = StringConstant.Changepassowrd;
+            TAG = StringConstant.ForgotPassword;
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.resetpassword);
-            // When the screen is not opened from Login, the default prompt is swapped for the
-            // resource string further down.
-            bool isfromLogin = Intent.GetBooleanExtra(AppConstant.INTENT_DATA_KEY, false);
+            // When the screen is not opened from the forgot-password button, the default prompt
+            // is swapped for the resource string further down.
+            bool isFromForgotPassword = Intent.GetBooleanExtra(AppConstant.INTENT_DATA_KEY, false);
             Window.SetSoftInputMode(SoftInput.AdjustPan | SoftInput.StateHidden);
 
             ButtonCancel = FindViewById<Button>(Resource.Id.btn_cancel);
@@ -55,8 +55,8 @@ namespace ZenvoRo.Droid
             Forgetcontent.SetTypeface(AppFont.GetText(this), TypefaceStyle.Normal);
             Sucesscontent = FindViewById<TextView>(Resource.Id.successcontent);
             Sucesscontent.SetTypeface(AppFont.GetText(this), TypefaceStyle.Normal);
-            // This text may be replaced twice later: by the resource string when not from Login,
-            // and by the localized template in UpdateLanguage.
+            // This text may be replaced twice later: by the resource string when not from the
+            // forgot button, and by the localized template in UpdateLanguage.
             Forgetcontent.Text = StringConstant.RESET_RESET_PASSOWRD_ERROR_LABEL1;
 
 			emailIcon = FindViewById<ImageButton>(Resource.Id.emailIcon);
@@ -65,7 +65,7 @@ namespace ZenvoRo.Droid
 			ButtonReset.Background.SetColorFilter(Android.Graphics.Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
 			ButtonLogin.Background.SetColorFilter(Android.Graphics.Color.ParseColor(AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
 
-            if (!isfromLogin)
+            if (!isFromForgotPassword)
             {
              Forgetcontent.Text = GetString(Resource.String.reset_pass__error_label1);
             }
@@ -165,8 +165,7 @@ namespace ZenvoRo.Droid
                 // The loader is shown only for the network call and hidden before either outcome
                 // is handled.
                 DisplayLoader(string.Empty);
-                bool customer = await Customer.ForgotPassword(emailAddress);
-                callSucess = customer;
+                callSucess = await Customer.ForgotPassword(emailAddress);
                 HideLoader();
                 // On success the form panel is hidden and the confirmation panel shown in its
                 // place.
@@ -184,7 +183,7 @@ namespace ZenvoRo.Droid
 
 					// The event is logged only after a successful request and includes the e-mail
 					// address.
-					string EventName = StringConstant.Changepassowrd;
+					string EventName = StringConstant.ForgotPassword;
 					Dictionary<string, string> EventData = new Dictionary<string, string>();
 					EventData.Add("email", emailAddress);
 					EventData.Add("ClientID", AppDetail.Instance.ClientID.ToString());

@@ -42,7 +42,7 @@ namespace ZenvoRo.Droid
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            TAG = StringConstant.Changepassowrd;
+            TAG = StringConstant.ForgotPassword;
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.forgetpassword_v2);
             // True when opened from the forgot button; false when LoginV2 sent the user here after
@@ -139,10 +139,9 @@ namespace ZenvoRo.Droid
             else if (IsNetworkAvailable())
             {
                 DisplayLoader("");
-                List<PartnerData> partnerData = await Project.GetPartnerDetails(emailAddress);
                 // Overwrites the list LoginV2 uses, so any position picked later indexes into this
                 // lookup.
-                LoginV2.mPartnerDetails = partnerData;
+                LoginV2.mPartnerDetails = await Project.GetPartnerDetails(emailAddress);
                 if (LoginV2.mPartnerDetails !=null)
                 {
                     if (LoginV2.mPartnerDetails.Count != 0)
@@ -199,12 +198,12 @@ namespace ZenvoRo.Droid
                 // address that was actually sent.
                 Sucesscontent.Text = "We've sent a reset link to " + EditEmailid.Text;
 
-                string forgotEnum = StringConstant.Changepassowrd;
+                string eventName = StringConstant.ForgotPassword;
                 Dictionary<string, string> forgotAttributes = new Dictionary<string, string>();
                 forgotAttributes.Add("email", emailAddress);
                 forgotAttributes.Add("ClientID", AppDetail.Instance.ClientID.ToString());
                 forgotAttributes.Add("AppName", AppDetail.Instance.Name);
-                LogUserEvent(forgotEnum, forgotAttributes);
+                LogUserEvent(eventName, forgotAttributes);
             }
             else
             {

@@ -52,16 +52,16 @@ namespace ZenvoRo.Droid
             CrossCurrentActivity.Current.Init(this,savedInstanceState);
 			// Expected values are "competition", "reputation" and "testimonial"; any other value,
 			// or none, falls to the competition explanation when there is no access.
-			var GetAccess = Intent.GetStringExtra("GetAccess");
+			var accessType = Intent.GetStringExtra("GetAccess");
 
-			if (GetAccess == "competition")
+			if (accessType == "competition")
 			{
 				DisplayLoader("Loading...", GetString(Resource.String.ComLoaderMsg));
 				// Competition access is granted without a server check; only the reputation path
 				// depends on SocialSettings.
 				IsCompetitionAccess = true;
 			}
-			else if (GetAccess == "reputation")
+			else if (accessType == "reputation")
 			{
 				DisplayLoader("Loading...", GetString(Resource.String.ComLoaderMsg));
 				IsSocialAccess = await Shared.Project.SocialSettings();
@@ -91,7 +91,7 @@ namespace ZenvoRo.Droid
                 mWebview.SetWebViewClient(new MyWebViewClient(this));
 				mWebview.SetWebChromeClient(new MyWebChromeClient(this, mWebview));
 
-				if (GetAccess == "competition")
+				if (accessType == "competition")
 				{
 					var name = StringConstant.Competition;
 					Dictionary<string, string> param = new Dictionary<string, string>();
@@ -103,7 +103,7 @@ namespace ZenvoRo.Droid
 					string url = string.Format("{0}/dcc/mobile/project/{1}/radar/competitiontracker", MOApiUrls.BUILDER_HOST, LoggedInCustomer.SelectedProject.ProjectID);
 					mWebview.LoadUrl(url);
 				}
-				else if (GetAccess == "reputation")
+				else if (accessType == "reputation")
 				{
 					var name = StringConstant.Reputation;
 					Dictionary<string, string> param = new Dictionary<string, string>();
@@ -190,13 +190,13 @@ namespace ZenvoRo.Droid
 
 				goSocial.Click += delegate { NavtoSociallist(); };
 
-				if (GetAccess == "testimonial")
+				if (accessType == "testimonial")
 				{
 					testmonialLayout.Visibility = ViewStates.Visible;
 					reputationLayout.Visibility = ViewStates.Gone;
 					compatitionLayout.Visibility = ViewStates.Gone;
 				}
-				else if (GetAccess == "reputation")
+				else if (accessType == "reputation")
 				{
 					testmonialLayout.Visibility = ViewStates.Gone;
 					reputationLayout.Visibility = ViewStates.Visible;
@@ -442,7 +442,7 @@ namespace ZenvoRo.Droid
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Location);
 
                 // Below API 23 permissions are granted at install, so no runtime check is needed.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 23 || status == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+                if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M || status == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
                     callback.Invoke(origin, true, false);
                 }

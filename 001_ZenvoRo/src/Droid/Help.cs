@@ -48,7 +48,7 @@ namespace ZenvoRo.Droid
 
             InitializeViews();
             // Not awaited; when offline nothing loads and the loader is never shown.
-            LoadTestimonialViewAsync();
+            LoadHelpPageAsync();
         }
 
         void InitializeViews()
@@ -145,7 +145,7 @@ namespace ZenvoRo.Droid
         #endregion
 
         #region WebClients and InterFace For Knowledge Url
-        async Task LoadTestimonialViewAsync()
+        async Task LoadHelpPageAsync()
         {
             if (IsNetworkAvailable())
             {

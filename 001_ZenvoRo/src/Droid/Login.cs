@@ -77,7 +77,7 @@ namespace ZenvoRo.Droid
 			EditUsername=(EditText)FindViewById(Resource.Id.txt_username);
 			EditPassword=(EditText)FindViewById(Resource.Id.txt_password);
 			checkBoxlayout = (LinearLayout)FindViewById (Resource.Id.checkbox_layout);
-			parentLayout = (RelativeLayout) FindViewById<RelativeLayout> (Resource.Id.mainlayout);
+			parentLayout = FindViewById<RelativeLayout> (Resource.Id.mainlayout);
 			createAccountlayout =(LinearLayout) FindViewById (Resource.Id.linearsignuplayout);
             ButtonLogin=(Button)this.FindViewById(Resource.Id.buttonlogin);
             ButtonLogin.SetTypeface(AppFont.GetButton(this), TypefaceStyle.Bold);
@@ -106,10 +106,10 @@ namespace ZenvoRo.Droid
 
 			// All brand tinting uses the partner colour from AppDetail. ParseColor throws if
 			// HexColor1 is not a valid colour string.
-			var colorString = ColorStateList.ValueOf(Color.ParseColor(Shared.AppDetail.Instance.HexColor1));
+			var brandTintList = ColorStateList.ValueOf(Color.ParseColor(Shared.AppDetail.Instance.HexColor1));
 
-			EditUsername.BackgroundTintList = colorString;
-			EditPassword.BackgroundTintList = colorString;
+			EditUsername.BackgroundTintList = brandTintList;
+			EditPassword.BackgroundTintList = brandTintList;
 			ButtonLogin.Background.SetColorFilter (Color.ParseColor (Shared.AppDetail.Instance.HexColor1), PorterDuff.Mode.SrcOver);
 			ButtonForget.SetTextColor (Color.ParseColor (Shared.AppDetail.Instance.HexColor1));
 			SetUpperHintColor (username_input_layout, (int)Color.ParseColor (Shared.AppDetail.Instance.HexColor1));
@@ -150,9 +150,9 @@ namespace ZenvoRo.Droid
 			}
 
 			// get login type
-			int checkLogninType = Utility.GetLoginType(this,"loginType");
+			int checkLogninType = Utility.GetLoginType(this,AppConstant.LOGINTYPE);
 
-			if (checkLogninType == 31413) {
+			if (checkLogninType == (int)eSubscriptionPlanType.LOGINVIEW_MAGICLINK) {
 				EditUsername.ImeOptions = Android.Views.InputMethods.ImeAction.Go;
 				EditUsername.EditorAction += (sender, e) => { if (e.Event?.Action != KeyEventActions.Up) OnEditorEmailOnlyAction(sender, e); };
 				// In link mode the password field, the remember checkbox and forgot-password are
@@ -172,7 +172,7 @@ namespace ZenvoRo.Droid
 			// The login type is read once here. If it changes later, the button does not pick up
 			// the change until the activity is recreated.
 			ButtonLogin.Click+= delegate {
-				if (checkLogninType == 31413){
+				if (checkLogninType == (int)eSubscriptionPlanType.LOGINVIEW_MAGICLINK){
 					EmailAuthLoginClick();
 				} else if (checkLogninType == 31412){
 					PressLoginButton ();
@@ -276,16 +276,16 @@ namespace ZenvoRo.Droid
 					// blocks navigation.
 					bool isProjectStatusUpdated = await Project.UpdateProjectStatus ();
 
-					string tileNameJson = await TileList.GetTileDetail ();
+					string tilesJson = await TileList.GetTileDetail ();
 					var socialNetworklist = await SocialConnect.GetSocialNetworkSettings ();
 
 					if (socialNetworklist != null) {
 						// The stored count is written only when the settings load. If they fail,
 						// the previous count stays.
-						Utility.SaveSocialListCount (this, "listcount", socialNetworklist.Count);
+						Utility.SaveSocialListCount (this, AppConstant.SOCIAL_LISTCOUNT, socialNetworklist.Count);
 					}
 
-					var devicetoken = Utility.GetDeviceToken (Application.Context, "DEVICE_TOKEN");
+					var devicetoken = Utility.GetDeviceToken (Application.Context, AppConstant.DEVICETOKEN_KEY);
 					DeviceInfo.SyncDeviceToken(devicetoken);
 
 					HideLoader ();
@@ -296,7 +296,7 @@ namespace ZenvoRo.Droid
 						// filled.
 						string email = Checkbox ? EditUsername.Text.Trim () : string.Empty;
 						Utility.SaveUserInfo (this, KEY_REMEMBER_ME, email);
-						Utility.SaveUserDetails (this, "KEY_DYNAMIC_TILES_COPY", tileNameJson);
+						Utility.SaveUserDetails (this, AppConstant.KEY_DYNAMIC_TILES_COPY, tilesJson);
 						UpdateInfoToKeyChain ();
 
 						string eventName = "user_log_in";
@@ -402,14 +402,14 @@ namespace ZenvoRo.Droid
 
 					bool isProjectStatusUpdated = await Project.UpdateProjectStatus ();
 
-					string tileNameJson = await TileList.GetTileDetail ();
+					string tilesJson = await TileList.GetTileDetail ();
 					var socialNetworklist = await SocialConnect.GetSocialNetworkSettings ();
 
 					if (socialNetworklist != null) {
-						Utility.SaveSocialListCount (this, "listcount", socialNetworklist.Count);
+						Utility.SaveSocialListCount (this, AppConstant.SOCIAL_LISTCOUNT, socialNetworklist.Count);
 					}
 
-					var devicetoken = Utility.GetDeviceToken (Application.Context, "DEVICE_TOKEN");
+					var devicetoken = Utility.GetDeviceToken (Application.Context, AppConstant.DEVICETOKEN_KEY);
 					DeviceInfo.SyncDeviceToken(devicetoken);
 
 					HideLoader ();
@@ -417,7 +417,7 @@ namespace ZenvoRo.Droid
 					if (isProjectStatusUpdated) {
 						string email1 = Checkbox ? email : string.Empty;
 						Utility.SaveUserInfo (this, KEY_REMEMBER_ME, email1);
-						Utility.SaveUserDetails (this, "KEY_DYNAMIC_TILES_COPY", tileNameJson);
+						Utility.SaveUserDetails (this, AppConstant.KEY_DYNAMIC_TILES_COPY, tilesJson);
 						UpdateInfoToKeyChain ();
 
 						string eventName = "user_log_in";
@@ -521,7 +521,7 @@ namespace ZenvoRo.Droid
 		{
 			// On KitKat and later, every activity in the task is finished, so Back from login
 			// leaves the app instead of showing earlier screens.
-			if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Kitkat) {
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat) {
 				FinishAffinity ();
 			}
 

@@ -226,10 +226,9 @@ namespace ZenvoRo.Droid
             else if (IsNetworkAvailable())
             {
                 DisplayLoader("");
-                List<PartnerData> partnerDetails =  await Project.GetPartnerDetails(email);
                 // Stored statically so UpdateLoginAsync and the partner list can index into the
                 // same list.
-                mPartnerDetails = partnerDetails;
+                mPartnerDetails = await Project.GetPartnerDetails(email);
                 if (mPartnerDetails != null)
                 {
                     if (mPartnerDetails.Count != 0)
@@ -289,13 +288,13 @@ namespace ZenvoRo.Droid
                 // These three calls run after a successful sign-in and their results are only used
                 // below; the device token is synced whatever they return.
                 var isProjectStatusUpdated = await Project.UpdateProjectStatus();
-                var tileNameJson = await TileList.GetTileDetail();
-                var socialSettingCount = await SocialConnect.GetSocialNetworkSettings();
-                if (null != socialSettingCount)
+                var tilesJson = await TileList.GetTileDetail();
+                var socialSettings = await SocialConnect.GetSocialNetworkSettings();
+                if (null != socialSettings)
                 {
-                    Utility.SaveSocialListCount(this, "listcount", socialSettingCount.Count);
+                    Utility.SaveSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT, socialSettings.Count);
                 }
-                var deviceToken = Utility.GetDeviceToken(Android.App.Application.Context, "DEVICE_TOKEN");
+                var deviceToken = Utility.GetDeviceToken(Android.App.Application.Context, AppConstant.DEVICETOKEN_KEY);
                 DeviceInfo.SyncDeviceToken(deviceToken);
                 HideLoader();
                 // Unless the project status update succeeds, the session is treated as failed:
@@ -315,18 +314,18 @@ namespace ZenvoRo.Droid
                     }
                     var emailAddress = Checkbox ? email : string.Empty;
                     Utility.SaveUserInfo(this, KEY_REMEMBER_ME, emailAddress);
-                    Utility.SaveUserDetails(this, "KEY_DYNAMIC_TILES_COPY", tileNameJson);
+                    Utility.SaveUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY, tilesJson);
                     UpdateInfoToKeyChain();
-                    string loginEnum = "user_log_in";
+                    string eventName = "user_log_in";
                     Dictionary<string, string> loginAttributes = new Dictionary<string, string>();
                     loginAttributes.Add("email", Customer.LoggedInCustomer.Email);
                     loginAttributes.Add("ClientID", AppDetail.Instance.ClientID.ToString());
                     loginAttributes.Add("AppName", AppDetail.Instance.Name);
-                    LogUserEvent(loginEnum, loginAttributes);
+                    LogUserEvent(eventName, loginAttributes);
                     Intent getstarted = new Intent(this, typeof(Getstarted));
                     // Passed as a string, giving "0" when the social settings could not be
                     // fetched.
-                    getstarted.PutExtra("IsSocialConnected", (socialSettingCount != null ? socialSettingCount.Count : 0).ToString());
+                    getstarted.PutExtra("IsSocialConnected", (socialSettings != null ? socialSettings.Count : 0).ToString());
                     StartActivity(getstarted);
                     OverridePendingTransition(Resource.Animation.move_right_in, Resource.Animation.move_left_away);
                     Finish();
@@ -398,7 +397,7 @@ namespace ZenvoRo.Droid
         {
             // API 19 and up closes every activity in this task, so back leaves the app rather than
             // returning to a previous screen.
-            if ((int)Build.VERSION.SdkInt >= 19)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 FinishAffinity();
             }

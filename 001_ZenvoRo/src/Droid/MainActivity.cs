@@ -13,6 +13,7 @@ using Android.Support.V4.App;
 using Android.Net;
 using System.Threading.Tasks;
 using ZenvoRo.Shared;
+using ZenvoRo.Droid.Utilities;
 using Flurry.Analytics;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
@@ -159,7 +160,7 @@ namespace ZenvoRo.Droid
             }
 
             // Window.SetStatusBarColor exists only from API 21.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Window.SetStatusBarColor(Resources.GetColor(Resource.Color.black));
             }
@@ -175,14 +176,14 @@ namespace ZenvoRo.Droid
             var userContext = Utility.GetUserInfo(this);
             if (!string.IsNullOrEmpty(userContext) && IsHomePageLoaded())
             {
-                var myJsonString = Utility.GetUserDetails(this, "KEY_DYNAMIC_TILES_COPY");
+                var myJsonString = Utility.GetUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY);
                 // The tile cache is JSON saved under KEY_DYNAMIC_TILES_COPY. If the cached string
                 // is null or malformed, this call throws.
                 List<TileDetail> TilesCopyList = JsonConvert.DeserializeObject<List<TileDetail>>(myJsonString);
 
                 // Only the first tile whose PlanTypeID matches decides the locked state.
-                var getTileCopyList = TilesCopyList.Where(getTileName => getTileName.PlanTypeID == (int)navType).ToList();
-                if (getTileCopyList.Count > 0 && getTileCopyList[0].IsLocked != 1)
+                var matchingTiles = TilesCopyList.Where(tile => tile.PlanTypeID == (int)navType).ToList();
+                if (matchingTiles.Count > 0 && matchingTiles[0].IsLocked != 1)
                 {
                     SetIstileClicked(true);
                     SetWebviewLoaded(false);
@@ -283,11 +284,11 @@ namespace ZenvoRo.Droid
                     if (IsNetworkAvailable())
                     {
                         fetchText.Visibility = ViewStates.Visible;
-                        var loginSettings = await Customer.CheckLoginView();
-                        Utility.SaveLoginType(this, "loginType", loginSettings);
+                        var loginType = await Customer.CheckLoginView();
+                        Utility.SaveLoginType(this, AppConstant.LOGINTYPE, loginType);
                         // A login type of 0 from the server is treated as a failure. The Retry
                         // dialog then restarts MainActivity.
-                        if (loginSettings != 0)
+                        if (loginType != 0)
                         {
                             intent = VersionProvider.GetLoginIntent(this);
                         }
@@ -435,7 +436,7 @@ namespace ZenvoRo.Droid
 
         void AccessPermissions()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 // The batch request runs only when none of the four checked permissions is
                 // granted. Start runs only when all four are granted. Any mix falls through to

@@ -155,7 +155,7 @@ namespace ZenvoRo.Droid
         /// Must run with a logged-in customer. LoggedInCustomer and its projects are read before
         /// the try block, so a null there throws to the caller.
         /// </summary>
-        public void BindNotAccepted(Activity myContext, Sidemenu mDrawerLayoutv)
+        public void BindNotAccepted(Activity myContext, Sidemenu drawerLayout)
         {
             WelconeName.SetTypeface(AppFont.GetText(myContext), Android.Graphics.TypefaceStyle.Bold);
 
@@ -189,7 +189,7 @@ namespace ZenvoRo.Droid
 
             try
             {
-                this.mDrawerLayout = mDrawerLayoutv;
+                this.mDrawerLayout = drawerLayout;
                 context = myContext;
                 if (string.IsNullOrEmpty(Customer.LoggedInCustomer.Name))
                 {
@@ -285,9 +285,9 @@ namespace ZenvoRo.Droid
             context.OverridePendingTransition(Resource.Animation.activityOpenTranslate, Resource.Animation.activityCloseRotate);
         }
 
-        void PressSignoutButton(object sendere, EventArgs ee)
+        void PressSignoutButton(object sender, EventArgs args)
         {
-            View view2 = sendere as View;
+            View view2 = sender as View;
             // Toggles the drawer before the confirm dialog, so the drawer closes whether or not
             // the user confirms sign-out.
             mDrawerLayout.AnimatedOpened = !mDrawerLayout.AnimatedOpened;

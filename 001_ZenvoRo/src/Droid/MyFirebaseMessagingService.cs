@@ -44,7 +44,7 @@ namespace ZenvoRo.Droid
                 // set above.
                 foreach (string key in message.Data.Keys)
                 {
-                    intent.PutExtra(key,(string)message.Data[key]);
+                    intent.PutExtra(key, message.Data[key]);
                 }
 
 
@@ -113,7 +113,7 @@ namespace ZenvoRo.Droid
             (NotificationManager)GetSystemService(Context.NotificationService);
 
             // Channels exist only from API 26; recreating an existing channel keeps its settings.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 NotificationChannel notificationChannel = new NotificationChannel(URGENT_CHANNEL, chanName, importance);
 
@@ -122,11 +122,9 @@ namespace ZenvoRo.Droid
                 notificationManager.CreateNotificationChannel(notificationChannel);
             }
 
-            var rnd = new Random();
-
             // A random id keeps each message as its own notification instead of replacing the last
             // one.
-            notificationManager.Notify(rnd.Next(), notificationBuilder.Build());
+            notificationManager.Notify(new Random().Next(), notificationBuilder.Build());
         }
 
 
@@ -135,7 +133,7 @@ namespace ZenvoRo.Droid
         {
             // API 21 and later draw the small icon as a white silhouette, so the dedicated small
             // icon is used there.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 return ZenvoRo.Droid.Resource.Drawable.icon_small;
             }
@@ -173,7 +171,7 @@ namespace ZenvoRo.Droid
             NotificationManager notificationManager =
             (NotificationManager)GetSystemService(Context.NotificationService);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 NotificationChannel notificationChannel = new NotificationChannel(URGENT_CHANNEL, chanName, importance);
 
@@ -181,9 +179,8 @@ namespace ZenvoRo.Droid
                 notificationChannel.LockscreenVisibility = NotificationVisibility.Public;
                 notificationManager.CreateNotificationChannel(notificationChannel);
             }
-            var rnd = new Random();
 
-            notificationManager.Notify(rnd.Next(), notificationBuilder.Build());
+            notificationManager.Notify(new Random().Next(), notificationBuilder.Build());
         }
 
         void SendNotificationWithAllImg(string Title, string Body, Bitmap imgIconBitmap, Bitmap largeImgBitmap, Intent nev_intent)
@@ -214,7 +211,7 @@ namespace ZenvoRo.Droid
             NotificationManager notificationManager =
             (NotificationManager)GetSystemService(Context.NotificationService);
 
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 NotificationChannel notificationChannel = new NotificationChannel(URGENT_CHANNEL, chanName, importance);
 
@@ -222,9 +219,8 @@ namespace ZenvoRo.Droid
                 notificationChannel.LockscreenVisibility = NotificationVisibility.Public;
                 notificationManager.CreateNotificationChannel(notificationChannel);
             }
-            var rnd = new Random();
 
-            notificationManager.Notify(rnd.Next(), notificationBuilder.Build());
+            notificationManager.Notify(new Random().Next(), notificationBuilder.Build());
 
         }
 

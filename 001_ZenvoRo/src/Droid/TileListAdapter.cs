@@ -51,7 +51,7 @@ namespace ZenvoRo.Droid
             }
 		}
         
-		public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position)
+		public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
 		{
 			View itemView = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.item_tile_add, viewGroup, false);
             return new TileListAdapter.TilerViewHolder(itemView);
@@ -197,30 +197,30 @@ namespace ZenvoRo.Droid
 						// the tile's external link.
 						switch (mTileDetails[pos].PlanTypeID)
 						{
-						    case 233:
+						    case (int)eSubscriptionPlanType.eTestimonialCollector:
 								NaveToCommonWebview(eSubscriptionPlanType.eTestimonialCollector);
                                 break;
-						    case 245:
+						    case (int)eSubscriptionPlanType.eReputationManager:
 						    	NaveToCommonWebview(eSubscriptionPlanType.eReputationManager);
                                 break;
-						    case 244:
+						    case (int)eSubscriptionPlanType.eCompetitionTracker:
 						    	NaveToCommonWebview(eSubscriptionPlanType.eCompetitionTracker);
                                 break;
-						    case 250:
+						    case (int)eSubscriptionPlanType.eSocialConnect:
 						        Android.Content.Intent intent1 = new Android.Content.Intent(home, typeof(SocialList));
 						        intent1.PutExtra("GetAccess", "social");
 						        home.StartActivity(intent1);
 						        break;
-						    case 223:
+						    case (int)eSubscriptionPlanType.eSocial365:
 						    	NaveToCommonWebview(eSubscriptionPlanType.eSocial365);
                                 break;
-						    case 272:
+						    case (int)eSubscriptionPlanType.elisting360:
 						    	NaveToCommonWebview(eSubscriptionPlanType.elisting360);
                                 break;
-						    case 257:
+						    case (int)eSubscriptionPlanType.emailAddon:
 						    	NaveToCommonWebview(eSubscriptionPlanType.emailAddon);
 						    	break;
-						    case 303:
+						    case (int)eSubscriptionPlanType.eConversations:
 						        NaveToCommonWebview(eSubscriptionPlanType.eConversations);
                                 break;
 							default:

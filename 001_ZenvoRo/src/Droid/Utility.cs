@@ -30,11 +30,11 @@ namespace ZenvoRo.Droid
             // this process.
             editor.Apply();
         }
-        public static void SaveBoolInfo(Context context, string key, bool userInfo)
+        public static void SaveBoolInfo(Context context, string key, bool value)
         {
             var preferences = PreferenceManager.GetDefaultSharedPreferences(context);
             var editor = preferences.Edit();
-            editor.PutBoolean(key, userInfo);
+            editor.PutBoolean(key, value);
             editor.Apply();
         }
         public static void SaveUserDetails(Context context, string key, string userInfo)
@@ -186,7 +186,7 @@ namespace ZenvoRo.Droid
             cookie.CommentURL = Shared.MOApiUrls.MELRINEX_DOMAIN;
             // SetAcceptThirdPartyCookies exists only from API 21. Older versions need
             // CookieSyncManager to persist the cookie.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 CookieSyncManager.CreateInstance(webView.Context);
                 var cookieManager = CookieManager.Instance;
@@ -203,7 +203,7 @@ namespace ZenvoRo.Droid
         {
             // From API 22, removal and Flush go through the cookie manager alone. The null
             // callback means there is no notice when removal ends.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 22)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.LollipopMr1)
             {
                 CookieManager.Instance.RemoveAllCookies((IValueCallback)null);
                 CookieManager.Instance.Flush();
