@@ -9,20 +9,17 @@ namespace ZenvoRo.Droid
         /// </summary>
         public static Typeface GetText(Android.Content.Context c)
         {
-            Typeface tf = Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
-            return tf;
+            return Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
         }
 
         public static Typeface GetTextLight(Android.Content.Context c)
         {
-            Typeface tf = Typeface.CreateFromAsset(c.Assets, "Fonts/LatoLight.ttf");
-            return tf;
+            return Typeface.CreateFromAsset(c.Assets, "Fonts/LatoLight.ttf");
         }
 
         public static Typeface GetButton(Android.Content.Context c)
         {
-            Typeface tf = Typeface.CreateFromAsset(c.Assets, "Fonts/LatoBold.ttf");
-            return tf;
+            return Typeface.CreateFromAsset(c.Assets, "Fonts/LatoBold.ttf");
         }
 
         /// <summary>
@@ -31,14 +28,12 @@ namespace ZenvoRo.Droid
         /// </summary>
         public static Typeface GetTitle(Android.Content.Context c)
         {
-            Typeface tf = Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
-            return tf;
+            return Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
         }
 
         public static Typeface GetOverlayTitle(Android.Content.Context c)
         {
-            Typeface tf = Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
-            return tf;
+            return Typeface.CreateFromAsset(c.Assets, "Fonts/LatoRegular.ttf");
         }
     }
 

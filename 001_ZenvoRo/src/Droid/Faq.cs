@@ -48,7 +48,7 @@ namespace ZenvoRo.Droid
             faq_webview.Settings.DomStorageEnabled = true;
             faq_webview.Settings.SetAppCacheEnabled(true);
             faq_webview.Settings.SetRenderPriority(WebSettings.RenderPriority.High);
-            if ((int)Build.VERSION.SdkInt >= 19)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 // A hardware layer is used only from API 19; older versions draw this view in
                 // software.

@@ -5,6 +5,7 @@ using Android.Graphics;
 using Android.OS;
 using Android.Widget;
 using ZenvoRo.Shared;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid
 {
@@ -64,7 +65,7 @@ namespace ZenvoRo.Droid
                 intent.PutExtra("GetStarted", true);
             }
             // Reopened after a restart, without the extra: the count saved at sign-in.
-            else if ((Intent.GetStringExtra("IsSocialConnected") ?? Utility.GetSocialListCount(this, "listcount").ToString()) == "0")
+            else if ((Intent.GetStringExtra("IsSocialConnected") ?? Utility.GetSocialListCount(this, AppConstant.SOCIAL_LISTCOUNT).ToString()) == "0")
             {
                 intent = new Intent(this, typeof(SocialList));
                 intent.PutExtra("GetAccess", "fromGetstarted");

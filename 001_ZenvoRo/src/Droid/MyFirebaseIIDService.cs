@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Util;
 using Firebase.Iid;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid
 {
@@ -17,7 +18,7 @@ namespace ZenvoRo.Droid
             var refreshedToken = FirebaseInstanceId.Instance.Token;
             Log.Debug(TAG, "Refreshed token: " + refreshedToken);
 
-            Utility.SaveDeviceToken(Android.App.Application.Context, "DEVICE_TOKEN", refreshedToken);
+            Utility.SaveDeviceToken(Android.App.Application.Context, AppConstant.DEVICETOKEN_KEY, refreshedToken);
         }
 
     }

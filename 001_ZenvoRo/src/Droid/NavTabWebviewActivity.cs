@@ -10,6 +10,7 @@ using Android.Widget;
 using Newtonsoft.Json;
 using ZenvoRo.Shared;
 using static ZenvoRo.Shared.Customer;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid
 {
@@ -42,7 +43,7 @@ namespace ZenvoRo.Droid
             }
             else
             {
-                var tiles = JsonConvert.DeserializeObject<List<TileDetail>>(Utility.GetUserDetails(this, "KEY_DYNAMIC_TILES_COPY"));
+                var tiles = JsonConvert.DeserializeObject<List<TileDetail>>(Utility.GetUserDetails(this, AppConstant.KEY_DYNAMIC_TILES_COPY));
                 var tile = tiles.First(t => t.PlanTypeID == (int)navType);
                 webTitle.Text = tile.TabName;
                 url = tile.Url;

@@ -15,6 +15,7 @@ using ZenvoRo.Shared;
 using System.Net.Http;
 using ZenvoRo.Droid.Activities;
 using ZenvoRo.Droid.CustomControls;
+using ZenvoRo.Droid.Utilities;
 using Android.Content.PM;
 using FFImageLoading;
 
@@ -36,7 +37,7 @@ namespace ZenvoRo.Droid
 			mRecyclerView = r_view;
 		}
 
-		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int position){
+		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType){
 			View itemView = LayoutInflater.From(viewGroup.Context).Inflate(Resource.Layout.partner_list_page_cell, viewGroup, false);
 			return new PartnerViewHolder(itemView);
 		}
@@ -83,16 +84,15 @@ namespace ZenvoRo.Droid
 			{
 				bool isProjectStatusUpdated = await Project.UpdateProjectStatus();
 
-				string tileNameJson = await TileList.GetTileDetail();
+				string tilesJson = await TileList.GetTileDetail();
 				var socialNetworklist = await SocialConnect.GetSocialNetworkSettings();
 
 				if (socialNetworklist != null)
 				{
-					Utility.SaveSocialListCount(mPartnerListContext, "listcount", socialNetworklist.Count);
+					Utility.SaveSocialListCount(mPartnerListContext, AppConstant.SOCIAL_LISTCOUNT, socialNetworklist.Count);
 				}
 
-				var devicetoken = Utility.GetDeviceToken(Application.Context, "DEVICE_TOKEN");
-				DeviceInfo.SyncDeviceToken(devicetoken);
+				DeviceInfo.SyncDeviceToken(Utility.GetDeviceToken(Application.Context, AppConstant.DEVICETOKEN_KEY));
 
 				mPartnerListContext.HideLoader();
 				if (isProjectStatusUpdated)
@@ -106,7 +106,7 @@ namespace ZenvoRo.Droid
 						SQLiteDB.CreatePartnerDetailTable (LoginV2.mPartnerDetails [position]);
 					}
 						
-					Utility.SaveUserDetails(mPartnerListContext, "KEY_DYNAMIC_TILES_COPY", tileNameJson);
+					Utility.SaveUserDetails(mPartnerListContext, AppConstant.KEY_DYNAMIC_TILES_COPY, tilesJson);
 					mPartnerListContext.UpdateInfoToKeyChain();
 
 					string eventName = "user_log_in";

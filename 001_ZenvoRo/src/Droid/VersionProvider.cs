@@ -15,21 +15,17 @@ namespace ZenvoRo.Droid
 		/// </summary>
 		public static Intent GetLoginIntent(Context mLoginContext){
 			if (Shared.AppDetail.Instance.IsGenericApp) {
-				var intent = new Intent (mLoginContext, typeof(LoginV2));
-				return intent;
+				return new Intent (mLoginContext, typeof(LoginV2));
 			} else {
-				var intent = new Intent (mLoginContext, typeof(Login));
-				return intent;
+				return new Intent (mLoginContext, typeof(Login));
 			}
 		}
 
 		public static Intent GetHomeIntent(Context mHomeContext){
 			if (Shared.AppDetail.Instance.IsGenericApp) {
-				var intent = new Intent (mHomeContext, typeof(HomeV2));
-				return intent;
+				return new Intent (mHomeContext, typeof(HomeV2));
 			} else {
-				var intent = new Intent (mHomeContext, typeof(Home));
-				return intent;
+				return new Intent (mHomeContext, typeof(Home));
 			}
 		}
 	}

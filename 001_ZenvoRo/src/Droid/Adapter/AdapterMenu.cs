@@ -33,9 +33,9 @@ namespace ZenvoRo.Droid.Adapter
         private Android.App.Activity context;
         bool EditStatus;
         Sidemenu mDrawerLayout;
-        public AdapterMenu(Android.App.Activity context,Sidemenu mDrawerLayoutv)
+        public AdapterMenu(Android.App.Activity context,Sidemenu drawerLayout)
         {
-            mDrawerLayout = mDrawerLayoutv;
+            mDrawerLayout = drawerLayout;
             this.context = context;
             Listitems = new List<int>();
             Listitems.Add(1);

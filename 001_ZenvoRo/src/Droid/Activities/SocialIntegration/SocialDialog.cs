@@ -68,8 +68,8 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
                 mError.Visibility = ViewStates.Visible;
                 return;
             }
-            var count = Utility.GetSocialListCount(socialListContext, "listcount");
-            Utility.SaveSocialListCount(socialListContext, "listcount", count + 1);
+            var count = Utility.GetSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT);
+            Utility.SaveSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT, count + 1);
             int socialpos = SocialListCustomAdapter.socialList.FindIndex(x => x.Socialtypeid == socialTypeId);
             var itemData = SocialListCustomAdapter.socialList[socialpos];
             // The page's name is the last part of its URL.

@@ -39,10 +39,10 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
             string url;
             switch (SocialType)
             {
-                case 1052:
-                case 16824:
+                case (int)eSocialType.eTwitterTypeid:
+                case (int)eSocialType.eTumblrTypeid:
                     // OAuth 1.0a: a signed request token first, then the network's authorize page.
-                    bool twitter = SocialType == 1052;
+                    bool twitter = SocialType == (int)eSocialType.eTwitterTypeid;
                     string reply = twitter ? await HttpUtility.GetTwitterToken(SocialClientId.twitterSecretKey, SocialClientId.twitterKey)
                         : await HttpUtility.GetTumblrToken(SocialClientId.thumblrSecretKey, SocialClientId.thumblrKey);
                     if (reply == null)
@@ -56,10 +56,10 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
                     requestTokenSecret = Value("oauth_token_secret");
                     url = (twitter ? "https://api.twitter.com" : "https://www.tumblr.com") + "/oauth/authorize?oauth_token=" + Value("oauth_token");
                     break;
-                case 16699:
+                case (int)eSocialType.eLinkedinTypeid:
                     url = SocialParam.GetLinkedSignInUrl();
                     break;
-                case 29154:
+                case (int)eSocialType.eGoogleReviewTypeid:
                     url = SocialParam.GetGoogleSignInUrl();
                     break;
                 default:
@@ -81,9 +81,9 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
             SetWebviewLoaded(true);
             var callback = Android.Net.Uri.Parse(url);
             string code = callback.GetQueryParameter("code"), token = callback.GetQueryParameter("oauth_token"), verifier = callback.GetQueryParameter("oauth_verifier");
-            string result = SocialType == 1052 ? token + "|" + verifier
-                : SocialType == 16824 ? token + "|" + verifier + "|" + requestTokenSecret
-                : SocialType == 16699 ? code + "|" + SocialClientId.LinkdeinCallBackUrl : code;
+            string result = SocialType == (int)eSocialType.eTwitterTypeid ? token + "|" + verifier
+                : SocialType == (int)eSocialType.eTumblrTypeid ? token + "|" + verifier + "|" + requestTokenSecret
+                : SocialType == (int)eSocialType.eLinkedinTypeid ? code + "|" + SocialClientId.LinkdeinCallBackUrl : code;
             if (string.IsNullOrEmpty(code) && string.IsNullOrEmpty(verifier))
             {
                 SetResult(Result.Canceled);

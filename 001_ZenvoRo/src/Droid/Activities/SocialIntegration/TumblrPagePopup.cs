@@ -5,6 +5,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using ZenvoRo.Shared;
+using ZenvoRo.Droid.Utilities;
 
 namespace ZenvoRo.Droid.Activities.SocialIntegration
 {
@@ -69,8 +70,8 @@ namespace ZenvoRo.Droid.Activities.SocialIntegration
                 socialListContext.Alertpopup("Not connected");
                 return;
             }
-            var count = Utility.GetSocialListCount(socialListContext, "listcount");
-            Utility.SaveSocialListCount(socialListContext, "listcount", count + 1);
+            var count = Utility.GetSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT);
+            Utility.SaveSocialListCount(socialListContext, AppConstant.SOCIAL_LISTCOUNT, count + 1);
             int socialpos = SocialListCustomAdapter.socialList.FindIndex(x => x.Socialtypeid == eSocialType.eTumblrTypeid);
             var itemData = SocialListCustomAdapter.socialList[socialpos];
             SocialListCustomAdapter.socialList[socialpos] = new SocialMenu(itemData.Socialtypeid, itemData.SetTitle, itemData.ImageName, blog.Name, "");
