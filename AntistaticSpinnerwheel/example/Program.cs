@@ -1,6 +1,6 @@
 // A managed wheel over the Java AbstractWheelView, on the stand-in: the stand-in lays it out and
 // draws it, one animator step runs, and Java's calls reach the overrides below.
-// Run: dotnet run --project 002_AntistaticSpinnerwheel/example
+// Run: dotnet run --project AntistaticSpinnerwheel/example
 using System;
 using System.Globalization;
 using Android.Content;
