@@ -64,18 +64,18 @@ namespace ZenvoRo.Shared
                             resMsg = await client.GetAsync(uri);
                             // Key 1 holds the enum name, e.g. "OK" or "NotFound", not the numeric
                             // code.
-                            dictResult.Add(1, resMsg.StatusCode.ToString());
+                            dictResult.Add((int)MOUtility.eResult.eStatus, resMsg.StatusCode.ToString());
                             Console.WriteLine("StatusCode:" + resMsg.StatusCode.ToString());
                             strResult = await resMsg.Content.ReadAsStringAsync();
-                            dictResult.Add(2, strResult);
+                            dictResult.Add((int)MOUtility.eResult.eData, strResult);
                         }
                         else if (method == eRequestMethod.eDelete)
                         {
                             resMsg = await client.DeleteAsync(uri);
                             Console.WriteLine("StatusCode:" + resMsg.StatusCode.ToString());
-                            dictResult.Add(1, resMsg.StatusCode.ToString());
+                            dictResult.Add((int)MOUtility.eResult.eStatus, resMsg.StatusCode.ToString());
                             strResult = await resMsg.Content.ReadAsStringAsync();
-                            dictResult.Add(2, strResult);
+                            dictResult.Add((int)MOUtility.eResult.eData, strResult);
                         }
                         else
                         {
@@ -84,10 +84,10 @@ namespace ZenvoRo.Shared
                             // Any method other than eGet, eDelete and ePost falls through to PUT.
                             resMsg = method == eRequestMethod.ePost ? await client.PostAsync(uri, httpContent) : await client.PutAsync(uri, httpContent);
                             Console.WriteLine("StatusCode:" + resMsg.StatusCode.ToString());
-                            dictResult.Add(1, resMsg.StatusCode.ToString());
+                            dictResult.Add((int)MOUtility.eResult.eStatus, resMsg.StatusCode.ToString());
 
                             strResult = await resMsg.Content.ReadAsStringAsync();
-                            dictResult.Add(2, strResult);
+                            dictResult.Add((int)MOUtility.eResult.eData, strResult);
                         }
                     }
                     finally
